@@ -1,0 +1,9 @@
+namespace ALDARO.Cards
+{
+    public enum CardState
+    {
+        Active,
+        Inactive,
+        Hibernating
+    }
+}

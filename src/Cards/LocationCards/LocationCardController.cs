@@ -1,0 +1,15 @@
+namespace ALDARO.Cards.LocationCards
+{
+    public class LocationCardController : CardController
+    {
+        public override void OnSelect()
+        {
+            // The model must be a LocationCardModel; any other model type makes the cast throw.
+            var location_model = (LocationCardModel)Card.Model;
+
+            STK1_Game.Manager_Campaign.StartDuel(location_model.Location);
+
+            base.OnSelect();
+        }
+    }
+}

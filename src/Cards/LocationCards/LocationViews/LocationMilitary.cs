@@ -1,0 +1,33 @@
+using Microsoft.Xna.Framework.Graphics;
+
+namespace ALDARO.Cards.LocationCards.LocationViews
+{
+    /// <summary>
+    /// Location card with the military background. The base view supplies the captions and the
+    /// invalid overlay.
+    /// </summary>
+    public class LocationMilitary : LocationCardView
+    {
+        protected override void Load()
+        {
+            base.Load();
+
+            // Second Acquire on top of the base one; UnloadLight releases it so the count stays
+            // balanced.
+            ResContext.Acquire();
+            var content = ResContext.Content;
+
+            TextureBackground = content.Load<Texture2D>("Textures/Cards/LocationCards/TEX_LocCard_Military");
+        }
+
+        protected override void UnloadLight()
+        {
+            ResContext.Release();
+
+            // Clear references to unused assets to encourage garbage collection.
+            TextureBackground = null;
+
+            base.UnloadLight();
+        }
+    }
+}

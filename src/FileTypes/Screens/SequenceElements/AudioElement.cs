@@ -1,0 +1,10 @@
+namespace ALDARO.FileTypes.Screens.SequenceElements
+{
+    /// <summary>
+    /// A sound effect, referred to by name.
+    /// </summary>
+    public class AudioElement
+    {
+        public string EffectName;
+    }
+}

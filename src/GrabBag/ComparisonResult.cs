@@ -1,0 +1,9 @@
+namespace ALDARO.GrabBag
+{
+    public enum ComparisonResult
+    {
+        GreaterThan,
+        EqualTo,
+        LessThan
+    }
+}

@@ -1,0 +1,10 @@
+namespace ALDARO.Screens.Templates
+{
+    public enum ImageFillMode
+    {
+        Fill,
+        Fit,
+        Center,
+        Stretch
+    }
+}
