@@ -10,8 +10,8 @@ namespace ALDARO
     /// </summary>
     public class STK1Manager : Microsoft.Xna.Framework.DrawableGameComponent
     {
-        public STK1Manager(Microsoft.Xna.Framework.Game game, ALDARO_GameComponents.UpdatePriorities uPriority,
-            ALDARO_GameComponents.DrawPriorities dPriority)
+        public STK1Manager(Microsoft.Xna.Framework.Game game, STK1_GameComponents.UpdatePriorities uPriority,
+            STK1_GameComponents.DrawPriorities dPriority)
             : base(game)
         {
             base.UpdateOrder = (int)uPriority;

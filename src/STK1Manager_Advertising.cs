@@ -105,7 +105,7 @@ namespace ALDARO
         public AdProvider CurrentInterstitialProvider { get; private set; }
 
         public STK1Manager_Advertising(Microsoft.Xna.Framework.Game game) :
-            base(game, ALDARO_GameComponents.UpdatePriorities.Manager_Advertising, ALDARO_GameComponents.DrawPriorities.Manager_Advertising)
+            base(game, STK1_GameComponents.UpdatePriorities.Manager_Advertising, STK1_GameComponents.DrawPriorities.Manager_Advertising)
         {
             DisplayName = "Advertising Manager";
             DefaultSettingsFilename = "defaultAdSettings.xml";

@@ -26,7 +26,7 @@ namespace ALDARO
         readonly int _maxVolumeMusic = 5;
 
         public STK1Manager_Audio(Game game)
-            : base(game, ALDARO_GameComponents.UpdatePriorities.Manager_Audio, ALDARO_GameComponents.DrawPriorities.Manager_Audio)
+            : base(game, STK1_GameComponents.UpdatePriorities.Manager_Audio, STK1_GameComponents.DrawPriorities.Manager_Audio)
         {
             base.DisplayName = "Audio Manager";
 

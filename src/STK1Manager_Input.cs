@@ -37,8 +37,8 @@ namespace ALDARO
         public STK1Manager_Input(Game game): base(game, STK1_GameComponents.UpdatePriorities.Manager_Input, STK1_GameComponents.DrawPriorities.Manager_Input)
         {
             this.DisplayName = "Input Manager";
-            TouchPanel.DisplayWidth = STK1_Game.Manager_Platform.VirtualScreenWidth;
-            TouchPanel.DisplayHeight = STK1_Game.Manager_Platform.VirtualScreenHeight;
+            TouchPanel.DisplayWidth = ALDARO_Game.Manager_Platform.VirtualScreenWidth;
+            TouchPanel.DisplayHeight = ALDARO_Game.Manager_Platform.VirtualScreenHeight;
             this.InitialiseInputHandlers();
         }
 
@@ -104,32 +104,32 @@ namespace ALDARO
         /// </summary>
         public void InitialiseInputHandlers()
         {
-            this.AddInputHandler(new InputHandler(InputSample.Select, new MouseInputTrigger(ScreenInput.Click), new GestureInputTrigger(ScreenInput.Click)));
-            this.AddInputHandler(new InputHandler(InputSample.DoubleSelect, new MouseInputTrigger(ScreenInput.DoubleClick), new GestureInputTrigger(ScreenInput.DoubleClick)));
-            this.AddInputHandler(new InputHandler(InputSample.LongSelect, new MouseInputTrigger(ScreenInput.LongClick), new GestureInputTrigger(ScreenInput.LongClick)));
+            this.AddInputHandler(new InputHandler(InputSample.Click, new MouseInputTrigger(ScreenInput.Click), new GestureInputTrigger(ScreenInput.Click)));
+            this.AddInputHandler(new InputHandler(InputSample.DoubleClick, new MouseInputTrigger(ScreenInput.DoubleClick), new GestureInputTrigger(ScreenInput.DoubleClick)));
+            this.AddInputHandler(new InputHandler(InputSample.LongClick, new MouseInputTrigger(ScreenInput.LongClick), new GestureInputTrigger(ScreenInput.LongClick)));
 
-            // A drag starts inspection and its release ends it, so InspectStart and InspectEnd
+            // A drag starts inspection and its release ends it, so FreeDrag and DragRelease
             // should be enabled together.
-            this.AddInputHandler(new InputHandler(InputSample.InspectStart, new MouseInputTrigger(ScreenInput.FreeDrag), new GestureInputTrigger(ScreenInput.FreeDrag)));
-            this.AddInputHandler(new InputHandler(InputSample.InspectEnd, new MouseInputTrigger(ScreenInput.DragRelease), new GestureInputTrigger(ScreenInput.DragRelease)));
+            this.AddInputHandler(new InputHandler(InputSample.FreeDrag, new MouseInputTrigger(ScreenInput.FreeDrag), new GestureInputTrigger(ScreenInput.FreeDrag)));
+            this.AddInputHandler(new InputHandler(InputSample.DragRelease, new MouseInputTrigger(ScreenInput.DragRelease), new GestureInputTrigger(ScreenInput.DragRelease)));
             this.AddInputHandler(new InputHandler(InputSample.Zoom, new MouseInputTrigger(ScreenInput.Zoom), new GestureInputTrigger(ScreenInput.Zoom)));
 
             // Both Back and Start on a gamepad map to Back.
             this.AddInputHandler(new InputHandler(InputSample.Back, new GamePadInputTrigger(Buttons.Back, true), new GamePadInputTrigger(Buttons.Start, true), new KeyInputTrigger(Keys.Escape, true)));
 
-            this.AddInputHandler(new InputHandler(InputSample.MenuSelect, new GamePadInputTrigger(Buttons.A, true), new KeyInputTrigger(Keys.Enter, true), new KeyInputTrigger(Keys.Space, true)));
+            this.AddInputHandler(new InputHandler(InputSample.Enter, new GamePadInputTrigger(Buttons.A, true), new KeyInputTrigger(Keys.Enter, true), new KeyInputTrigger(Keys.Space, true)));
 
-            this.AddInputHandler(new InputHandler(InputSample.LookLeft, new GamePadInputTrigger(Buttons.DPadLeft, true), new KeyInputTrigger(Keys.Left, true)));
-            this.AddInputHandler(new InputHandler(InputSample.LookRight, new GamePadInputTrigger(Buttons.DPadRight, true), new KeyInputTrigger(Keys.Right, true)));
-            this.AddInputHandler(new InputHandler(InputSample.LookUp, new GamePadInputTrigger(Buttons.DPadUp, true), new KeyInputTrigger(Keys.Up, true)));
-            this.AddInputHandler(new InputHandler(InputSample.LookDown, new GamePadInputTrigger(Buttons.DPadDown, true), new KeyInputTrigger(Keys.Down, true)));
+            this.AddInputHandler(new InputHandler(InputSample.TapLeft, new GamePadInputTrigger(Buttons.DPadLeft, true), new KeyInputTrigger(Keys.Left, true)));
+            this.AddInputHandler(new InputHandler(InputSample.TapRight, new GamePadInputTrigger(Buttons.DPadRight, true), new KeyInputTrigger(Keys.Right, true)));
+            this.AddInputHandler(new InputHandler(InputSample.TapUp, new GamePadInputTrigger(Buttons.DPadUp, true), new KeyInputTrigger(Keys.Up, true)));
+            this.AddInputHandler(new InputHandler(InputSample.TapDown, new GamePadInputTrigger(Buttons.DPadDown, true), new KeyInputTrigger(Keys.Down, true)));
 
-            // The End samples use the same buttons and keys with false, so each Look sample pairs
-            // with an End sample that fires on the opposite edge.
-            this.AddInputHandler(new InputHandler(InputSample.LookLeftEnd, new GamePadInputTrigger(Buttons.DPadLeft, false), new KeyInputTrigger(Keys.Left, false)));
-            this.AddInputHandler(new InputHandler(InputSample.LookRightEnd, new GamePadInputTrigger(Buttons.DPadRight, false), new KeyInputTrigger(Keys.Right, false)));
-            this.AddInputHandler(new InputHandler(InputSample.LookUpEnd, new GamePadInputTrigger(Buttons.DPadUp, false), new KeyInputTrigger(Keys.Up, false)));
-            this.AddInputHandler(new InputHandler(InputSample.LookDownEnd, new GamePadInputTrigger(Buttons.DPadDown, false), new KeyInputTrigger(Keys.Down, false)));
+            // The Hold samples use the same buttons and keys with false, so each Tap sample pairs
+            // with a Hold sample that fires on every frame the key is held.
+            this.AddInputHandler(new InputHandler(InputSample.HoldLeft, new GamePadInputTrigger(Buttons.DPadLeft, false), new KeyInputTrigger(Keys.Left, false)));
+            this.AddInputHandler(new InputHandler(InputSample.HoldRight, new GamePadInputTrigger(Buttons.DPadRight, false), new KeyInputTrigger(Keys.Right, false)));
+            this.AddInputHandler(new InputHandler(InputSample.HoldUp, new GamePadInputTrigger(Buttons.DPadUp, false), new KeyInputTrigger(Keys.Up, false)));
+            this.AddInputHandler(new InputHandler(InputSample.HoldDown, new GamePadInputTrigger(Buttons.DPadDown, false), new KeyInputTrigger(Keys.Down, false)));
         }
 
         protected override void LoadContent()
@@ -163,10 +163,10 @@ namespace ALDARO
         {
             if (STKGame.Settings.ShowTouch)
             {
-                STK1_Game.Manager_Graphics.BeginSpriteBatch(true);
-                SpriteBatch s = STK1_Game.Manager_Graphics.Sprite;
+                ALDARO_Game.Manager_Graphics.BeginSpriteBatch(true);
+                SpriteBatch s = ALDARO_Game.Manager_Graphics.Sprite;
 
-                foreach (var t in STK1_Game.Manager_Input.State.TouchState)
+                foreach (var t in ALDARO_Game.Manager_Input.State.TouchState)
                 {
                     // The origin of 32,32 centres the icon on the touch point, which assumes a 64
                     // by 64 texture.

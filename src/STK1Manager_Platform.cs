@@ -172,7 +172,7 @@ namespace ALDARO
             bool retVal = this.GameType != oldType;
             if (retVal || this._firstRun)
             {
-                STK1_Game.Manager_Debug.GameStateInfo["GameType"] = this.GameType.ToString();
+                ALDARO_Game.Manager_Debug.GameStateInfo["GameType"] = this.GameType.ToString();
                 this._firstRun = false;
             }
             return retVal;

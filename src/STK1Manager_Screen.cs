@@ -76,7 +76,7 @@ namespace ALDARO
             Screen s = this.ScreenFactory.GetScreen(type);
             this.Screens.Add(name, s);
 
-            s.ResourceContext = STK1_Game.ResourceContexts[context];
+            s.ResourceContext = ALDARO_Game.ResourceContexts[context];
             s.Name = name;
             return s;
         }
@@ -117,7 +117,7 @@ namespace ALDARO
             this.Layout.TakeFocus();
             this.Layout.ViewState = ScreenViewState.Visible;
 
-            STK1_Game.Manager_Debug.GameStateInfo["CurrentScreenLayout"] = name;
+            ALDARO_Game.Manager_Debug.GameStateInfo["CurrentScreenLayout"] = name;
         }
 
         /// <summary>
@@ -126,8 +126,8 @@ namespace ALDARO
         /// </summary>
         public void TriggerTransition(ScreenTransition transition)
         {
-            STK1_Game.Manager_Input.SetEnabledInputs(InputSample.None);
-            STK1_Game.Manager_Input.HoldInput = true;
+            ALDARO_Game.Manager_Input.SetEnabledInputs(InputSample.None);
+            ALDARO_Game.Manager_Input.HoldInput = true;
 
             this.Transition = transition;
 
@@ -145,12 +145,12 @@ namespace ALDARO
             this.Layout.Initialise();
 
             // ADVERTISING
-            STK1_Game.Manager_Advertising.AdsEnabled = this.Layout.ShowAds;
+            ALDARO_Game.Manager_Advertising.AdsEnabled = this.Layout.ShowAds;
 
             this.Transition.Reset();
             this.Transition.Trigger();
 
-            STK1_Game.Manager_Debug.GameStateInfo["CurrentScreenLayout"] = "* Transitioning *";
+            ALDARO_Game.Manager_Debug.GameStateInfo["CurrentScreenLayout"] = "* Transitioning *";
         }
 
         public void ForceQuit()
@@ -198,8 +198,8 @@ namespace ALDARO
                 this.Transition = null;
                 // The inputs must be enabled before the hold is lifted, or a stale handler set
                 // could be checked in between.
-                STK1_Game.Manager_Input.SetEnabledInputs(this.Layout.Inputs);
-                STK1_Game.Manager_Input.HoldInput = false;      // Note relies on the ordering of these.
+                ALDARO_Game.Manager_Input.SetEnabledInputs(this.Layout.Inputs);
+                ALDARO_Game.Manager_Input.HoldInput = false;      // Note relies on the ordering of these.
 
                 GC.Collect();   // This looks pretty good when committing memory...
             }
@@ -207,7 +207,7 @@ namespace ALDARO
             if (this.Layout == null)
                 throw new InvalidOperationException("Calling ScreenManager.Update() with no layout");
 
-            STK1_Game.Manager_Debug.GameStateInfo["CurrentScreenLayout"] = this.Layout.Name;
+            ALDARO_Game.Manager_Debug.GameStateInfo["CurrentScreenLayout"] = this.Layout.Name;
             this.Layout.Update(gameTime);
 
             base.OnUpdate(gameTime);
@@ -215,9 +215,9 @@ namespace ALDARO
 
         protected override void OnDraw()
         {
-            STK1Manager_Graphics g = STK1_Game.Manager_Graphics;
+            STK1Manager_Graphics g = ALDARO_Game.Manager_Graphics;
             g.Device.Clear(Color.Black);
-            STK1_Game.Manager_Graphics.BeginSpriteBatch(true);
+            ALDARO_Game.Manager_Graphics.BeginSpriteBatch(true);
 
             if (this.Transition != null)
                 this.Transition.Draw(g.Sprite);
@@ -229,7 +229,7 @@ namespace ALDARO
                 this.Layout.Draw(g.Sprite);
             }
 
-            STK1_Game.Manager_Graphics.EndSpriteBatch();
+            ALDARO_Game.Manager_Graphics.EndSpriteBatch();
             base.OnDraw();
         }
 

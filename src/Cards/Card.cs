@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input; 
 
 using ALDARO.FileTypes.Cards;
-using ALDARO.Graphics.Gooey;
 using ALDARO.GrabBag;
 
 namespace ALDARO.Cards

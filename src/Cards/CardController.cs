@@ -5,8 +5,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Input;
 
-using ALDARO.Physics;
-using ALDARO.Supporting;
 using ALDARO.GrabBag;
 
 namespace ALDARO.Cards

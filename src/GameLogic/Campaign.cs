@@ -62,7 +62,7 @@ namespace ALDARO.GameLogic
             {
                 _mapIndex = value;
                 // The debug display tracks every change to the map index.
-                STK1_Game.Manager_Debug.GameStateInfo["CampaignLevel"] = _mapIndex.ToString();
+                ALDARO_Game.Manager_Debug.GameStateInfo["CampaignLevel"] = _mapIndex.ToString();
             }
         }
         public Map CurrentMap { get; set; }
@@ -78,7 +78,7 @@ namespace ALDARO.GameLogic
 
             // The map is rebuilt from content using the saved index. Its saved state is then read
             // from the rest of the stream.
-            var mapFile = STK1_Game.Manager_Campaign.Game.Content.Load<FileTypes.Campaign.Map>(Campaign.Maps[MapIndex]);
+            var mapFile = ALDARO_Game.Manager_Campaign.Game.Content.Load<FileTypes.Campaign.Map>(Campaign.Maps[MapIndex]);
             CurrentMap = new Map(mapFile);
 
             return CurrentMap.LoadData(stream);
@@ -97,7 +97,7 @@ namespace ALDARO.GameLogic
         {
             // Moves to the next map in the campaign list and loads it fresh.
             MapIndex++;
-            var mapFile = STK1_Game.Manager_Campaign.Game.Content.Load<FileTypes.Campaign.Map>(Campaign.Maps[MapIndex]);
+            var mapFile = ALDARO_Game.Manager_Campaign.Game.Content.Load<FileTypes.Campaign.Map>(Campaign.Maps[MapIndex]);
             CurrentMap = new Map(mapFile);
         }
 
@@ -110,7 +110,7 @@ namespace ALDARO.GameLogic
         {
             // The starting pack supplies the duel pack's other fields. Its cards are cleared so
             // that only the saved list fills the duel deck.
-            var packfile = STK1_Game.Manager_Campaign.Game.Content.Load<FileTypes.Cards.PackGame>(Campaign.StartingPack);
+            var packfile = ALDARO_Game.Manager_Campaign.Game.Content.Load<FileTypes.Cards.PackGame>(Campaign.StartingPack);
             DuelPack = new GameCardPack(packfile);
             DuelPack.Cards.Clear();
 
@@ -217,9 +217,9 @@ namespace ALDARO.GameLogic
             set { 
                     _selectedAlly = value;
                     if (_selectedAlly >= 0 && _selectedAlly < Allies.Count)
-                        STK1_Game.Manager_Debug.GameStateInfo["CampaignAlly"] = Allies[_selectedAlly].Name;
+                        ALDARO_Game.Manager_Debug.GameStateInfo["CampaignAlly"] = Allies[_selectedAlly].Name;
                     else
-                        STK1_Game.Manager_Debug.GameStateInfo["CampaignAlly"] = "None";
+                        ALDARO_Game.Manager_Debug.GameStateInfo["CampaignAlly"] = "None";
                 }
         }
 
@@ -256,15 +256,15 @@ namespace ALDARO.GameLogic
                 key = new string(chars);
                 // Each ally is reloaded from content by its saved path. The same path is kept so
                 // that SaveAllies writes it back.
-                var packFile = STK1_Game.Manager_Card.Game.Content.Load<FileTypes.Cards.PackGame>(key);
+                var packFile = ALDARO_Game.Manager_Card.Game.Content.Load<FileTypes.Cards.PackGame>(key);
                 Allies.Add(new GameCardPack(packFile, key));
             }
 
             // This repeats the setter's check now that Allies is filled.
             if (_selectedAlly >= 0 && _selectedAlly < Allies.Count)
-                STK1_Game.Manager_Debug.GameStateInfo["CampaignAlly"] = Allies[_selectedAlly].Name;
+                ALDARO_Game.Manager_Debug.GameStateInfo["CampaignAlly"] = Allies[_selectedAlly].Name;
             else
-                STK1_Game.Manager_Debug.GameStateInfo["CampaignAlly"] = "None";
+                ALDARO_Game.Manager_Debug.GameStateInfo["CampaignAlly"] = "None";
 
             return true;
         }
@@ -293,11 +293,11 @@ namespace ALDARO.GameLogic
         public void Initialise()
         {
             //Map
-            var mapFile = STK1_Game.Manager_Campaign.Game.Content.Load<FileTypes.Campaign.Map>(Campaign.Maps[0]);
+            var mapFile = ALDARO_Game.Manager_Campaign.Game.Content.Load<FileTypes.Campaign.Map>(Campaign.Maps[0]);
             CurrentMap = new Map(mapFile);
             
             //Cards
-            var packFile = STK1_Game.Manager_Campaign.Game.Content.Load<FileTypes.Cards.PackGame>(Campaign.StartingPack);
+            var packFile = ALDARO_Game.Manager_Campaign.Game.Content.Load<FileTypes.Cards.PackGame>(Campaign.StartingPack);
             DuelPack = new GameCardPack(packFile);
             CollectedCards = new GameCardPack("Collected", "Cards/GameCards/CSET_GamePack_Human_01");
             // The collection starts as a copy of the starting duel deck, so every duel card is

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Microsoft.Xna.Framework.Graphics;
 using ALDARO.Cards.GameCards;
-using ALDARO.Cards.Support;
 using Microsoft.Xna.Framework;
 using System.Linq;
 
@@ -13,8 +12,8 @@ namespace ALDARO.GameLogic
     /// </summary>
     public class DeckBuilder
     {
-        private STK1Manager_Campaign CampaignManager { get { return STK1_Game.Manager_Campaign; } }
-        private STK1Manager_Card CardManager { get { return STK1_Game.Manager_Card; } }
+        private STK1Manager_Campaign CampaignManager { get { return ALDARO_Game.Manager_Campaign; } }
+        private STK1Manager_Card CardManager { get { return ALDARO_Game.Manager_Card; } }
 
         public DeckBuilder()
         {

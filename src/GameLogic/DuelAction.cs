@@ -17,8 +17,8 @@ namespace ALDARO.GameLogic
 	{
 		static Timeline _timeline = null;
 		
-		protected static Managers.Manager_Time TimeManager { get { return STK1_Game.Manager_Time; } }
-		protected static Managers.Manager_Screen ScreenManager { get { return STK1_Game.Manager_Screen; } }
+		protected static STK1Manager_Time TimeManager { get { return ALDARO_Game.Manager_Time; } }
+		protected static STK1Manager_Screen ScreenManager { get { return ALDARO_Game.Manager_Screen; } }
 
 		protected static Timeline Timeline
 		{
@@ -40,7 +40,7 @@ namespace ALDARO.GameLogic
 			}
 		}
 		
-		protected Duel CurrentDuel { get { return STK1_Game.Manager_Campaign.CurrentDuel; } }
+		protected Duel CurrentDuel { get { return ALDARO_Game.Manager_Campaign.CurrentDuel; } }
 
 		public DuelAction(int duration)
 		{

@@ -12,7 +12,6 @@ using ALDARO.Screens.Shelter;
 using ALDARO.Screens.Templates;
 using ALDARO.Screens.Shelter.Layouts;
 
-using Duels = ALDARO.FileTypes.Duels;
 
 namespace ALDARO.GameLogic
 {
@@ -25,7 +24,7 @@ namespace ALDARO.GameLogic
 		
 		public Duel CurrentDuel { get; private set; }
 		
-		protected Managers.Manager_Screen ScreenManager { get { return STK1_Game.Manager_Screen; } }
+		protected STK1Manager_Screen ScreenManager { get { return ALDARO_Game.Manager_Screen; } }
 		protected LayoutScreen GetLayoutScreen(string name) { return (LayoutScreen)ScreenManager.GetScreen(name); }
 		
 		private GameCardModel _playerSelection;
@@ -40,7 +39,7 @@ namespace ALDARO.GameLogic
 		public bool Complete { get; set; }
 		public string Next { get; protected set; }
 
-		public virtual void OnTakeFocus() { STK1_Game.Manager_Debug.GameStateInfo["CurrentDuelState"] = Name; }
+		public virtual void OnTakeFocus() { ALDARO_Game.Manager_Debug.GameStateInfo["CurrentDuelState"] = Name; }
 		/// <summary>
 		/// Complete is cleared on leaving so a revisited state starts unfinished.
 		/// </summary>
@@ -73,13 +72,13 @@ namespace ALDARO.GameLogic
 				if (_playerSelection != null && _playerSelection.Card != null)
 					_playerSelection.Card.View.Unsubscribe();
 
-				STK1_Game.Manager_Debug.GameStateInfo["SelectedCard"] = "None";
+				ALDARO_Game.Manager_Debug.GameStateInfo["SelectedCard"] = "None";
 			}
 			else
 			{
 				// Assumes a non-null selection always has a Card.
 				c.Card.View.Subscribe();
-				STK1_Game.Manager_Debug.GameStateInfo["SelectedCard"] = c.Name;
+				ALDARO_Game.Manager_Debug.GameStateInfo["SelectedCard"] = c.Name;
 			}
 
 			_playerSelection = c;

@@ -57,7 +57,7 @@ namespace ALDARO.GameLogic
 				if (!Repeatable) 
 				{ 
 					_completed = value; 
-					STK1_Game.Manager_Campaign.CurrentMap.ProgressCounter++; 
+					ALDARO_Game.Manager_Campaign.CurrentMap.ProgressCounter++; 
 				}
 			}
 		}
@@ -66,8 +66,8 @@ namespace ALDARO.GameLogic
 		/// Unlock thresholds compare against the map progress counter, so a location with
 		/// UnlockPlayable 2 opens after two completion writes.
 		/// </summary>
-		public bool IsValid { get { return (STK1_Game.Manager_Campaign.CurrentMap.ProgressCounter >= UnlockPlayable); } }
-		public bool IsVisible { get { return (STK1_Game.Manager_Campaign.CurrentMap.ProgressCounter >= UnlockVisible); } }
+		public bool IsValid { get { return (ALDARO_Game.Manager_Campaign.CurrentMap.ProgressCounter >= UnlockPlayable); } }
+		public bool IsVisible { get { return (ALDARO_Game.Manager_Campaign.CurrentMap.ProgressCounter >= UnlockVisible); } }
 		
 		#region File Data Population Functions
 		

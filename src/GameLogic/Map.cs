@@ -115,7 +115,7 @@ namespace ALDARO.GameLogic
         	set 
         	{ 
         		_progressCounter = value;
-        		STK1_Game.Manager_Debug.GameStateInfo["NumCompletedLocations"] = _progressCounter.ToString();
+        		ALDARO_Game.Manager_Debug.GameStateInfo["NumCompletedLocations"] = _progressCounter.ToString();
         	} 
         }
 
@@ -131,11 +131,11 @@ namespace ALDARO.GameLogic
 		{
 			if (!_isLoaded)
 			{
-				ContentManager content = STK1_Game.ResourceContexts[RC.Map].Content;
+				ContentManager content = ALDARO_Game.ResourceContexts[RC.Map].Content;
 				
 				// Acquire is paired with Release in Unload; the _isLoaded flag keeps the count
 				// balanced across repeated calls.
-				STK1_Game.ResourceContexts[RC.Map].Acquire();
+				ALDARO_Game.ResourceContexts[RC.Map].Acquire();
 				
 				_textureArrow = content.Load<Texture2D>("Textures/System/TEX_GuiSheet");
 				MarkerTextureKey = content.Load<Texture2D>("Textures/Menus/Map/TEX_MAP_MarkerKey");
@@ -165,7 +165,7 @@ namespace ALDARO.GameLogic
 				MarkerTextureGrey = null;
 				MapTexture = null;
 
-				STK1_Game.ResourceContexts[RC.Map].Release();
+				ALDARO_Game.ResourceContexts[RC.Map].Release();
 			
 				_isLoaded = false;
 			}

@@ -16,7 +16,7 @@ namespace ALDARO.Input
         public PlayerIndex Player;
         private bool _enabled;
 
-        public InputHandler(InputSample sample, IInputTrigger[] triggers)
+        public InputHandler(InputSample sample, params IInputTrigger[] triggers)
         {
             Sample = sample;
             Triggers = triggers;
@@ -49,7 +49,7 @@ namespace ALDARO.Input
 
         public void Fire()
         {
-            Screen layout = STK1_Game.Manager_Screen.Layout;
+            Screen layout = ALDARO_Game.Manager_Screen.Layout;
             if (layout != null)
                 layout.HandleNewInput(this, Sample);
         }
@@ -141,7 +141,7 @@ namespace ALDARO.Input
 
         protected STK1Manager_Input Manager
         {
-            get { return STK1_Game.Manager_Input; }
+            get { return ALDARO_Game.Manager_Input; }
         }
 
         public void Update()

@@ -1,7 +1,7 @@
+using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
-using STK1.Context;
 using ALDARO.Screens.Transitions;
 
 namespace ALDARO.Screens
@@ -171,11 +171,11 @@ namespace ALDARO.Screens
             // Reset music track
             if (MusicTrack != string.Empty)
             {
-                STK1_Game.Manager_Audio.NextTrack = MusicTrack;
+                ALDARO_Game.Manager_Audio.NextTrack = MusicTrack;
             }
 
             // update the context to that required by this screen
-            var timeManager = STK1_Game.Manager_Time;
+            var timeManager = ALDARO_Game.Manager_Time;
             if (timeManager.CurrentContext != Context)
             {
                 timeManager.CurrentContext = Context;

@@ -69,7 +69,7 @@ namespace ALDARO.Screens
         {
             get
             {
-                return STK1_Game.Manager_Screen;
+                return ALDARO_Game.Manager_Screen;
             }
         }
 
@@ -85,7 +85,7 @@ namespace ALDARO.Screens
 
         public static Microsoft.Xna.Framework.Vector2 GetCorrectedInputPosition(Microsoft.Xna.Framework.Vector2 input)
         {
-            var graphics = STK1_Game.Manager_Graphics;
+            var graphics = ALDARO_Game.Manager_Graphics;
 
             // Divides by the screen transform scale to map device pixels into the virtual screen
             // space.
@@ -103,7 +103,7 @@ namespace ALDARO.Screens
                 // first read and OnShapeChange is raised.
                 if (_portraitRectangle == Microsoft.Xna.Framework.Rectangle.Empty)
                 {
-                    _portraitRectangle = STK1_Game.Manager_Platform.VirtualScreenBoundaries;
+                    _portraitRectangle = ALDARO_Game.Manager_Platform.VirtualScreenBoundaries;
                     OnShapeChange(_portraitRectangle);
                 }
                 return _portraitRectangle;
@@ -132,7 +132,7 @@ namespace ALDARO.Screens
             {
                 if (_landscapeRectangle == Microsoft.Xna.Framework.Rectangle.Empty)
                 {
-                    _landscapeRectangle = STK1_Game.Manager_Platform.VirtualScreenBoundaries;
+                    _landscapeRectangle = ALDARO_Game.Manager_Platform.VirtualScreenBoundaries;
                 }
                 return _landscapeRectangle;
             }
@@ -203,7 +203,7 @@ namespace ALDARO.Screens
                 _viewMatrix = value;
 
                 // reset 'UsesCustomView'
-                if (_viewMatrix != STK1_Game.Manager_Graphics.CurrentViewMatrix)
+                if (_viewMatrix != ALDARO_Game.Manager_Graphics.CurrentViewMatrix)
                 {
                     UsesCustomView = true;
                 }
@@ -452,7 +452,7 @@ namespace ALDARO.Screens
                 // once per load, matched by one release in UnloadContent.
                 if (ResourceContext == null)
                 {
-                    ResourceContext = STK1_Game.ResourceContexts[RC.Default];
+                    ResourceContext = ALDARO_Game.ResourceContexts[RC.Default];
                 }
 
                 ResourceContext.Acquire();
@@ -533,12 +533,12 @@ namespace ALDARO.Screens
 
                 if (_screenTarget != null && value == null)
                 {
-                    STK1_Game.Manager_Screen.NumScreenTargets--;
+                    ALDARO_Game.Manager_Screen.NumScreenTargets--;
                 }
 
                 if (_screenTarget == null && value != null)
                 {
-                    STK1_Game.Manager_Screen.NumScreenTargets++;
+                    ALDARO_Game.Manager_Screen.NumScreenTargets++;
                 }
 
 
@@ -570,12 +570,12 @@ namespace ALDARO.Screens
         {
             if (UsesCustomProjection)
             {
-                STK1_Game.Manager_Graphics.CurrentProjectionMatrix = ProjectionMatrix;
+                ALDARO_Game.Manager_Graphics.CurrentProjectionMatrix = ProjectionMatrix;
             }
 
             if (UsesCustomView)
             {
-                STK1_Game.Manager_Graphics.CurrentViewMatrix = ViewMatrix;
+                ALDARO_Game.Manager_Graphics.CurrentViewMatrix = ViewMatrix;
             }
 
             // Children are drawn before this screen's own contents, so the parent draws on top of
@@ -591,12 +591,12 @@ namespace ALDARO.Screens
             // balanced.
             if (UsesCustomProjection)
             {
-                STK1_Game.Manager_Graphics.PopProjectionMatrix();
+                ALDARO_Game.Manager_Graphics.PopProjectionMatrix();
             }
 
             if (UsesCustomView)
             {
-                STK1_Game.Manager_Graphics.PopViewMatrix();
+                ALDARO_Game.Manager_Graphics.PopViewMatrix();
             }
         }
 
@@ -606,8 +606,8 @@ namespace ALDARO.Screens
 
         private bool CaptureScreen()
         {
-            var graphics = STK1_Game.Manager_Graphics;
-            var platform = STK1_Game.Manager_Platform;
+            var graphics = ALDARO_Game.Manager_Graphics;
+            var platform = ALDARO_Game.Manager_Platform;
 
             // need to use scaled screen region (always want to capture at best possible resolution)
             var region = platform.GetScaledScreenRegion(PortraitRect);
@@ -639,7 +639,7 @@ namespace ALDARO.Screens
             // Only one capture can be queued at a time; the flag is cleared when the capture runs.
             if (!_screenTargetPending)
             {
-                STK1_Game.Manager_RenderTarget.PushDelegate(CaptureScreen, 5);
+                ALDARO_Game.Manager_RenderTarget.PushDelegate(CaptureScreen, 5);
                 _screenTargetPending = true;
             }
         }

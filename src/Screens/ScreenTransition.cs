@@ -24,7 +24,7 @@ namespace ALDARO.Screens
         protected ScreenTransition(LayoutScreen from, string to, TransitionFrozen toFreeze)
         {
             From = from;
-            To = (LayoutScreen)STK1_Game.Manager_Screen.GetScreen(to);
+            To = (LayoutScreen)ALDARO_Game.Manager_Screen.GetScreen(to);
             ToFreeze = toFreeze;
         }
 

@@ -2,7 +2,6 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -181,7 +180,7 @@ namespace ALDARO.Screens
         {
             if (!CaptionBox.StaticLoaded)
             {
-                ContentManager Content = STK1_Game.ResourceContexts[RC.Default].Content;
+                ContentManager Content = ALDARO_Game.ResourceContexts[RC.Default].Content;
                 CaptionBox.CB_Font = Content.Load<SpriteFont>("Fonts/SPF_ToolTip");
                 CaptionBox.CB_BackgroundTexture = Content.Load<Texture2D>("Textures/System/TEX_Caption");
                 CaptionBox.StaticLoaded = true;

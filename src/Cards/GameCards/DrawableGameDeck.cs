@@ -56,7 +56,7 @@ namespace ALDARO.Cards.GameCards
         /// </summary>
         public void PauseRenderTarget()
         {
-            STK1_Game.Manager_Console.WriteLine("STK1", "Pausing Drawable Game Deck");
+            ALDARO_Game.Manager_Console.WriteLine("STK1", "Pausing Drawable Game Deck");
             if (_renderTarget != null)
             {
                 _renderTarget.Dispose();
@@ -66,8 +66,8 @@ namespace ALDARO.Cards.GameCards
 
         public void ResetRenderTarget()
         {
-            STK1_Game.Manager_Console.WriteLine("STK1", "Resetting Drawable Game Deck");
-            STK1_Game.Manager_RenderTarget.PushDelegate(RenderTexture, 4);
+            ALDARO_Game.Manager_Console.WriteLine("STK1", "Resetting Drawable Game Deck");
+            ALDARO_Game.Manager_RenderTarget.PushDelegate(RenderTexture, 4);
         }
 
         private static Rectangle _destBackground = new Rectangle(0, 0, 480, 660);
@@ -118,7 +118,7 @@ namespace ALDARO.Cards.GameCards
             // render. Texture is null in that case anyway.
             if (_oldCount != _count)
             {
-                STK1_Game.Manager_RenderTarget.PushDelegate(RenderTexture, 4);
+                ALDARO_Game.Manager_RenderTarget.PushDelegate(RenderTexture, 4);
             }
         }
 
@@ -134,8 +134,8 @@ namespace ALDARO.Cards.GameCards
 
         private bool RenderTexture()
         {
-            STK1_Game.Manager_Console.WriteLine("STK1", "Rendering Drawable Game Deck");
-            var graphics = STK1_Game.Manager_Graphics;
+            ALDARO_Game.Manager_Console.WriteLine("STK1", "Rendering Drawable Game Deck");
+            var graphics = ALDARO_Game.Manager_Graphics;
 
             // render to given texture
             if (_renderTarget == null)
@@ -144,20 +144,20 @@ namespace ALDARO.Cards.GameCards
                 _renderTarget = new RenderTarget2D(graphics.Device,
                                                         480, 660,
                                                         false,
-                                                        STK1_Game.Manager_Platform.ValidRTSurfaceFormat_NoAlpha,
+                                                        ALDARO_Game.Manager_Platform.ValidRTSurfaceFormat_NoAlpha,
                                                         (DepthFormat)(-1));
             }
 
             graphics.Device.SetRenderTarget(_renderTarget);
             graphics.Device.Clear(Color.Black);
 
-            STK1_Game.Manager_Graphics.BeginSpriteBatch(false);
+            ALDARO_Game.Manager_Graphics.BeginSpriteBatch(false);
             graphics.Sprite.Draw(_background, _destBackground, Color.White);
             graphics.Sprite.Draw(_iconSheet, _originIcon, _sourceIcons[_icon], Color.White);
             // "D2" pads to at least two digits: 7 gives "07", and 120 stays "120". The text is
             // drawn at twice the font size.
             graphics.Sprite.DrawString(_featureFont, _count.ToString("D2"), _originNumber, Color.White, 0f, Vector2.Zero, 2f, SpriteEffects.None, 0f);
-            STK1_Game.Manager_Graphics.EndSpriteBatch();
+            ALDARO_Game.Manager_Graphics.EndSpriteBatch();
 
             // Sets the back buffer as the render target again so later drawing doesn't land in
             // this texture.

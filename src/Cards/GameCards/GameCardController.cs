@@ -1,4 +1,3 @@
-using ALDARO.Graphics.RenderTarget;
 
 namespace ALDARO.Cards.GameCards
 {

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ALDARO.FileTypes.Components;
 using ALDARO.FileTypes.Cards;
 using ALDARO.GameLogic.DuelActions;
 using Microsoft.Xna.Framework;
-using ALDARO.Graphics.Animators;
-using STK1.GUI;
 using ALDARO.GameLogic;
 
 namespace ALDARO.Cards.GameCards
@@ -142,7 +139,7 @@ namespace ALDARO.Cards.GameCards
         public IComparer<GameCardModel> EffectTargetPriorityComparer;
 		#endregion
         
-        public Duel CurrentDuel { get { return STK1_Game.Manager_Campaign.CurrentDuel; } }
+        public Duel CurrentDuel { get { return ALDARO_Game.Manager_Campaign.CurrentDuel; } }
         
         // Constructor
         public GameCardModel() : base()

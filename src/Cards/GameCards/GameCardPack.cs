@@ -60,8 +60,8 @@ namespace ALDARO.Cards.GameCards
         {
             // The pack's card set is loaded first so that Hero can be built from it. The built
             // card then points back to this pack.
-            STK1_Game.Manager_Card.LoadCardSet(CardSet);
-            var card = STK1_Game.Manager_Card.BuildCard(Hero, context);
+            ALDARO_Game.Manager_Card.LoadCardSet(CardSet);
+            var card = ALDARO_Game.Manager_Card.BuildCard(Hero, context);
             card.Pack = this;
             return card;
         }

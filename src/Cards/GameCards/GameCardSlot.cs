@@ -199,7 +199,7 @@ namespace ALDARO.Cards.GameCards
         /// <param name="gcm">Card to be drawn</param>
         public void Draw(GameCardModel gcm)
         {
-            var shader = STK1_Game.Manager_Graphics;
+            var shader = ALDARO_Game.Manager_Graphics;
             // Each child pushes one spread offset, so the stack fans out one step further per
             // child.
             var childcount = gcm.Children.Count;
@@ -295,7 +295,7 @@ namespace ALDARO.Cards.GameCards
         /// <param name="deck">Deck of cards</param>
         public void Draw(DrawableGameDeck deck)
         {
-            var shader = STK1_Game.Manager_Graphics;
+            var shader = ALDARO_Game.Manager_Graphics;
 
             // Transform world by rotation
             shader.TransformWorldMatrix(Matrix.CreateRotationZ(Rotation));
@@ -326,7 +326,7 @@ namespace ALDARO.Cards.GameCards
         /// </summary>
         public void DrawValidMarker()
         {
-            var shader = STK1_Game.Manager_Graphics;
+            var shader = ALDARO_Game.Manager_Graphics;
 
             // Transform world by position
             shader.TransformWorldMatrix((Matrix.CreateTranslation(Position)));
@@ -346,7 +346,7 @@ namespace ALDARO.Cards.GameCards
         /// </summary>
         public void DrawActiveMarker()
         {
-            var shader = STK1_Game.Manager_Graphics;
+            var shader = ALDARO_Game.Manager_Graphics;
 
             // Transform world by position
             shader.TransformWorldMatrix((Matrix.CreateTranslation(Position)));

@@ -8,7 +8,7 @@ namespace ALDARO.Cards.GameCards
     public class GameCardTrait
     {
         // Current duel
-        protected Duel CurrentDuel { get { return STK1_Game.Manager_Campaign.CurrentDuel; } }
+        protected Duel CurrentDuel { get { return ALDARO_Game.Manager_Campaign.CurrentDuel; } }
 
         // Name of the trait
         private string _name = "Uninitialised";

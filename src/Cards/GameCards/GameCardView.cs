@@ -7,10 +7,8 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Graphics.PackedVector;
 using Microsoft.Xna.Framework.Content;
 using ALDARO.GrabBag;
-using ALDARO.Screens.GUI;
 using ALDARO.Cards;
 using ALDARO.Graphics;
-using ALDARO.Cards.GameCards.LootPack;
 
 namespace ALDARO.Cards.GameCards
 {
@@ -205,7 +203,7 @@ namespace ALDARO.Cards.GameCards
         {
             Subject = (GameCardModel)(model);
 
-            STK1_Game.Manager_Console.WriteLine("STK1", string.Format("Card \"{0}\" updated {1} time(s)", Subject.Name, updates += 1));
+            ALDARO_Game.Manager_Console.WriteLine("STK1", string.Format("Card \"{0}\" updated {1} time(s)", Subject.Name, updates += 1));
 
             // Handle updates
             LazyObserver.SubjectUpdateState state = Updates[model];
@@ -219,12 +217,12 @@ namespace ALDARO.Cards.GameCards
             {
                 // During a duel the cleanup is queued through the duel instead of running straight
                 // away.
-                if (STK1_Game.Manager_Campaign.CurrentDuel != null)
-                    STK1_Game.Manager_Campaign.CurrentDuel.PostCleanUp(this);
+                if (ALDARO_Game.Manager_Campaign.CurrentDuel != null)
+                    ALDARO_Game.Manager_Campaign.CurrentDuel.PostCleanUp(this);
                 else
                     CleanUp();
 
-                STK1_Game.Manager_Console.WriteLine("STK1", string.Format("Resetting card target {0}", Subject.Name));
+                ALDARO_Game.Manager_Console.WriteLine("STK1", string.Format("Resetting card target {0}", Subject.Name));
 
                 // The base target for this Name is only built and rendered once. Later views with
                 // the same Name reuse it.
@@ -254,7 +252,7 @@ namespace ALDARO.Cards.GameCards
                             ResetTarget(true);
                             PostRenderRequest(true);
 
-                            STK1_Game.Manager_Console.WriteLine("STK1", string.Format("Generic base target update {0}", Subject.Name));
+                            ALDARO_Game.Manager_Console.WriteLine("STK1", string.Format("Generic base target update {0}", Subject.Name));
                         }
 
                         // A prior reset or pause may have cleared the dictionary, so the lookup
@@ -267,7 +265,7 @@ namespace ALDARO.Cards.GameCards
                     {
                         LoadContent();
                         PostRenderRequest(false);
-                        STK1_Game.Manager_Console.WriteLine("STK1", string.Format("Generic non-base update {0}", Subject.Name));
+                        ALDARO_Game.Manager_Console.WriteLine("STK1", string.Format("Generic non-base update {0}", Subject.Name));
                     }
                 }
 
@@ -282,7 +280,7 @@ namespace ALDARO.Cards.GameCards
                     UnloadContent();
                     LoadContent();
 
-                    STK1_Game.Manager_Console.WriteLine("STK1", string.Format("Updating card value {0}", Subject.Name));
+                    ALDARO_Game.Manager_Console.WriteLine("STK1", string.Format("Updating card value {0}", Subject.Name));
 
                     PostRenderRequest(false);
                 }
@@ -320,7 +318,7 @@ namespace ALDARO.Cards.GameCards
                 }
             }
 
-            STK1_Game.Manager_Console.WriteLine("STK1", string.Format("Card subscribers > 0: {0}", Subject.Name));
+            ALDARO_Game.Manager_Console.WriteLine("STK1", string.Format("Card subscribers > 0: {0}", Subject.Name));
         }
 
         protected override void OnNoSubscribers()
@@ -329,8 +327,8 @@ namespace ALDARO.Cards.GameCards
             // shared target drops this ID.
             if (IsLoaded) UnloadContent();
 
-            if (STK1_Game.Manager_Campaign.CurrentDuel != null) 
-                STK1_Game.Manager_Campaign.CurrentDuel.PostCleanUp(this);
+            if (ALDARO_Game.Manager_Campaign.CurrentDuel != null) 
+                ALDARO_Game.Manager_Campaign.CurrentDuel.PostCleanUp(this);
             else
                 CleanUp();
 
@@ -340,7 +338,7 @@ namespace ALDARO.Cards.GameCards
                 cardTarget.UnSubscribe(Subject);
             }
 
-            STK1_Game.Manager_Console.WriteLine("STK1", string.Format("Card subscribers == 0: {0}", Subject.Name));
+            ALDARO_Game.Manager_Console.WriteLine("STK1", string.Format("Card subscribers == 0: {0}", Subject.Name));
 
             base.OnNoSubscribers();
         }
@@ -351,7 +349,7 @@ namespace ALDARO.Cards.GameCards
         {
             get
             {
-                return STK1_Game.Manager_RenderTarget;
+                return ALDARO_Game.Manager_RenderTarget;
             }
         }
 
@@ -384,7 +382,7 @@ namespace ALDARO.Cards.GameCards
             }
 
             if (tex != null)
-                STK1_Game.Manager_Graphics.Sprite.Draw(tex, scaled, source, colour);
+                ALDARO_Game.Manager_Graphics.Sprite.Draw(tex, scaled, source, colour);
         }
 
         /// <summary>
@@ -408,7 +406,7 @@ namespace ALDARO.Cards.GameCards
         protected void DrawSprite(Texture2D tex, Vector2 origin, Rectangle? sourceRectangle, Color colour)
         {
             if (tex != null)
-                STK1_Game.Manager_Graphics.Sprite.Draw(tex, origin * DrawScale, sourceRectangle, colour, 0f, Vector2.Zero, DrawScale, SpriteEffects.None, 0f);
+                ALDARO_Game.Manager_Graphics.Sprite.Draw(tex, origin * DrawScale, sourceRectangle, colour, 0f, Vector2.Zero, DrawScale, SpriteEffects.None, 0f);
         }
 
         /// <summary>
@@ -421,12 +419,12 @@ namespace ALDARO.Cards.GameCards
         protected void DrawString(SpriteFont font, string text, Vector2 origin, Color colour)
         {
             if (font != null)
-                STK1_Game.Manager_Graphics.Sprite.DrawString(font, text, origin * DrawScale, colour, 0f, Vector2.Zero, DrawScale, SpriteEffects.None, 0f);
+                ALDARO_Game.Manager_Graphics.Sprite.DrawString(font, text, origin * DrawScale, colour, 0f, Vector2.Zero, DrawScale, SpriteEffects.None, 0f);
         }
 
         public void CleanUp()
         {
-            STK1_Game.Manager_Console.WriteLine("STK1", string.Format("Cleaning up card: {0}", Subject.Name));
+            ALDARO_Game.Manager_Console.WriteLine("STK1", string.Format("Cleaning up card: {0}", Subject.Name));
 
             if (IsLoaded)
                 UnloadContent();
@@ -496,7 +494,7 @@ namespace ALDARO.Cards.GameCards
                     {
                         UnloadContent();
                         Subject.PostUpdate(); // repost just incase the target was starting to load
-                        STK1_Game.Manager_Console.WriteLine("STK1", string.Format("Base card target not valid {0}", Subject.Name));
+                        ALDARO_Game.Manager_Console.WriteLine("STK1", string.Format("Base card target not valid {0}", Subject.Name));
                         return TextureBackground;
                     }
                     else
@@ -508,7 +506,7 @@ namespace ALDARO.Cards.GameCards
                     {
                         UnloadContent();
                         Subject.PostUpdate(); // repost just incase the target was starting to load
-                        STK1_Game.Manager_Console.WriteLine("STK1", string.Format("Card target not valid {0}", Subject.Name));
+                        ALDARO_Game.Manager_Console.WriteLine("STK1", string.Format("Card target not valid {0}", Subject.Name));
                         return TextureBackground;
                     }
                     else
@@ -525,7 +523,7 @@ namespace ALDARO.Cards.GameCards
             {
                 // Divides by the screen transform scale so the final on-screen size matches the
                 // requested value, then rerenders.
-                _drawScale = value / STK1_Game.Manager_Graphics.ScreenTransformScaleX;
+                _drawScale = value / ALDARO_Game.Manager_Graphics.ScreenTransformScaleX;
                 PostRenderRequest(true);
             }
         }
@@ -538,19 +536,19 @@ namespace ALDARO.Cards.GameCards
         {
             if (BaseCards == null) return;
 
-            STK1_Game.Manager_Console.WriteLine("STK1", string.Format("Resetting render target for {0}", Subject.Name));
-            GraphicsDevice device = STK1_Game.Manager_Graphics.Device;
+            ALDARO_Game.Manager_Console.WriteLine("STK1", string.Format("Resetting render target for {0}", Subject.Name));
+            GraphicsDevice device = ALDARO_Game.Manager_Graphics.Device;
 
             Vector2 rtSize = new Vector2(FullSizeRect.Width, FullSizeRect.Height);
 
             if(!toBase && CardRenderTarget == null)
             {
-                CardRenderTarget = new RenderTarget2D(device, (int)rtSize.X, (int)rtSize.Y, false, STK1_Game.Manager_Platform.ValidRTSurfaceFormat_NoAlpha, DepthFormat.None);
+                CardRenderTarget = new RenderTarget2D(device, (int)rtSize.X, (int)rtSize.Y, false, ALDARO_Game.Manager_Platform.ValidRTSurfaceFormat_NoAlpha, DepthFormat.None);
             }
             else if(toBase && !BaseCards.ContainsKey(Subject.Name))
             {
                 RenderTarget2D newBaseTarget = new RenderTarget2D(device, (int)rtSize.X, (int)rtSize.Y, false,
-                                                                  STK1_Game.Manager_Platform.ValidRTSurfaceFormat_NoAlpha, DepthFormat.None);
+                                                                  ALDARO_Game.Manager_Platform.ValidRTSurfaceFormat_NoAlpha, DepthFormat.None);
 
                 BaseCards.Add(Subject.Name, new BaseCard(newBaseTarget));
             }
@@ -564,7 +562,7 @@ namespace ALDARO.Cards.GameCards
                 {
                     newBaseTarget.Dispose();
                     newBaseTarget = new RenderTarget2D(device, (int)rtSize.X, (int)rtSize.Y, false,
-                                                       STK1_Game.Manager_Platform.ValidRTSurfaceFormat_NoAlpha, DepthFormat.None);
+                                                       ALDARO_Game.Manager_Platform.ValidRTSurfaceFormat_NoAlpha, DepthFormat.None);
                     BaseCards[Subject.Name].Target = newBaseTarget;
                 }
             }
@@ -573,7 +571,7 @@ namespace ALDARO.Cards.GameCards
                 if(CardRenderTarget.Width != (int)rtSize.X && CardRenderTarget.Height != (int)rtSize.Y)
                 {
                     CardRenderTarget.Dispose();
-                    CardRenderTarget = new RenderTarget2D(device, (int)rtSize.X, (int)rtSize.Y, false, STK1_Game.Manager_Platform.ValidRTSurfaceFormat_NoAlpha, DepthFormat.None);
+                    CardRenderTarget = new RenderTarget2D(device, (int)rtSize.X, (int)rtSize.Y, false, ALDARO_Game.Manager_Platform.ValidRTSurfaceFormat_NoAlpha, DepthFormat.None);
                 }
             }
         }
@@ -584,7 +582,7 @@ namespace ALDARO.Cards.GameCards
             // never render.
             if (Subscribers > 0 && !RenderPending)
             {
-                STK1_Game.Manager_Console.WriteLine("STK1", string.Format("Posting render request {0} base: {1}", Subject.Name, toBase));
+                ALDARO_Game.Manager_Console.WriteLine("STK1", string.Format("Posting render request {0} base: {1}", Subject.Name, toBase));
 
                 if(toBase)
                     CardTargetRenderer.PushDelegate(new STK1Manager_RenderTarget.RenderDelegate(RenderToBaseTexture), 3);
@@ -598,9 +596,9 @@ namespace ALDARO.Cards.GameCards
         bool RenderPending = false;
         bool RenderToTexture()
         {
-            STK1Manager_Graphics graphics = STK1_Game.Manager_Graphics;
+            STK1Manager_Graphics graphics = ALDARO_Game.Manager_Graphics;
 
-            STK1_Game.Manager_Console.WriteLine("STK1", string.Format("Rendering to target {0}", Subject.Name));
+            ALDARO_Game.Manager_Console.WriteLine("STK1", string.Format("Rendering to target {0}", Subject.Name));
 
             bool renderHappened = true;
             // When content is incomplete, it loads and still draws, but reports failure and
@@ -633,9 +631,9 @@ namespace ALDARO.Cards.GameCards
 
         bool RenderToBaseTexture()
         {
-            STK1Manager_Graphics graphics = STK1_Game.Manager_Graphics;
+            STK1Manager_Graphics graphics = ALDARO_Game.Manager_Graphics;
 
-            STK1_Game.Manager_Console.WriteLine("STK1", string.Format("Rendering to base target {0}", Subject.Name));
+            ALDARO_Game.Manager_Console.WriteLine("STK1", string.Format("Rendering to base target {0}", Subject.Name));
 
             bool renderHappened = true;
             if (!FullyLoaded())
@@ -675,7 +673,7 @@ namespace ALDARO.Cards.GameCards
             {
                 foreach (var de in BaseCards.ToArray())
                 {
-                    STK1_Game.Manager_Console.WriteLine("STK1", string.Format("Destroying base target {0}", de.Key));
+                    ALDARO_Game.Manager_Console.WriteLine("STK1", string.Format("Destroying base target {0}", de.Key));
 
                     de.Value.Target.Dispose();
                     de.Value.Target = null;
@@ -687,7 +685,7 @@ namespace ALDARO.Cards.GameCards
 
             if (CardRenderTarget != null)
             {
-                STK1_Game.Manager_Console.WriteLine("STK1", string.Format("Destroying card target {0}", Subject.Name));
+                ALDARO_Game.Manager_Console.WriteLine("STK1", string.Format("Destroying card target {0}", Subject.Name));
 
                 CardRenderTarget.Dispose();
                 CardRenderTarget = null;
@@ -698,7 +696,7 @@ namespace ALDARO.Cards.GameCards
 
         public override void ResetRenderTargets()
         {
-            STK1_Game.Manager_Console.WriteLine("STK1", string.Format("Rebuilding card target {0}", Subject.Name));
+            ALDARO_Game.Manager_Console.WriteLine("STK1", string.Format("Rebuilding card target {0}", Subject.Name));
 
             Card.Model.PostUpdate();
 
@@ -740,7 +738,7 @@ namespace ALDARO.Cards.GameCards
 
             if (Subject == null) Subject = (GameCardModel)Card.Model;
 
-            STK1_Game.Manager_Console.WriteLine("STK1", string.Format("Loading card resources {0}", Subject.Name));
+            ALDARO_Game.Manager_Console.WriteLine("STK1", string.Format("Loading card resources {0}", Subject.Name));
 
             // Setup Resource Context
             ResContext.Acquire();
@@ -751,7 +749,7 @@ namespace ALDARO.Cards.GameCards
                 TextureUnloaded = Content.Load<Texture2D>("Textures/Cards/MenuCards/TEX_MenuImage");
             
             // Illustration Res Context
-            ResourceContext illustratedContext = STK1_Game.ResourceContexts[RC.Illustrations];
+            ResourceContext illustratedContext = ALDARO_Game.ResourceContexts[RC.Illustrations];
             illustratedContext.Acquire();
                 TextureIllustration = illustratedContext.Content.Load<Texture2D>(Subject.IllustrationTexture);
 
@@ -858,7 +856,7 @@ namespace ALDARO.Cards.GameCards
 
         protected sealed override void Unload()
         {
-            STK1_Game.Manager_Console.WriteLine("STK1", string.Format("Unloading card {0}", Subject.Name));
+            ALDARO_Game.Manager_Console.WriteLine("STK1", string.Format("Unloading card {0}", Subject.Name));
 
             UnloadContentLight();
 
@@ -880,19 +878,19 @@ namespace ALDARO.Cards.GameCards
                 IsLoaded = false;
                 // Counts loaded cards. Guarding with IsLoaded keeps the decrement to once for each
                 // load.
-                STK1_Game.Manager_Card.NumLoadedCards--;
+                ALDARO_Game.Manager_Card.NumLoadedCards--;
             }
         }
 
         protected virtual void UnloadLight()
         {
-            STK1_Game.Manager_Console.WriteLine("STK1", string.Format("Unloading card content {0}", Subject.Name));
+            ALDARO_Game.Manager_Console.WriteLine("STK1", string.Format("Unloading card content {0}", Subject.Name));
 
             // Resource Context
             ResContext.Release();
 
             // Illustration Resource
-            STK1_Game.ResourceContexts[RC.Illustrations].Release();
+            ALDARO_Game.ResourceContexts[RC.Illustrations].Release();
             TextureIllustration = null;
 
             _iconTexture = null;
@@ -958,7 +956,7 @@ namespace ALDARO.Cards.GameCards
 
             if (!isFullyLoaded)
             {
-                STK1_Game.Manager_Console.WriteLine("STK1", string.Format("Card not fully loaded {0}", Subject.Name));
+                ALDARO_Game.Manager_Console.WriteLine("STK1", string.Format("Card not fully loaded {0}", Subject.Name));
             }
 
             return isFullyLoaded;
@@ -1021,12 +1019,12 @@ namespace ALDARO.Cards.GameCards
         {
             if (Subject == null) Subject = (GameCardModel)Card.Model;
 
-            STK1_Game.Manager_Graphics.Device.Clear(Color.Black);
-            STK1_Game.Manager_Graphics.BeginSpriteBatch(false);
+            ALDARO_Game.Manager_Graphics.Device.Clear(Color.Black);
+            ALDARO_Game.Manager_Graphics.BeginSpriteBatch(false);
 
             RenderCardElements();
 
-            STK1_Game.Manager_Graphics.EndSpriteBatch();
+            ALDARO_Game.Manager_Graphics.EndSpriteBatch();
         }
 
         protected virtual void RenderCardElements()

@@ -7,7 +7,7 @@ namespace ALDARO.Cards.LocationCards
             // The model must be a LocationCardModel; any other model type makes the cast throw.
             var location_model = (LocationCardModel)Card.Model;
 
-            STK1_Game.Manager_Campaign.StartDuel(location_model.Location);
+            ALDARO_Game.Manager_Campaign.StartDuel(location_model.Location);
 
             base.OnSelect();
         }

@@ -144,11 +144,11 @@ namespace ALDARO.Cards.LocationCards
 
         protected override void RenderCardTexture()
         {
-            STK1Manager_Graphics mgrGraphics = STK1_Game.Manager_Graphics;
+            STK1Manager_Graphics mgrGraphics = ALDARO_Game.Manager_Graphics;
 
             mgrGraphics.Device.Clear(Color.Black);
 
-            STK1_Game.Manager_Graphics.BeginSpriteBatch();
+            ALDARO_Game.Manager_Graphics.BeginSpriteBatch(false);
 
             DrawSprite(TextureBackground, FullSizeRect, Color.White);
 
@@ -166,7 +166,7 @@ namespace ALDARO.Cards.LocationCards
                 DrawSprite(TextureInvalid, FullSizeRect, Color.White);
             }
 
-            STK1_Game.Manager_Graphics.EndSpriteBatch();
+            ALDARO_Game.Manager_Graphics.EndSpriteBatch();
 
             base.RenderCardTexture();
         }

@@ -8,7 +8,7 @@ namespace ALDARO.Cards.MenuCards
         {
             get
             {
-                return STK1_Game.Manager_Audio;
+                return ALDARO_Game.Manager_Audio;
             }
         }
 
@@ -17,7 +17,7 @@ namespace ALDARO.Cards.MenuCards
             var menu_model = (MenuCardModel)Card.Model;
 
             // The named screen must be a LayoutScreen; any other screen type makes the cast throw.
-            var TargetScreen = (LayoutScreen)STK1_Game.Manager_Screen.GetScreen(menu_model.MenuScreen);
+            var TargetScreen = (LayoutScreen)ALDARO_Game.Manager_Screen.GetScreen(menu_model.MenuScreen);
 
             // The transition starts before the sound plays and before base selection handling
             // runs.

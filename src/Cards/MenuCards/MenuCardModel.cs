@@ -47,7 +47,7 @@ namespace ALDARO.Cards.MenuCards
             }
         }
 
-        public override void Populate(Card card_file)
+        public override void Populate(FileTypes.Cards.Card card_file)
         {
             // The card file must be a MenuCard, or the cast throws.
             var menu_file = (MenuCard)card_file;

@@ -117,13 +117,13 @@ namespace ALDARO.Cards.MenuCards
         /// </summary>
         protected sealed override void RenderCardTexture()
         {
-            STK1_Game.Manager_Graphics.Device.Clear(Color.Black);
+            ALDARO_Game.Manager_Graphics.Device.Clear(Color.Black);
 
-            STK1_Game.Manager_Graphics.BeginSpriteBatch();
+            ALDARO_Game.Manager_Graphics.BeginSpriteBatch(false);
 
             RenderCardElements();
 
-            STK1_Game.Manager_Graphics.EndSpriteBatch();
+            ALDARO_Game.Manager_Graphics.EndSpriteBatch();
 
             base.RenderCardTexture();
         }

@@ -17,7 +17,7 @@ namespace ALDARO.Cards.TriggerCards
             }
         }
 
-        public override void Populate(Card card_file)
+        public override void Populate(FileTypes.Cards.Card card_file)
         {
             var trigger_file = (TriggerCard)card_file;
 

@@ -38,8 +38,8 @@ namespace ALDARO.GameLogic.DuelActions
             SlotTo.Animation = AnimTrack.Replace;
             SlotTo.TimeSegment = TimeSegment;
             
-            STK1_Game.Manager_Console.WriteLine("STK1", string.Format("Attaching {0} to {1}", Source.Name, Destination.Name));
-            STK1_Game.Manager_Debug.GameStateInfo["TargetedCard"] = Destination.Name;
+            ALDARO_Game.Manager_Console.WriteLine("STK1", string.Format("Attaching {0} to {1}", Source.Name, Destination.Name));
+            ALDARO_Game.Manager_Debug.GameStateInfo["TargetedCard"] = Destination.Name;
 
 			base.OnStart();
 		}
@@ -92,7 +92,7 @@ namespace ALDARO.GameLogic.DuelActions
 			Source.OnPlace(Destination);
 
             // Play some sound!
-			STK1_Game.Manager_Audio.PlayEffect("SFX_card_flip");
+			ALDARO_Game.Manager_Audio.PlayEffect("SFX_card_flip");
 		}
 
 		protected override void OnComplete()
@@ -105,7 +105,7 @@ namespace ALDARO.GameLogic.DuelActions
 			SlotTo.Animation = AnimTrack.Idle;
 			SlotTo.TimeSegment = null;
 			
-            STK1_Game.Manager_Debug.GameStateInfo["TargetedCard"] = "None";
+            ALDARO_Game.Manager_Debug.GameStateInfo["TargetedCard"] = "None";
 
 			base.OnComplete(); 
 		}

@@ -39,9 +39,9 @@ namespace ALDARO.GameLogic.DuelActions
 			scr.AttackerName = AttackerName;
 			lyt.UpdateCaptions();
 			
-            STK1_Game.Manager_Console.WriteLine("STK1", string.Format("{0} attacks {1}", Fight.Attacker.Name, Fight.Defender.Name));
+            ALDARO_Game.Manager_Console.WriteLine("STK1", string.Format("{0} attacks {1}", Fight.Attacker.Name, Fight.Defender.Name));
 			ScreenManager.Layout.TriggerTransition("Attack");
-            STK1_Game.Manager_Debug.GameStateInfo["TargetedCard"] = Fight.Defender.Name;
+            ALDARO_Game.Manager_Debug.GameStateInfo["TargetedCard"] = Fight.Defender.Name;
 
 			base.OnStart();
 		}
@@ -63,7 +63,7 @@ namespace ALDARO.GameLogic.DuelActions
 
 		protected override void OnComplete()
 		{ 
-            STK1_Game.Manager_Debug.GameStateInfo["TargetedCard"] = "None";
+            ALDARO_Game.Manager_Debug.GameStateInfo["TargetedCard"] = "None";
 			base.OnComplete(); 
 		}
 	}

@@ -19,11 +19,11 @@ namespace ALDARO.GameLogic.DuelActions
 		
 		protected override void OnStart()
 		{
-			STK1_Game.Manager_Debug.GameStateInfo["TargetedCard"] = Victim.Name;
+			ALDARO_Game.Manager_Debug.GameStateInfo["TargetedCard"] = Victim.Name;
 		
 			Slot = Victim.CurrentSlot;
 	
-			STK1_Game.Manager_Console.WriteLine("STK1", string.Format("{0} is destroyed", Victim.Name));
+			ALDARO_Game.Manager_Console.WriteLine("STK1", string.Format("{0} is destroyed", Victim.Name));
 			
 			// A victim not in a slot skips the segment; Slot stays null so OnComplete leaves slots
 			// alone.
@@ -74,7 +74,7 @@ namespace ALDARO.GameLogic.DuelActions
 				Slot.TimeSegment = null;
 			}
 			
-            STK1_Game.Manager_Debug.GameStateInfo["TargetedCard"] = "None";
+            ALDARO_Game.Manager_Debug.GameStateInfo["TargetedCard"] = "None";
 
 			base.OnComplete(); 
 		}

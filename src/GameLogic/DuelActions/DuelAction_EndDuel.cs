@@ -19,7 +19,7 @@ namespace ALDARO.GameLogic.DuelActions
             // queued.
             CurrentDuel.Outcome = Outcome;
 
-            STK1_Game.Manager_Console.WriteLine(
+            ALDARO_Game.Manager_Console.WriteLine(
                 "STK1",
                 String.Format("Duel ends. Outcome: {0}", Outcome.ToString())
             );

@@ -17,7 +17,7 @@ namespace ALDARO.GameLogic.DuelActions
 
         protected override void OnStart()
         {
-            STK1_Game.Manager_Console.WriteLine(
+            ALDARO_Game.Manager_Console.WriteLine(
                 "STK1",
                 String.Format("{0} attacks player", Enemy.Name)
             );

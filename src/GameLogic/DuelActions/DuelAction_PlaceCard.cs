@@ -27,12 +27,12 @@ namespace ALDARO.GameLogic.DuelActions
             Slot.Animation = AnimTrack.Replace;
             Slot.TimeSegment = TimeSegment;
 
-            STK1_Game.Manager_Console.WriteLine(
+            ALDARO_Game.Manager_Console.WriteLine(
                 "STK1",
                 String.Format("{0} is placed over {1}", Source.Name, Destination.Name)
             );
 
-            STK1_Game.Manager_Debug.GameStateInfo["TargetedCard"] = Destination.Name;
+            ALDARO_Game.Manager_Debug.GameStateInfo["TargetedCard"] = Destination.Name;
 
             base.OnStart();
         }
@@ -40,7 +40,7 @@ namespace ALDARO.GameLogic.DuelActions
         private void Place()
         {
             Source.OnPlace(Destination);
-            STK1_Game.Manager_Audio.PlayEffect("SFX_card_flip");
+            ALDARO_Game.Manager_Audio.PlayEffect("SFX_card_flip");
         }
 
         protected override void OnComplete()
@@ -48,7 +48,7 @@ namespace ALDARO.GameLogic.DuelActions
             Slot.Animation = AnimTrack.Idle;
             Slot.TimeSegment = null;
 
-            STK1_Game.Manager_Debug.GameStateInfo["TargetedCard"] = "None";
+            ALDARO_Game.Manager_Debug.GameStateInfo["TargetedCard"] = "None";
 
             base.OnComplete();
         }

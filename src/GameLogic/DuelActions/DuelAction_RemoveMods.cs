@@ -27,12 +27,12 @@ namespace ALDARO.GameLogic.DuelActions
             Slot.Animation = AnimTrack.Replace;
             Slot.TimeSegment = TimeSegment;
 
-            STK1_Game.Manager_Console.WriteLine(
+            ALDARO_Game.Manager_Console.WriteLine(
                 "STK1",
                 String.Format("Modes removed from {0}", Card.Name)
             );
 
-            STK1_Game.Manager_Debug.GameStateInfo["TargetedCard"] = Card.Name;
+            ALDARO_Game.Manager_Debug.GameStateInfo["TargetedCard"] = Card.Name;
 
             base.OnStart();
         }
@@ -56,7 +56,7 @@ namespace ALDARO.GameLogic.DuelActions
             Slot.Animation = AnimTrack.Idle;
             Slot.TimeSegment = null;
 
-            STK1_Game.Manager_Debug.GameStateInfo["TargetedCard"] = "None";
+            ALDARO_Game.Manager_Debug.GameStateInfo["TargetedCard"] = "None";
 
             base.OnComplete();
         }

@@ -36,12 +36,12 @@ namespace ALDARO.GameLogic.DuelActions
             SlotTo.Animation = AnimTrack.Replace;
             SlotTo.TimeSegment = TimeSegment;
 
-            STK1_Game.Manager_Console.WriteLine(
+            ALDARO_Game.Manager_Console.WriteLine(
                 "STK1",
                 String.Format("{0} replaces {1}", From.Name, To.Name)
             );
 
-            STK1_Game.Manager_Debug.GameStateInfo["TargetedCard"] = To.Name;
+            ALDARO_Game.Manager_Debug.GameStateInfo["TargetedCard"] = To.Name;
 
             base.OnStart();
         }
@@ -91,7 +91,7 @@ namespace ALDARO.GameLogic.DuelActions
             SlotTo.Animation = AnimTrack.Idle;
             SlotTo.TimeSegment = null;
 
-            STK1_Game.Manager_Debug.GameStateInfo["TargetedCard"] = "None";
+            ALDARO_Game.Manager_Debug.GameStateInfo["TargetedCard"] = "None";
 
             base.OnComplete();
         }

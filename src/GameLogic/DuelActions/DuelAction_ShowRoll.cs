@@ -45,7 +45,7 @@ namespace ALDARO.GameLogic.DuelActions
             cs.LoadContent();
             cs.Enabled = true;
 
-            STK1_Game.Manager_Console.WriteLine(
+            ALDARO_Game.Manager_Console.WriteLine(
                 "STK1",
                 String.Format("Rolling dice for {0}, success: {1}", RollSubject.Name, RollSuccess)
             );

@@ -21,9 +21,9 @@ namespace ALDARO.GameLogic.DuelActions
 
         protected override void OnStart()
         {
-            STK1_Game.Manager_Debug.GameStateInfo["TargetedCard"] = Target.Name;
+            ALDARO_Game.Manager_Debug.GameStateInfo["TargetedCard"] = Target.Name;
 
-            STK1_Game.Manager_Console.WriteLine(
+            ALDARO_Game.Manager_Console.WriteLine(
                 "STK1",
                 String.Format("Using {0} on {1}", Model.Name, Target.Name)
             );
@@ -41,7 +41,7 @@ namespace ALDARO.GameLogic.DuelActions
         /// </summary>
         protected override void OnComplete()
         {
-            STK1_Game.Manager_Debug.GameStateInfo["TargetedCard"] = "None";
+            ALDARO_Game.Manager_Debug.GameStateInfo["TargetedCard"] = "None";
 
             base.OnComplete();
         }

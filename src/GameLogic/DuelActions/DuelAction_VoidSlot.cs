@@ -26,12 +26,12 @@ namespace ALDARO.GameLogic.DuelActions
             Slot.Animation = AnimTrack.Replace;
             Slot.TimeSegment = TimeSegment;
 
-            STK1_Game.Manager_Console.WriteLine(
+            ALDARO_Game.Manager_Console.WriteLine(
                 "STK1",
                 String.Format("Voiding card {0}", Victim.Name)
             );
 
-            STK1_Game.Manager_Debug.GameStateInfo["TargetedCard"] = Victim.Name;
+            ALDARO_Game.Manager_Debug.GameStateInfo["TargetedCard"] = Victim.Name;
 
             base.OnStart();
         }
@@ -50,7 +50,7 @@ namespace ALDARO.GameLogic.DuelActions
             Slot.Animation = AnimTrack.Idle;
             Slot.TimeSegment = null;
 
-            STK1_Game.Manager_Debug.GameStateInfo["TargetedCard"] = "None";
+            ALDARO_Game.Manager_Debug.GameStateInfo["TargetedCard"] = "None";
 
             base.OnComplete();
         }

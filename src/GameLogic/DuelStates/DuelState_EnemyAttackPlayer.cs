@@ -5,9 +5,7 @@ using ALDARO.Screens.Templates;
 using ALDARO.Time;
 using ALDARO.Cards;
 using ALDARO.Cards.GameCards;
-using ALDARO.Cards.Script;
 using ALDARO.Cards.GameCards.GameCardTypes;
-using ALDARO.Cards.GameCards.DataBoxes;
 
 using ALDARO.GameLogic.DuelActions;
 using ALDARO.Screens.Transitions;
@@ -110,7 +108,7 @@ namespace ALDARO.GameLogic.DuelStates
 
             foreach (GameCardModel gc in CurrentDuel.ActiveCards)
             {
-                if (gc.CurrentSlot.Row == CardRow.Deploy
+                if (gc.CurrentSlot.Row == CardRow.EnemyDeploy
                     && gc.Faction == Faction.Enemy)
                 {
                     gc.OnTurnStart();

@@ -29,15 +29,15 @@ namespace ALDARO.GameLogic.DuelStates
             // With nothing drawn there is no draw screen to show.
             if (_numDrawn == 0) return;
 
-            LayoutScreen layoutScreen = (LayoutScreen)STK1_Game.Manager_Screen.GetScreen("DuelLayout_01");
+            LayoutScreen layoutScreen = (LayoutScreen)ALDARO_Game.Manager_Screen.GetScreen("DuelLayout_01");
 
             // The draw screen is only started from the main duel layout; otherwise the switch
             // stays pending until the layout matches.
-            if (STK1_Game.Manager_Screen.Layout == layoutScreen)
+            if (ALDARO_Game.Manager_Screen.Layout == layoutScreen)
             {
                 _completionTrigger.Reset();
 
-                ST_CardDrawScreen drawScreen = (ST_CardDrawScreen)STK1_Game.Manager_Screen.GetScreen("GameCardDraw_01");
+                ST_CardDrawScreen drawScreen = (ST_CardDrawScreen)ALDARO_Game.Manager_Screen.GetScreen("GameCardDraw_01");
                 drawScreen.Drawn = _drawn;
                 drawScreen.CompletionTrigger = _completionTrigger;
 

@@ -5,9 +5,7 @@ using ALDARO.Screens.Templates;
 using ALDARO.Time;
 using ALDARO.Cards;
 using ALDARO.Cards.GameCards;
-using ALDARO.Cards.Script;
 using ALDARO.Cards.GameCards.GameCardTypes;
-using ALDARO.Cards.GameCards.DataBoxes;
 using ALDARO.GameLogic.DuelActions;
 
 namespace ALDARO.GameLogic.DuelStates

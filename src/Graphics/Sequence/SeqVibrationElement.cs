@@ -29,8 +29,8 @@ namespace ALDARO.Graphics.Sequence
         {
             // The alternate sound is played only when vibration is off in settings, and only if
             // that audio element exists.
-            if (STK1_Game.Manager_Screen.STKGame.Settings.Vibrate)
-                STK1_Game.Manager_Platform.Vibrate(_duration);
+            if (ALDARO_Game.Manager_Screen.STKGame.Settings.Vibrate)
+                ALDARO_Game.Manager_Platform.Vibrate(_duration);
             else if (!string.IsNullOrEmpty(AlternateSound) && _sequence.ElementsAudio.ContainsKey(AlternateSound))
                 _sequence.ElementsAudio[AlternateSound].Trigger();
         }

@@ -395,7 +395,7 @@ namespace ALDARO.Screens.Shelter
 			// CreateScreen, not by the factory key it was registered under. Both "DevLayout_01"
 			// and "SplashLayout_01" are created in the Startup group above, so either branch
 			// points at an existing instance.
-			if (STK1_Game.Manager_Platform.ShowGameSplashScreen)
+			if (ALDARO_Game.Manager_Platform.ShowGameSplashScreen)
 			{
 				SetStartingLayout("DevLayout_01");
 			}

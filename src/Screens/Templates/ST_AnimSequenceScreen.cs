@@ -192,7 +192,7 @@ namespace ALDARO.Screens.Templates
 
                 if (_controlsState == ControlsState.Open)
                 {
-                    STK1_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
+                    ALDARO_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
 
                     // Only X is tested because the Y check was done against _boundaryOpen; edges
                     // are inclusive, so a tap at exactly X 120 toggles both play and fast-forward.
@@ -442,7 +442,7 @@ namespace ALDARO.Screens.Templates
             // Create and register a new animation Timeline if one doesn't already exist.
             if (_timeline == null)
             {
-                STK1Manager_Time timeManager = STK1_Game.Manager_Time;
+                STK1Manager_Time timeManager = ALDARO_Game.Manager_Time;
 
                 // The "AnimSequence" timeline is shared by name with the time manager; input
                 // handling later looks it up by that same key.
@@ -591,7 +591,7 @@ namespace ALDARO.Screens.Templates
                     bool insideBounds = HandleTap(input.Position);
                     if (!insideBounds && Blocking)
                     {
-                        STK1_Game.Manager_Time.Timelines["AnimSequence"].Current.Skip();
+                        ALDARO_Game.Manager_Time.Timelines["AnimSequence"].Current.Skip();
                     }
                     return true;
                 case InputSample.DoubleClick:
@@ -672,7 +672,7 @@ namespace ALDARO.Screens.Templates
         /// <param name="ads"></param>
         public override void UpdateLayout(bool ads)
         {
-            int appHeight = STK1_Game.Manager_Platform.VirtualScreenHeight;
+            int appHeight = ALDARO_Game.Manager_Platform.VirtualScreenHeight;
             // The game area is 800 high, or 720 with ads; e.g. an app height of 960 with no ads
             // gives a render offset and top band of 80.
             int gameHeight = 800;
@@ -696,7 +696,7 @@ namespace ALDARO.Screens.Templates
 
             if (appHeight > gameHeight)
             {
-                int widthBand = STK1_Game.Manager_Platform.VirtualScreenWidth;
+                int widthBand = ALDARO_Game.Manager_Platform.VirtualScreenWidth;
 
                 int heightBand = (appHeight - gameHeight) / 2;
 

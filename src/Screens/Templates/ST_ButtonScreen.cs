@@ -284,7 +284,7 @@ namespace ALDARO.Screens.Templates
                         {
                             if (b.Enabled && b.IsPointInBoundary(input.Position))
                             {
-                                STK1_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
+                                ALDARO_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
                                 // OnPress is called without a null check, so every enabled button
                                 // needs a press handler.
                                 b.OnPress();
@@ -314,7 +314,7 @@ namespace ALDARO.Screens.Templates
                             {
                                 if (b.Enabled && b.IsPointInBoundary(input.Position) && b.OnHold != null)
                                 {
-                                    STK1_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
+                                    ALDARO_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
                                     b.OnHold();
                                     if (HideOnPress)
                                     {

@@ -2,6 +2,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using ALDARO.Input;
+using ALDARO.GrabBag;
 
 namespace ALDARO.Screens.Templates
 {
@@ -137,8 +138,8 @@ namespace ALDARO.Screens.Templates
 
                     if (input.Position.IsPointInsideRectangle(rectangle))
                     {
-                        STK1_Game.Manager_Campaign.CurrentDuel.CancelAction();
-                        STK1_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
+                        ALDARO_Game.Manager_Campaign.CurrentDuel.CancelAction();
+                        ALDARO_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
                         area = true;
                     }
 
@@ -202,7 +203,7 @@ namespace ALDARO.Screens.Templates
 
         public override void UpdateLayout(bool ads)
         {
-            int appHeight = STK1_Game.Manager_Platform.VirtualScreenHeight;
+            int appHeight = ALDARO_Game.Manager_Platform.VirtualScreenHeight;
 
             // The Y position is set only here, so changing ButtonTop after a layout pass has no
             // effect until the next pass.

@@ -31,7 +31,7 @@ namespace ALDARO.Screens.Templates
             // result is used as it is.
             if (TargetName != null && TargetName != string.Empty)
             {
-                Screen targetScreen = STK1_Game.Manager_Screen.GetScreen(TargetName);
+                Screen targetScreen = ALDARO_Game.Manager_Screen.GetScreen(TargetName);
                 Texture2D screenCapture = targetScreen.ScreenCapture;
                 if (screenCapture != null)
                 {

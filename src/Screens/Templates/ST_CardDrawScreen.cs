@@ -9,7 +9,6 @@ using Microsoft.Xna.Framework.Graphics;
 using ALDARO.Cards;
 using ALDARO.GrabBag;
 using ALDARO.Graphics;
-using STK1.Framework;
 using ALDARO.Input;
 
 namespace ALDARO.Screens.Templates
@@ -207,22 +206,22 @@ namespace ALDARO.Screens.Templates
                 "Models/MDL_Card" );
 
         // Hold still track
-        CardModel.AddAnimationTrack( ( int ) CardAnimState.None, 0, 0 );
+        CardModel.AddAnimationTrack( CardAnimState.None, 0, 0 );
 
         // Idle track
-        CardModel.AddAnimationTrack( ( int ) CardAnimState.Idle, 60, 60 );
+        CardModel.AddAnimationTrack( CardAnimState.Idle, 60, 60 );
 
         // Left to middle
-        CardModel.AddAnimationTrack( ( int ) CardAnimState.EnterLeft, 0, 60 );
+        CardModel.AddAnimationTrack( CardAnimState.EnterLeft, 0, 60 );
 
         // Middle to right
-        CardModel.AddAnimationTrack( ( int ) CardAnimState.ExitRight, 60, 120 );
+        CardModel.AddAnimationTrack( CardAnimState.ExitRight, 60, 120 );
 
         // Right to middle
-        CardModel.AddAnimationTrack( ( int ) CardAnimState.EnterRight, 120, 180 );
+        CardModel.AddAnimationTrack( CardAnimState.EnterRight, 120, 180 );
 
         // Middle to left
-        CardModel.AddAnimationTrack( ( int ) CardAnimState.ExitLeft, 180, 240 );
+        CardModel.AddAnimationTrack( CardAnimState.ExitLeft, 180, 240 );
 
         _staticLoaded = true;
       }
@@ -284,7 +283,7 @@ namespace ALDARO.Screens.Templates
       {
         if (Counter == 0)
         {
-            STK1_Game.Manager_Audio.PlayEffect("SFX_deck_flick");
+            ALDARO_Game.Manager_Audio.PlayEffect("SFX_deck_flick");
         }
 
         // Iterate and advance
@@ -294,7 +293,7 @@ namespace ALDARO.Screens.Templates
           // with a step of 3 and a gap of 48 every card does, so each plays its flip sound once.
           if (r.AnimationFrameCounter == 0)
           {
-            STK1_Game.Manager_Audio.PlayEffect("SFX_card_flip");
+            ALDARO_Game.Manager_Audio.PlayEffect("SFX_card_flip");
           }
 
           r.AnimationFrameCounter += IncrementAmount;  
@@ -353,18 +352,18 @@ namespace ALDARO.Screens.Templates
       if ( _displayCards != null )
       {
         // Draw with 3d cards
-        STK1_Game.Manager_Graphics.EndSpriteBatch();
+        ALDARO_Game.Manager_Graphics.EndSpriteBatch();
         // The 3D pass runs outside the sprite batch, and the world matrix is pushed and popped
         // around it so later drawing is unaffected.
-        STK1_Game.Manager_Graphics.TransformWorldMatrix( OffsetMatrix );
+        ALDARO_Game.Manager_Graphics.TransformWorldMatrix( OffsetMatrix );
 
         foreach ( ScrollableCard r in _displayCards )
         {
           r.Draw( true );
         }
 
-        STK1_Game.Manager_Graphics.PopWorldMatrix();
-        STK1_Game.Manager_Graphics.BeginSpriteBatch( true );
+        ALDARO_Game.Manager_Graphics.PopWorldMatrix();
+        ALDARO_Game.Manager_Graphics.BeginSpriteBatch( true );
       }
 
       base.DrawContents( spriteBatch );

@@ -2,7 +2,6 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -201,7 +200,7 @@ namespace ALDARO.Screens.Templates
                     // of each animation.
                     if (AnimationFrameCounter < 3)
                     {
-                        STK1_Game.Manager_Audio.PlayEffect("SFX_card_flip");
+                        ALDARO_Game.Manager_Audio.PlayEffect("SFX_card_flip");
                     }
                     AnimationFrameCounter += 3;
                 }
@@ -230,8 +229,8 @@ namespace ALDARO.Screens.Templates
             {
                 // The sprite batch is ended around the model draw so the 3D draw and world
                 // transform do not mix with batched sprites, then it is restarted.
-                STK1_Game.Manager_Graphics.EndSpriteBatch();
-                STK1_Game.Manager_Graphics.TransformWorldMatrix(OffsetMatrix);
+                ALDARO_Game.Manager_Graphics.EndSpriteBatch();
+                ALDARO_Game.Manager_Graphics.TransformWorldMatrix(OffsetMatrix);
 
                 CardModel.Colour = Color.White;
                 if (DisplayCard.CardTexture != null)
@@ -242,8 +241,8 @@ namespace ALDARO.Screens.Templates
                 // Cleared so a later draw cannot keep showing this card's texture.
                 CardModel.Texture = null;
 
-                STK1_Game.Manager_Graphics.PopWorldMatrix();
-                STK1_Game.Manager_Graphics.BeginSpriteBatch(true);
+                ALDARO_Game.Manager_Graphics.PopWorldMatrix();
+                ALDARO_Game.Manager_Graphics.BeginSpriteBatch(true);
             }
             base.DrawContents(spriteBatch);
         }

@@ -8,7 +8,6 @@ using Microsoft.Xna.Framework.Graphics;
 using ALDARO.Cards;
 using ALDARO.Graphics;
 using ALDARO.Input;
-using STK1.Level;
 using ALDARO.GrabBag;
 
 namespace ALDARO.Screens.Templates
@@ -356,7 +355,7 @@ namespace ALDARO.Screens.Templates
                         IncrementAmount *= -1;
                     }
 
-                    int maxSensitivity = ((STK1_Game)Manager.Game).Settings.ScrollSensitivity + 4;
+                    int maxSensitivity = ((ALDARO_Game)Manager.Game).Settings.ScrollSensitivity + 4;
                     if (IncrementAmount > maxSensitivity)
                         IncrementAmount = maxSensitivity;
 
@@ -562,8 +561,8 @@ namespace ALDARO.Screens.Templates
 
             // Cards are drawn in 3D outside the sprite batch. The batch is restarted afterwards
             // for the arrows.
-            STK1_Game.Manager_Graphics.EndSpriteBatch();
-            STK1_Game.Manager_Graphics.TransformWorldMatrix(OffsetMatrix);
+            ALDARO_Game.Manager_Graphics.EndSpriteBatch();
+            ALDARO_Game.Manager_Graphics.TransformWorldMatrix(OffsetMatrix);
 
             int drawn = 0;
             foreach (ScrollableCard card in cards)
@@ -576,8 +575,8 @@ namespace ALDARO.Screens.Templates
             }
             cards.Clear();
 
-            STK1_Game.Manager_Graphics.PopWorldMatrix();
-            STK1_Game.Manager_Graphics.BeginSpriteBatch(true);
+            ALDARO_Game.Manager_Graphics.PopWorldMatrix();
+            ALDARO_Game.Manager_Graphics.BeginSpriteBatch(true);
 
             Color colourBackLeft = Color.White;
             Color colourBackRight = Color.White;

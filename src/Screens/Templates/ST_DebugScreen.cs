@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.Content;
 using ALDARO.Cards;
 using ALDARO.GrabBag;
 using ALDARO.Input;
-using STK1.Framework;
 
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -39,7 +38,7 @@ namespace ALDARO.Screens.Templates
       // Draw the base menu
       if (Message != null)
       {
-        spriteBatch.DrawString(STK1_Game.Manager_Graphics.FontDebug, Message, OriginMessage, Color.Red);
+        spriteBatch.DrawString(ALDARO_Game.Manager_Graphics.FontDebug, Message, OriginMessage, Color.Red);
       }
 
       base.DrawContents(spriteBatch);

@@ -6,11 +6,9 @@ using Microsoft.Xna.Framework.Graphics;
 using ALDARO.Cards;
 using ALDARO.GrabBag;
 using ALDARO.Graphics;
-using STK1.Framework;
 using ALDARO.Input;
 using ALDARO.GameLogic;
 using ALDARO.Cards.GameCards;
-using ALDARO.Graphics.GUI;
 
 namespace ALDARO.Screens.Templates
 {
@@ -186,13 +184,13 @@ namespace ALDARO.Screens.Templates
         DiceModel = new RigidBodyModel( content,
                 "Models/MDL_Dice" );
 
-        DiceModel.AddAnimationTrack( ( int ) DiceRollState.None, 0, 0 );
-        DiceModel.AddAnimationTrack((int)DiceRollState.Roll1, 1, 80);
-        DiceModel.AddAnimationTrack((int)DiceRollState.Roll2, 81, 155);
-        DiceModel.AddAnimationTrack((int)DiceRollState.Roll3, 156, 210);
-        DiceModel.AddAnimationTrack((int)DiceRollState.Roll4, 211, 275);
-        DiceModel.AddAnimationTrack((int)DiceRollState.Roll5, 276, 360);
-        DiceModel.AddAnimationTrack((int)DiceRollState.Roll6, 361, 455);
+        DiceModel.AddAnimationTrack( DiceRollState.None, 0, 0 );
+        DiceModel.AddAnimationTrack(DiceRollState.Roll1, 1, 80);
+        DiceModel.AddAnimationTrack(DiceRollState.Roll2, 81, 155);
+        DiceModel.AddAnimationTrack(DiceRollState.Roll3, 156, 210);
+        DiceModel.AddAnimationTrack(DiceRollState.Roll4, 211, 275);
+        DiceModel.AddAnimationTrack(DiceRollState.Roll5, 276, 360);
+        DiceModel.AddAnimationTrack(DiceRollState.Roll6, 361, 455);
         // The texture is put on the shared model once at load, since no per-draw texture swap
         // happens here.
         DiceTexture = content.Load<Texture2D>("Textures/System/TEX_Dice");
@@ -233,7 +231,7 @@ namespace ALDARO.Screens.Templates
       // shown, so a hidden dice stays silent.
       if (AnimationFrameCounter == 15)
       {
-        STK1_Game.Manager_Audio.PlayEffect("SFX_dice");
+        ALDARO_Game.Manager_Audio.PlayEffect("SFX_dice");
       }
 
       base.Update( gameTime );
@@ -247,16 +245,16 @@ namespace ALDARO.Screens.Templates
         {
             if (CurrentState != DiceRollState.None)
             {
-                STK1_Game.Manager_Graphics.EndSpriteBatch();
+                ALDARO_Game.Manager_Graphics.EndSpriteBatch();
 
                 // Depth is tested but not written and counter-clockwise faces are culled for the
                 // dice pass; these states are not put back afterwards.
-                STK1_Game.Manager_Graphics.Device.DepthStencilState = DepthStencilState.DepthRead;
-                STK1_Game.Manager_Graphics.Device.RasterizerState = RasterizerState.CullCounterClockwise;
+                ALDARO_Game.Manager_Graphics.Device.DepthStencilState = DepthStencilState.DepthRead;
+                ALDARO_Game.Manager_Graphics.Device.RasterizerState = RasterizerState.CullCounterClockwise;
 
                 DiceModel.Draw(CurrentState, AnimationFrameCounter, true);
 
-                STK1_Game.Manager_Graphics.BeginSpriteBatch(true);
+                ALDARO_Game.Manager_Graphics.BeginSpriteBatch(true);
             }
 
             // Draw the base menu

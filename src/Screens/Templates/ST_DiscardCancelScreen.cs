@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Graphics;
 using ALDARO.Cards;
 using ALDARO.GrabBag;
 using ALDARO.Graphics;
-using STK1.Framework;
 using ALDARO.Input;
 using ALDARO.GameLogic;
 using ALDARO.Cards.GameCards;
@@ -75,14 +74,14 @@ namespace ALDARO.Screens.Templates
           if ( EDC.IsPointInsideRectangle( input.Position, _rectangleDiscard ) )
           {
             Discard();
-            STK1_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
+            ALDARO_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
             nullInputs = true;
           }
 
           if ( EDC.IsPointInsideRectangle( input.Position, _rectangleCancel ) )
           {
             Cancel();
-            STK1_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
+            ALDARO_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
             nullInputs = true;
           }
 
@@ -120,12 +119,12 @@ namespace ALDARO.Screens.Templates
     // Discard
     public void Discard()
     {
-      Duel d = STK1_Game.Manager_Campaign.CurrentDuel;
+      Duel d = ALDARO_Game.Manager_Campaign.CurrentDuel;
       // With no duel running, both actions do nothing.
       if ( d != null )
       {
         // Depends on a screen registered under this exact name that is an ST_CardScollScreen.
-        ST_CardScollScreen s = ( ST_CardScollScreen ) STK1_Game.Manager_Screen.GetScreen( "PlayerDiscardScrollScreen_01" );
+        ST_CardScollScreen s = ( ST_CardScollScreen ) ALDARO_Game.Manager_Screen.GetScreen( "PlayerDiscardScrollScreen_01" );
         d.States[ d.CurrentState ].PlayerSelection = ( GameCardModel ) ( s.GetFrontCard().Model );
       }
     }
@@ -133,7 +132,7 @@ namespace ALDARO.Screens.Templates
     // Cancel
     public void Cancel()
     {
-      Duel d = STK1_Game.Manager_Campaign.CurrentDuel;
+      Duel d = ALDARO_Game.Manager_Campaign.CurrentDuel;
       if ( d != null )
       {
         d.CancelAction();

@@ -4,7 +4,6 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -297,7 +296,7 @@ namespace ALDARO.Screens.Templates
 		/// </summary>
 		public void InitialiseTimeSegment()
 		{
-			STK1Manager_Time time = STK1_Game.Manager_Time;
+			STK1Manager_Time time = ALDARO_Game.Manager_Time;
 			
 			if(_timeline == null)
 			{
@@ -396,7 +395,7 @@ namespace ALDARO.Screens.Templates
 				if(Screen.Armour > 0) Screen.Armour--;
 
 				// Play a sound.
-				STK1_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
+				ALDARO_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
 			}
 		}
 		
@@ -420,9 +419,9 @@ namespace ALDARO.Screens.Templates
 				if(Screen.Health > 0) Screen.Health--;
 				
 				// Play a sound.
-				STK1_Game.Manager_Audio.PlayEffect("SFX_hit_hard");
+				ALDARO_Game.Manager_Audio.PlayEffect("SFX_hit_hard");
 				// Vibrates only when the player's setting allows it.
-				if(((STK1_Game)STK1_Game.Manager_Campaign.Game).Settings.Vibrate) STK1_Game.Manager_Platform.Vibrate(buzz);
+				if(((ALDARO_Game)ALDARO_Game.Manager_Campaign.Game).Settings.Vibrate) ALDARO_Game.Manager_Platform.Vibrate(buzz);
 			}
 		}
 		
@@ -591,7 +590,7 @@ namespace ALDARO.Screens.Templates
 		
 		protected override void DrawContents (SpriteBatch sprite)
 		{
-			STK1Manager_Graphics graphics = STK1_Game.Manager_Graphics;
+			STK1Manager_Graphics graphics = ALDARO_Game.Manager_Graphics;
 			graphics.Device.Clear(Color.Black);
 			
 			#region Illustration
@@ -654,7 +653,7 @@ namespace ALDARO.Screens.Templates
 		public override void UpdateLayout (bool ads)
 		{
 			// Internal layout changes.
-			int screenH = STK1_Game.Manager_Platform.VirtualScreenHeight;
+			int screenH = ALDARO_Game.Manager_Platform.VirtualScreenHeight;
 			
 			if(ads)
 			{

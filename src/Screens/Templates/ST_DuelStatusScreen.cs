@@ -83,7 +83,7 @@ namespace ALDARO.Screens.Templates
 
 						// Toggles the menu: only an idle menu is opened, any other state is
 						// hidden.
-						if (_duelMenu.ButtonState == DuelMenuScreen.ButtonStates.Idle)
+						if (_duelMenu.ButtonState == ST_ButtonScreen.State.Hidden)
 						{
 							_duelMenu.ShowMenu();
 						}

@@ -3,7 +3,6 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -263,7 +262,7 @@ namespace ALDARO.Screens.Templates
                 origin.Y = Region.Top + 2 - (int)(((float)Region.Height / (float)TotalPixelSize) * (float)Offset);
 
                 Rectangle bar = new Rectangle((int)origin.X, (int)origin.Y, 4, size);
-                sprite.Draw(STK1_Game.Manager_Graphics.TextureFiller, bar, Color.White);
+                sprite.Draw(ALDARO_Game.Manager_Graphics.TextureFiller, bar, Color.White);
             }
 
             base.DrawContents(sprite);

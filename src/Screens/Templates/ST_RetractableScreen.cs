@@ -1,10 +1,8 @@
-using STK1.Collider;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 using ALDARO.Input;
 using ALDARO.GrabBag;
-using STK1.rScreens;
 
 namespace ALDARO.Screens.Templates
 {
@@ -194,7 +192,7 @@ namespace ALDARO.Screens.Templates
                     // whether a click there opens or closes the panel.
                     if (HandlePosition == _positionBottom && EDC.IsPointInsideRectangle(input.Position, _buttonBottom))
                     {
-                        STK1_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
+                        ALDARO_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
                         if (DockEdge == DockLocation.Bottom)
                         {
                             Open();
@@ -208,7 +206,7 @@ namespace ALDARO.Screens.Templates
                     }
                     if (HandlePosition == _positionTop && EDC.IsPointInsideRectangle(input.Position, _buttonTop))
                     {
-                        STK1_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
+                        ALDARO_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
                         if (DockEdge == DockLocation.Top)
                         {
                             Open();
@@ -400,7 +398,7 @@ namespace ALDARO.Screens.Templates
             ConsumeInput = true;
             CurrentlyOpenScreen = this;
             // Enables inputs for both the layout and the contents while open.
-            STK1_Game.Manager_Input.SetEnabledInputs(CurrentLayout.Inputs | Contents.Inputs);
+            ALDARO_Game.Manager_Input.SetEnabledInputs(CurrentLayout.Inputs | Contents.Inputs);
 
             if (Contents != null)
             {
@@ -421,7 +419,7 @@ namespace ALDARO.Screens.Templates
         {
             ConsumeInput = false;
             CurrentlyOpenScreen = null;
-            STK1_Game.Manager_Input.SetEnabledInputs(CurrentLayout.Inputs);
+            ALDARO_Game.Manager_Input.SetEnabledInputs(CurrentLayout.Inputs);
 
             if (Contents != null)
             {
@@ -468,7 +466,7 @@ namespace ALDARO.Screens.Templates
         /// </summary>
         public override void UpdateLayout(bool ads)
         {
-            int screenHeight = STK1_Game.Manager_Platform.VirtualScreenHeight;
+            int screenHeight = ALDARO_Game.Manager_Platform.VirtualScreenHeight;
 
             if (ads)
             {

@@ -114,7 +114,7 @@ namespace ALDARO.Screens.Templates
                         if (Tabs[i] != null && Tabs[i].Enabled && i != SelectedTab && EDC.IsPointInsideRectangle(input.Position, Tabs[i].Bounds))
                         {
                             CurrentLayout.TriggerTransition(Tabs[i].Trigger);
-                            STK1_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
+                            ALDARO_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
                             break;
                         }
                     }

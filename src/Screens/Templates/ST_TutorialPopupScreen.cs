@@ -91,7 +91,7 @@ namespace ALDARO.Screens.Templates
             _counter = 0;
             _viewState = TutorialViewState.Hiding;
 
-            STK1_Game.Manager_Campaign.CurrentDuel.ShowTutorial = false;
+            ALDARO_Game.Manager_Campaign.CurrentDuel.ShowTutorial = false;
         }
 
         #endregion
@@ -127,7 +127,7 @@ namespace ALDARO.Screens.Templates
 
         protected override void Load( ContentManager content )
         {
-            Duel d = STK1_Game.Manager_Campaign.CurrentDuel;
+            Duel d = ALDARO_Game.Manager_Campaign.CurrentDuel;
 
             // With no text, no duel or the tutorial turned off, the captions stay null and the
             // screen draws nothing.
@@ -215,7 +215,7 @@ namespace ALDARO.Screens.Templates
                     {
                         Hide( );
 
-                        STK1_Game.Manager_Audio.PlayEffect( "SFX_hit_dull" );
+                        ALDARO_Game.Manager_Audio.PlayEffect( "SFX_hit_dull" );
                     }
 
                     return true;
@@ -232,7 +232,7 @@ namespace ALDARO.Screens.Templates
             // running.
             _drawColour = Color.White;
 
-            Duel duel = STK1_Game.Manager_Campaign.CurrentDuel;
+            Duel duel = ALDARO_Game.Manager_Campaign.CurrentDuel;
             
             // resume the duel once the tutorial message has gone
             if ( _viewState == TutorialViewState.Hidden && duel.UpdateState == DuelUpdateState.Inactive )

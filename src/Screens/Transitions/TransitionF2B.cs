@@ -74,7 +74,7 @@ namespace ALDARO.Screens.Transitions
 
             sprite.GraphicsDevice.BlendState = BlendState.NonPremultiplied;
             // Black filler drawn over the whole virtual screen with alpha c.A.
-            sprite.Draw( STK1_Game.Manager_Graphics.TextureFiller, STK1_Game.Manager_Platform.VirtualScreenBoundaries, c );
+            sprite.Draw( ALDARO_Game.Manager_Graphics.TextureFiller, ALDARO_Game.Manager_Platform.VirtualScreenBoundaries, c );
             sprite.GraphicsDevice.BlendState = BlendState.AlphaBlend;
 
             base.Draw( sprite );

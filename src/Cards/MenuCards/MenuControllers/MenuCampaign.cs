@@ -4,7 +4,7 @@ namespace ALDARO.Cards.MenuCards.MenuControllers
     {
         public override void OnSelect()
         {
-            var campaignManager = STK1_Game.Manager_Campaign;
+            var campaignManager = ALDARO_Game.Manager_Campaign;
             // Always starts the first configured campaign, and throws if none exist. This runs
             // before the base transition.
             campaignManager.StartNewCampaign(campaignManager.Campaigns[0]);

@@ -2,7 +2,6 @@ using ALDARO.GrabBag;
 using ALDARO.Screens;
 using ALDARO.Screens.Templates;
 using ALDARO.Input;
-using STK1.Level;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;

@@ -6,10 +6,6 @@ using ALDARO.GrabBag;
 using ALDARO.Screens;
 using ALDARO.Screens.Templates;
 using ALDARO.Input;
-using STK1.Level;
-using STK1.Campaign;
-using ALDARO.Cards.CardHand;
-using ALDARO.Cards.CardDeck;
 using ALDARO.Cards;
 
 

@@ -2,7 +2,6 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -83,11 +82,11 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
             public int Selection { 
                 get
                 {
-                    return STK1_Game.Manager_Campaign.SelectedAlly;
+                    return ALDARO_Game.Manager_Campaign.SelectedAlly;
                 }
                 set
                 {
-                    STK1_Game.Manager_Campaign.SelectedAlly = value;
+                    ALDARO_Game.Manager_Campaign.SelectedAlly = value;
                 }
             }
 
@@ -172,14 +171,14 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
                     // cards do not pile up between taps.
                     InfoPopup.UnloadContent();
                     System.GC.Collect();
-                    Hand aHand = Pack.DrawCards(CardAffiliation.Map, false);
+                    ALDARO.Cards.Deck aHand = Pack.DrawCards(RC.Map, false);
                     foreach (Cards.Card aCard in aHand.Cards)
                     {
                         InfoPopup.CardsAdd(aCard.View);
                     }
                     // Showing is deferred a few updates rather than triggered straight from input.
                     CampaignAllyScreen.ShowCards();
-                    STK1_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
+                    ALDARO_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
                 }
                 else
                 {
@@ -240,7 +239,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
         public override void UpdateLayout(bool ads)
         {
             //Height is altered by 80 to account for the advertising
-            int adjustedHeight = STK1_Game.Manager_Platform.VirtualScreenHeight;
+            int adjustedHeight = ALDARO_Game.Manager_Platform.VirtualScreenHeight;
 
             if (ads)
             {
@@ -268,13 +267,13 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
             // to each element sets its number and mirror side.
             Elements.Clear();
 
-            if (STK1_Game.Manager_Campaign.Allies != null)
+            if (ALDARO_Game.Manager_Campaign.Allies != null)
             {
                 int i = 0;
                 
                 LayoutScreen aLayout = (LayoutScreen)Manager.GetScreen("CampaignAlliesLayout_01");
 
-                foreach (GameCardPack aPack in STK1_Game.Manager_Campaign.Allies)
+                foreach (GameCardPack aPack in ALDARO_Game.Manager_Campaign.Allies)
                 {
                     Elements.Add(new AllyElement(aPack, i, aLayout));
                     i++;
@@ -299,7 +298,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
                 CampaignAllyScreen.AllyElement.TextCaption.CC_Font = content.Load<SpriteFont>(@"Fonts/SPF_ToolTip");
                 CampaignAllyScreen.AllyElement.TextCaption.CC_BackgroundTexture = content.Load<Texture2D>(@"Textures/System/TEX_Caption");
 
-                STK1_Game.Manager_Card.LoadCardSet("Cards/GameCards/CSET_GamePack_Human_01");
+                ALDARO_Game.Manager_Card.LoadCardSet("Cards/GameCards/CSET_GamePack_Human_01");
                 _staticLoaded = true;
             }
 

@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -47,7 +46,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
 
         public override void Initialise()
         {
-            _builder = STK1_Game.Manager_Campaign.GetDeckBuilder();
+            _builder = ALDARO_Game.Manager_Campaign.GetDeckBuilder();
 
             if (_deckScreen == null)
             {
@@ -91,7 +90,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
             }
 
             // Campaign data is saved even if no builder is present.
-            STK1_Game.Manager_Campaign.STKGame.SaveData();
+            ALDARO_Game.Manager_Campaign.STKGame.SaveData();
         }
 
         private void DoReset()

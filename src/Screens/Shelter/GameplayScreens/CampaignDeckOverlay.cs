@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -44,7 +43,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
 
         public override void Initialise()
         {
-            _builder = STK1_Game.Manager_Campaign.GetDeckBuilder();
+            _builder = ALDARO_Game.Manager_Campaign.GetDeckBuilder();
 
             if (_deckScreen == null)
             {
@@ -100,7 +99,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
         //Alter the size of the Bottom background and sources so that they occupy the whole screen correctly
         public override void UpdateLayout(bool ads)
         {
-            int adjustedHeight = STK1_Game.Manager_Platform.VirtualScreenHeight;
+            int adjustedHeight = ALDARO_Game.Manager_Platform.VirtualScreenHeight;
 
             if (ads)
             {

@@ -76,7 +76,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
             // campaign state; with no builder the list stays empty.
             Elements.Clear();
 
-            Builder = STK1_Game.Manager_Campaign.GetDeckBuilder();
+            Builder = ALDARO_Game.Manager_Campaign.GetDeckBuilder();
 
             if (Builder != null)
             {
@@ -159,7 +159,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
         /// </summary>
         public override void UpdateLayout(bool ads)
         {
-            var screenHeight = STK1_Game.Manager_Platform.VirtualScreenHeight;
+            var screenHeight = ALDARO_Game.Manager_Platform.VirtualScreenHeight;
 
             if (ads)
                 screenHeight -= 80;
@@ -288,7 +288,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
                     if (CardElement.CanDecrement())
                     {
                         --NumUsed;
-                        STK1_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
+                        ALDARO_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
                     }
                 }
                 else if (point.X > 360)
@@ -296,7 +296,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
                     if (CardElement.CanIncrement())
                     {
                         ++NumUsed;
-                        STK1_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
+                        ALDARO_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
                     }
                 }
                 else

@@ -108,7 +108,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
 
         public override void UpdateLayout(bool ads)
         {
-            var screenHeight = STK1_Game.Manager_Platform.VirtualScreenHeight;
+            var screenHeight = ALDARO_Game.Manager_Platform.VirtualScreenHeight;
             var yOffset = 0;
             var offset = 0;
 

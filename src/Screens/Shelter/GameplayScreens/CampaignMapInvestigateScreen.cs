@@ -115,7 +115,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
 
         public override void UpdateLayout(bool ads)
         {
-            var screenHeight = STK1_Game.Manager_Platform.VirtualScreenHeight;
+            var screenHeight = ALDARO_Game.Manager_Platform.VirtualScreenHeight;
 
             if (ads)
                 screenHeight -= 80;

@@ -40,8 +40,8 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
         {
             // Campaign state is stopped before the save data is cleared, then the layout moves on
             // through the "Continue" transition.
-            STK1_Game.Manager_Campaign.KillSwitch();
-            STK1_Game.Manager_Campaign.STKGame.ClearSaveData();
+            ALDARO_Game.Manager_Campaign.KillSwitch();
+            ALDARO_Game.Manager_Campaign.STKGame.ClearSaveData();
 
             CurrentLayout.TriggerTransition("Continue");
         }
@@ -55,7 +55,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
 
         public override void UpdateLayout(bool ads)
         {
-            var screenHeight = STK1_Game.Manager_Platform.VirtualScreenHeight;
+            var screenHeight = ALDARO_Game.Manager_Platform.VirtualScreenHeight;
 
             if (ads)
                 screenHeight -= 80;

@@ -1,10 +1,8 @@
-using STK1.Collider;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 using ALDARO.Input;
 using ALDARO.GrabBag;
-using STK1.rScreens;
 using ALDARO.Screens.Templates;
 
 namespace ALDARO.Screens.Shelter.GameplayScreens
@@ -16,7 +14,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
     class CampaignTabScreen : ST_TabbedScreen
     {
         public CampaignTabScreen()
-            : base(STK1_Game.Manager_Platform.UseDeviceBackButton ? 3 : 4)
+            : base(ALDARO_Game.Manager_Platform.UseDeviceBackButton ? 3 : 4)
         {
         }
         
@@ -45,7 +43,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
         /// </summary>
         public override void CheckEnabled()
         {
-            if (STK1_Game.Manager_Campaign.CurrentMap.EditableDeck)
+            if (ALDARO_Game.Manager_Campaign.CurrentMap.EditableDeck)
             {
                 Tabs[1].Enabled = true;
             }
@@ -54,7 +52,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
                 Tabs[1].Enabled = false;
             }
             
-            if (STK1_Game.Manager_Campaign.CurrentMap.EditableAllies)
+            if (ALDARO_Game.Manager_Campaign.CurrentMap.EditableAllies)
             {
                 Tabs[2].Enabled = true;
             }

@@ -1,10 +1,8 @@
-using STK1.Collider;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 using ALDARO.Input;
 using ALDARO.GrabBag;
-using STK1.rScreens;
 using ALDARO.Screens.Templates;
 using ALDARO.Screens.Shelter.Layouts;
 
@@ -108,7 +106,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
         /// </summary>
         public void ShowMenu()
         {
-            ALDARO.GameLogic.Duel duel = STK1_Game.Manager_Campaign.CurrentDuel;
+            ALDARO.GameLogic.Duel duel = ALDARO_Game.Manager_Campaign.CurrentDuel;
             if (duel != null)
             {
                 if (duel.CurrentState != "PlayerPlay")
@@ -197,7 +195,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
             {
                 _forfeit = false;
 
-                ALDARO.GameLogic.Duel duel = STK1_Game.Manager_Campaign.CurrentDuel;
+                ALDARO.GameLogic.Duel duel = ALDARO_Game.Manager_Campaign.CurrentDuel;
                 if (duel != null)
                 {
                     if (duel.CurrentState != "PlayerPlay")
@@ -234,7 +232,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
 
         public void Forfeit()
         {
-            ALDARO.GameLogic.Duel duel = STK1_Game.Manager_Campaign.CurrentDuel;
+            ALDARO.GameLogic.Duel duel = ALDARO_Game.Manager_Campaign.CurrentDuel;
             if (duel != null)
             {
                 duel.EnqueueAction(new GameLogic.DuelActions.DuelAction_EndDuel(GameLogic.DuelOutcome.Retreat));
@@ -253,7 +251,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
         /// </summary>
         public void EndTurn()
         {
-            ALDARO.GameLogic.Duel duel = STK1_Game.Manager_Campaign.CurrentDuel;
+            ALDARO.GameLogic.Duel duel = ALDARO_Game.Manager_Campaign.CurrentDuel;
             duel.States[duel.CurrentState].Complete = true;
 
             _onHiddenEvent = null;

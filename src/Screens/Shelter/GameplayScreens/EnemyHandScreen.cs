@@ -1,13 +1,10 @@
-using STK1.Collider;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 using ALDARO.Input;
 using ALDARO.GrabBag;
-using STK1.rScreens;
 using ALDARO.Screens.Templates;
 using ALDARO.Cards;
-using ALDARO.Cards.MonsterCards;
 using ALDARO.Screens.Shelter.Layouts;
 
 namespace ALDARO.Screens.Shelter.GameplayScreens
@@ -50,11 +47,11 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
             }
 
             // This assumes a current duel exists.
-            ALDARO.GameLogic.Duel duel = STK1_Game.Manager_Campaign.CurrentDuel;
+            ALDARO.GameLogic.Duel duel = ALDARO_Game.Manager_Campaign.CurrentDuel;
 
-            ST_CardScollScreen cardScreen = (ST_CardScollScreen)STK1_Game.Manager_Screen.GetScreen("EnemyHandScroll_01");
+            ST_CardScollScreen cardScreen = (ST_CardScollScreen)ALDARO_Game.Manager_Screen.GetScreen("EnemyHandScroll_01");
             
-            foreach (Card card in duel.Factions[GameCards.Faction.Enemy].Hand.Cards)
+            foreach (Card card in duel.Factions[ALDARO.Cards.GameCards.Faction.Enemy].Hand.Cards)
             {
                 if (card != null)
                 {
@@ -71,7 +68,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
 
         protected override void OnCloseComplete()
         {
-            ST_CardScollScreen cardScreen = (ST_CardScollScreen)STK1_Game.Manager_Screen.GetScreen("EnemyHandScroll_01");
+            ST_CardScollScreen cardScreen = (ST_CardScollScreen)ALDARO_Game.Manager_Screen.GetScreen("EnemyHandScroll_01");
             cardScreen.CardsClear();
 
             base.OnCloseComplete();

@@ -1,10 +1,8 @@
-using STK1.Collider;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 using ALDARO.Input;
 using ALDARO.GrabBag;
-using STK1.rScreens;
 using ALDARO.Screens.Templates;
 using ALDARO.Cards;
 using ALDARO.Cards.LocationCards;
@@ -17,7 +15,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
     /// </summary>
     class LocationScreen : ST_CardPopUpScreen
     {
-        private STK1Manager_Card _cardManager = STK1_Game.Manager_Card;
+        private STK1Manager_Card _cardManager = ALDARO_Game.Manager_Card;
 
         private Card _locationCard;
         public GameLogic.Location CurrentLocation
@@ -81,11 +79,11 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
             }
 
             // The debug label reads "(Loading)" while OnSelect runs.
-            STK1_Game.Manager_Debug.GameStateInfo["CurrentLocation"] = DisplayCard.Card.Model.Name + " (Loading)";
+            ALDARO_Game.Manager_Debug.GameStateInfo["CurrentLocation"] = DisplayCard.Card.Model.Name + " (Loading)";
 
             DisplayCard.Card.Controller.OnSelect();
 
-            STK1_Game.Manager_Debug.GameStateInfo["CurrentLocation"] = DisplayCard.Card.Model.Name;
+            ALDARO_Game.Manager_Debug.GameStateInfo["CurrentLocation"] = DisplayCard.Card.Model.Name;
 
             Enabled = false;
             CurrentLayout.TriggerTransition("Duel");

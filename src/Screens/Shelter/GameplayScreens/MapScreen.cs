@@ -1,10 +1,8 @@
-using STK1.Collider;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 using ALDARO.Input;
 using ALDARO.GrabBag;
-using STK1.rScreens;
 using ALDARO.Screens.Templates;
 
 namespace ALDARO.Screens.Shelter.GameplayScreens
@@ -15,7 +13,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
     /// </summary>
     class MapScreen : Screen
     {
-        protected STK1Manager_Campaign CampaignManager { get { return STK1_Game.Manager_Campaign; } }
+        protected STK1Manager_Campaign CampaignManager { get { return ALDARO_Game.Manager_Campaign; } }
 
         private Trigger _completionTrigger;
 
@@ -61,13 +59,13 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
 
                     if (location != null)
                     {
-                        STK1_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
+                        ALDARO_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
 
                         // Both pop-ups are wired to the same location. The location screen is
                         // unloaded before its card is replaced, then loaded again.
-                        LocationScreen locationScreen = (LocationScreen)STK1_Game.Manager_Screen.GetScreen("LocationScreen_01");
+                        LocationScreen locationScreen = (LocationScreen)ALDARO_Game.Manager_Screen.GetScreen("LocationScreen_01");
 
-                        CampaignMapInvestigateScreen investigateScreen = (CampaignMapInvestigateScreen)STK1_Game.Manager_Screen.GetScreen("CampaignMapInvestigateScreen_01");
+                        CampaignMapInvestigateScreen investigateScreen = (CampaignMapInvestigateScreen)ALDARO_Game.Manager_Screen.GetScreen("CampaignMapInvestigateScreen_01");
                         investigateScreen.Show();
 
                         investigateScreen.OnIgnore = locationScreen.OnIgnore;
@@ -108,7 +106,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
             {
                 MapComplete = true;
 
-                ST_CardPopUpScreen mapCompleteScreen = (ST_CardPopUpScreen)STK1_Game.Manager_Screen.GetScreen("MapCompleteScreen_01");
+                ST_CardPopUpScreen mapCompleteScreen = (ST_CardPopUpScreen)ALDARO_Game.Manager_Screen.GetScreen("MapCompleteScreen_01");
                 mapCompleteScreen.UnloadContent();
 
                 // The trigger is reset so it can fire again for this pop-up.
@@ -116,9 +114,9 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
                 mapCompleteScreen.CompletionTrigger = _completionTrigger;
 
                 // The trigger card set must be loaded before the "MapComplete" card is built.
-                STK1_Game.Manager_Card.LoadCardSet("Cards/TriggerCards/CSET_Trigger_Map");
+                ALDARO_Game.Manager_Card.LoadCardSet("Cards/TriggerCards/CSET_Trigger_Map");
                 
-                mapCompleteScreen.DisplayCard = STK1_Game.Manager_Card.BuildCard("MapComplete", RC.Map).View;
+                mapCompleteScreen.DisplayCard = ALDARO_Game.Manager_Card.BuildCard("MapComplete", RC.Map).View;
                 mapCompleteScreen.LoadContent();
                 mapCompleteScreen.Enabled = true;
             }
@@ -140,7 +138,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
         {
             MapComplete = false;
 
-            STK1_Game.Manager_Campaign.CurrentMap.Complete = true;
+            ALDARO_Game.Manager_Campaign.CurrentMap.Complete = true;
         }
 
         public override void UpdateLayout(bool ads)
@@ -153,7 +151,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
                 myHeight -= 80;
             }
 
-            STK1_Game.Manager_Campaign.CurrentMap.RefreshPositions(myHeight, ads);
+            ALDARO_Game.Manager_Campaign.CurrentMap.RefreshPositions(myHeight, ads);
 
             base.UpdateLayout(ads);
         }

@@ -1,14 +1,11 @@
-using STK1.Collider;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 using ALDARO.Input;
 using ALDARO.GrabBag;
-using STK1.rScreens;
 using ALDARO.Screens.Templates;
 using ALDARO.Screens.Shelter.Layouts;
 using ALDARO.Cards;
-using ALDARO.Cards.MonsterCards;
 
 namespace ALDARO.Screens.Shelter.GameplayScreens
 {
@@ -29,11 +26,11 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
         {
             CardsClear();
             
-            ALDARO.GameLogic.Duel duel = STK1_Game.Manager_Campaign.CurrentDuel;
+            ALDARO.GameLogic.Duel duel = ALDARO_Game.Manager_Campaign.CurrentDuel;
 
             if (duel != null)
             {
-                foreach (Card card in duel.Factions[GameCards.Faction.Player].Hand.Cards)
+                foreach (Card card in duel.Factions[ALDARO.Cards.GameCards.Faction.Player].Hand.Cards)
                 {
                     if (card != null)
                     {
@@ -49,7 +46,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
 
         public override void UpdateLayout(bool ads)
         {
-            int screenHeight = STK1_Game.Manager_Platform.VirtualScreenHeight;
+            int screenHeight = ALDARO_Game.Manager_Platform.VirtualScreenHeight;
 
             if (ads)
             {

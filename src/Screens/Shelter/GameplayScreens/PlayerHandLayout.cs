@@ -1,10 +1,8 @@
-using STK1.Collider;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 using ALDARO.Input;
 using ALDARO.GrabBag;
-using STK1.rScreens;
 using ALDARO.Screens.Templates;
 using ALDARO.Cards;
 

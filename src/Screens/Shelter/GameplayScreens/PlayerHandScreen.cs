@@ -41,8 +41,8 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
             catch
             {
             }
-            var duelPlayer = STK1_Game.Manager_Campaign.CurrentDuel;
-            var handScreen = (ST_CardScollScreen)STK1_Game.Manager_Screen.GetScreen("PlayerHandScroll_01");
+            var duelPlayer = ALDARO_Game.Manager_Campaign.CurrentDuel;
+            var handScreen = (ST_CardScollScreen)ALDARO_Game.Manager_Screen.GetScreen("PlayerHandScroll_01");
 
             foreach (Card i in duelPlayer.Factions[Faction.Player].Hand.Cards)
             {
@@ -52,7 +52,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
                 {
                     // Each card is checked against the current duel, so the playable flag reflects
                     // the state at the moment the hand opens.
-                    var playable = STK1_Game.Manager_Campaign.CurrentDuel.IsPlayerCardValid((GameCardTypes.GCM_Player)i.Model);
+                    var playable = ALDARO_Game.Manager_Campaign.CurrentDuel.IsPlayerCardValid((ALDARO.Cards.GameCards.GameCardTypes.GCM_Player)i.Model);
                     handScreen.CardsAdd(i.View, playable);
                 }
             }
@@ -66,7 +66,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
         {
             // Clearing here rather than on open keeps the cards visible while the panel retracts,
             // and stops the next OnOpen from adding the same cards again.
-            var handScreen = (ST_CardScollScreen)STK1_Game.Manager_Screen.GetScreen("PlayerHandScroll_01");
+            var handScreen = (ST_CardScollScreen)ALDARO_Game.Manager_Screen.GetScreen("PlayerHandScroll_01");
             handScreen.CardsClear();
 
             base.OnCloseComplete();

@@ -32,7 +32,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
         {
             // Initialise can run more than once, so Restore is removed when it is not allowed;
             // otherwise it could carry over from an earlier call.
-            if (STK1_Game.Manager_Platform.AllowRestorePurchases)
+            if (ALDARO_Game.Manager_Platform.AllowRestorePurchases)
                 Buttons.Add(ButtonRestore);
             else if(Buttons.Contains(ButtonRestore))
                 Buttons.Remove(ButtonRestore);
@@ -42,7 +42,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
 
         void Purchase()
         {
-            STK1_Game.Manager_Platform.OpenMarketPurchase();
+            ALDARO_Game.Manager_Platform.OpenMarketPurchase();
             // The layout moves on straight after the market is opened, without waiting for the
             // purchase result.
             CurrentLayout.TriggerTransition("Continue");
@@ -55,7 +55,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
 
         void Restore()
         {
-            STK1_Game.Manager_Platform.RestorePurchases();
+            ALDARO_Game.Manager_Platform.RestorePurchases();
         }
 
         /// <summary>
@@ -64,7 +64,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
         /// </summary>
         public override void UpdateLayout(bool ads)
         {
-            int height = STK1_Game.Manager_Platform.VirtualScreenHeight;
+            int height = ALDARO_Game.Manager_Platform.VirtualScreenHeight;
             if (ads)
                 height -= 80;
             ButtonCancel.Boundary.Y = height - 80;

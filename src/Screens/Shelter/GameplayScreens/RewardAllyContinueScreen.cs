@@ -22,7 +22,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
 
         public override void UpdateLayout(bool ads)
         {
-            int height = STK1_Game.Manager_Platform.VirtualScreenHeight;
+            int height = ALDARO_Game.Manager_Platform.VirtualScreenHeight;
             if (ads)
                 height -= 80;
             // Below 800 the button keeps 100 pixels of clearance and then moves back down by a

@@ -53,7 +53,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
 
         public override void UpdateLayout(bool ads)
         {
-            int height = STK1_Game.Manager_Platform.VirtualScreenHeight;
+            int height = ALDARO_Game.Manager_Platform.VirtualScreenHeight;
             if (ads)
                 height -= 80;
             // On screens shorter than 800, each button moves up by its own share of the shortfall
@@ -118,7 +118,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
 
         void Continue()
         {
-            var manager = STK1_Game.Manager_Campaign;
+            var manager = ALDARO_Game.Manager_Campaign;
             // The ally is granted before the queue is checked; _currentAlly must already have been
             // set by SetUpCards.
             manager.AddAlly(_currentAlly);
@@ -126,9 +126,9 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
             {
                 // The map only ends once its reward queue is empty, so allies still queued are
                 // shown first.
-                if(STK1_Game.Manager_Campaign.CurrentMap.Complete)
+                if(ALDARO_Game.Manager_Campaign.CurrentMap.Complete)
                 {
-                    STK1_Game.Manager_Campaign.EndMap();
+                    ALDARO_Game.Manager_Campaign.EndMap();
                 }
                 ((Layouts.Layout_RewardAllyOptions)CurrentLayout).UpdateTransitions();
                 CurrentLayout.TriggerTransition("Continue");
@@ -147,8 +147,8 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
         {
             if (_uninitialised)
             {
-                var cm = STK1_Game.Manager_Card;
-                var manager = STK1_Game.Manager_Campaign;
+                var cm = ALDARO_Game.Manager_Card;
+                var manager = ALDARO_Game.Manager_Campaign;
                 // Dequeue throws if the queue is empty, so this must only run while an ally is
                 // pending.
                 _currentAlly = manager.CurrentMap.RewardCharacters.Dequeue();
@@ -162,7 +162,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
 
                 _deck = _pack.DrawCards(RC.Intermediate);
                 // Cards are added in reverse deck order.
-                foreach (Card i in _deck.Cards.Reverse<Card>())
+                foreach (ALDARO.Cards.Card i in _deck.Cards.Reverse<ALDARO.Cards.Card>())
                     _scrollScreen.CardsAdd(i.View);
 
                 _uninitialised = false;
@@ -179,7 +179,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
 
             _scrollScreen.CardsClear();
 
-            foreach (Card i in _deck.Cards)
+            foreach (ALDARO.Cards.Card i in _deck.Cards)
                 i.Destroy();
             _deck = null;
 

@@ -39,7 +39,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
 
         public override void UpdateLayout(bool ads)
         {
-            int height = STK1_Game.Manager_Platform.VirtualScreenHeight;
+            int height = ALDARO_Game.Manager_Platform.VirtualScreenHeight;
             if (ads)
                 height -= 80;
             // On heights of 800 or more OffsetMatrix is left as it is, so a shrink offset set

@@ -104,9 +104,9 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
 
             public void HandleInput(Vector2 point)
             {
-                STK1_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
+                ALDARO_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
 
-                var cm = STK1_Game.Manager_Card;
+                var cm = ALDARO_Game.Manager_Card;
                 var packfile = cm.Game.Content.Load<PackGame>(Path);
                 GameCardPack pack = new GameCardPack(packfile);
 
@@ -116,7 +116,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
                 // recent tap is granted.
                 RewardPlayerListScreen.RewardKey = pack.Cards[index];
                 cm.LoadCardSet(pack.CardSet);
-                Card card = cm.BuildCard(RewardPlayerListScreen.RewardKey, RC.Intermediate);
+                ALDARO.Cards.Card card = cm.BuildCard(RewardPlayerListScreen.RewardKey, RC.Intermediate);
                 card.Pack = pack;
                 Popup.DisplayCard = card.View;
                 Popup.Enabled = true;
@@ -167,7 +167,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
 
         public override void UpdateLayout(bool ads)
         {
-            int height = STK1_Game.Manager_Platform.VirtualScreenHeight;
+            int height = ALDARO_Game.Manager_Platform.VirtualScreenHeight;
             if (ads)
                 height -= 80;
             if (height < 800)
@@ -214,7 +214,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
 
         public override void Initialise()
         {
-            var cm = STK1_Game.Manager_Campaign;
+            var cm = ALDARO_Game.Manager_Campaign;
             var popup = (ShowCardScreen)Manager.GetScreen("RewardPlayerPopupScreen_01");
 
             // Old elements are unloaded before they are discarded, then reloaded after the three
@@ -288,7 +288,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
 
         void OnComplete()
         {
-            var cm = STK1_Game.Manager_Campaign;
+            var cm = ALDARO_Game.Manager_Campaign;
             // One reward point is spent per granted card, and the result is saved straight away.
             cm.NumRewardPoints--;
             cm.RewardPlayer(RewardKey);

@@ -2,7 +2,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens;
 
 using System;
 using ALDARO.Screens.Templates;
-using STK1_Game;
+using static ALDARO.ALDARO_Game;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input.Touch;

@@ -3,7 +3,7 @@ namespace ALDARO.Screens.Shelter.Layouts;
 using ALDARO.Screens.Templates;
 using ALDARO.Screens.Transitions;
 using ALDARO.Screens.ToolTips;
-using STK1_Game;
+using static ALDARO.ALDARO_Game;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 

@@ -5,7 +5,7 @@ using ALDARO.Screens.Transitions;
 using ALDARO.Screens.Shelter.GameplayScreens;
 using ALDARO.Screens.ToolTips;
 
-using STK1_Game;
+using static ALDARO.ALDARO_Game;
 
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;

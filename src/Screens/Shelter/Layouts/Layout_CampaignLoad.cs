@@ -1,7 +1,7 @@
 namespace ALDARO.Screens.Shelter.Layouts;
 
 using ALDARO.Screens.Transitions;
-using STK1_Game;
+using static ALDARO.ALDARO_Game;
 
 public class Layout_CampaignLoad : LayoutScreen {
 

@@ -68,12 +68,12 @@ namespace ALDARO.Screens.Shelter.Layouts
                 bool ret = false;
                 // Both hands are checked without an early return, so one Back press closes the
                 // player and enemy shelves together.
-                if (_playerHand.CurrentState != ShelfScreen.State.Closed)
+                if (_playerHand.CurrentState != ST_RetractableScreen.State.Closed)
                 {
                     _playerHand.Close();
                     ret = true;
                 }
-                if (_enemyHand.CurrentState != ShelfScreen.State.Closed)
+                if (_enemyHand.CurrentState != ST_RetractableScreen.State.Closed)
                 {
                     _enemyHand.Close();
                     ret = true;
@@ -144,7 +144,7 @@ namespace ALDARO.Screens.Shelter.Layouts
         /// </summary>
         public override void UpdateLayout(bool ads)
         {
-            int height = STK1_Game.Manager_Platform.VirtualScreenHeight;
+            int height = ALDARO_Game.Manager_Platform.VirtualScreenHeight;
 
             // Keep this 80 pixel ad allowance in step with the other layouts that reserve ad
             // space.

@@ -97,7 +97,7 @@ namespace ALDARO.Screens.Shelter.Layouts
 
         public override void UpdateLayout(bool ads)
         {
-            int height = STK1_Game.Manager_Platform.VirtualScreenHeight;
+            int height = ALDARO_Game.Manager_Platform.VirtualScreenHeight;
 
             if (ads == true)
                 height = height - 80;

@@ -42,7 +42,7 @@ namespace ALDARO.Screens.Shelter.Layouts
             }
             else if ((gameTime.TotalGameTime - _startTime).TotalSeconds >= 3)
             {
-                STK1_Game.Manager_Screen.Game.Exit();
+                ALDARO_Game.Manager_Screen.Game.Exit();
             }
 
             base.Update(gameTime);

@@ -29,9 +29,9 @@ namespace ALDARO.Screens.Shelter.Layouts
         {
             // Progress is saved on focus, before the next screen is chosen, so the loss is stored
             // even if the player leaves at the nag screen.
-            STK1_Game.Manager_Campaign.STKGame.SaveData();
+            ALDARO_Game.Manager_Campaign.STKGame.SaveData();
 
-            if (STK1_Game.Manager_Campaign.STKGame.ShowNagScreen == true)
+            if (ALDARO_Game.Manager_Campaign.STKGame.ShowNagScreen == true)
                 Transitions["Continue"] = new TransitionF2B(this, "NagLayout_01");
             else
                 Transitions["Continue"] = new TransitionF2B(this, "CampaignMapLayout_01");

@@ -28,10 +28,10 @@ namespace ALDARO.Screens.Shelter.Layouts
 
         public override void TakeFocus()
         {
-            STK1_Game.Manager_Campaign.STKGame.SaveData();
+            ALDARO_Game.Manager_Campaign.STKGame.SaveData();
 
             // Zero reward points skips the reward screen and goes straight to the campaign map.
-            if (STK1_Game.Manager_Campaign.NumRewardPoints == 0)
+            if (ALDARO_Game.Manager_Campaign.NumRewardPoints == 0)
                 Transitions["Continue"] = new TransitionF2B(this, "CampaignMapLayout_01");
             else
                 Transitions["Continue"] = new TransitionF2B(this, "RewardPlayerLayout_01");

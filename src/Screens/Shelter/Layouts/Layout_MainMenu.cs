@@ -58,7 +58,7 @@ namespace ALDARO.Screens.Shelter.Layouts
         /// </summary>
         public override bool HandleBackButton()
         {
-            if (STK1_Game.Manager_Platform.IsExitable == true)
+            if (ALDARO_Game.Manager_Platform.IsExitable == true)
                 base.HandleBackButton();
 
             return true;
@@ -70,11 +70,11 @@ namespace ALDARO.Screens.Shelter.Layouts
             ToolTips["Bottom"].Reset();
 
             // KillSwitch is called on every return to the main menu.
-            STK1_Game.Manager_Campaign.KillSwitch();
+            ALDARO_Game.Manager_Campaign.KillSwitch();
 
             // The menu screen's content is reloaded only when UpdateOwnershipType reports true,
             // which picks up a change in trial or ownership state.
-            if (STK1_Game.Manager_Platform.UpdateOwnershipType() == true)
+            if (ALDARO_Game.Manager_Platform.UpdateOwnershipType() == true)
                 ResetTrialMode();
 
             base.TakeFocus();
@@ -92,7 +92,7 @@ namespace ALDARO.Screens.Shelter.Layouts
             
         public override void UpdateLayout(bool ads)
         {
-            int height = STK1_Game.Manager_Platform.VirtualScreenHeight;
+            int height = ALDARO_Game.Manager_Platform.VirtualScreenHeight;
 
             if (ads == true)
                 height = height - 80;
@@ -111,7 +111,7 @@ namespace ALDARO.Screens.Shelter.Layouts
 
             // The font is null before Load and after UnloadContent, so nothing is drawn then.
             if (_versionFont != null)
-                spriteBatch.DrawString(_versionFont, "v" + STK1_Game.Manager_Platform.Version, _versionOrigin, Color.White, 0.0f, Vector2.Zero, 1.0f, SpriteEffects.None, 0);
+                spriteBatch.DrawString(_versionFont, "v" + ALDARO_Game.Manager_Platform.Version, _versionOrigin, Color.White, 0.0f, Vector2.Zero, 1.0f, SpriteEffects.None, 0);
         }
 
         protected override void Load(ContentManager content)

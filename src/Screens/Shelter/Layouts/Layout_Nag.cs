@@ -39,13 +39,13 @@ namespace ALDARO.Screens.Shelter.Layouts
         public override void TakeFocus()
         {
             // and adjust the tooltips
-            if (STK1_Game.Manager_Platform.GameType == GameOwnershipType.Free || STK1_Game.Manager_Platform.GameType == GameOwnershipType.Freemium)
+            if (ALDARO_Game.Manager_Platform.GameType == GameOwnershipType.Free || ALDARO_Game.Manager_Platform.GameType == GameOwnershipType.Freemium)
                 ToolTips["Purchase"] = _ttFree;
             else
                 ToolTips["Purchase"] = _ttPaid;
 
             // reset the transitions
-            if (STK1_Game.Manager_Campaign.NumRewardPoints == 0)
+            if (ALDARO_Game.Manager_Campaign.NumRewardPoints == 0)
             {
                 Transitions["Continue"] = new TransitionF2B(this, "SplashLayout_01");
                 Transitions["Back"] = new TransitionF2B(this, "CampaignMapLayout_01");
@@ -67,7 +67,7 @@ namespace ALDARO.Screens.Shelter.Layouts
 
             // The tooltip sits above the top visible button: Restore when restoring is allowed,
             // otherwise Cancel.
-            if (STK1_Game.Manager_Platform.AllowRestorePurchases == true)
+            if (ALDARO_Game.Manager_Platform.AllowRestorePurchases == true)
             {
                 ToolTips["Purchase"].Origin.Y = _purchase.ButtonRestore.Boundary.Y - 20;
             }

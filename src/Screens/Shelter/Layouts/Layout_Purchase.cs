@@ -44,7 +44,7 @@ namespace ALDARO.Screens.Shelter.Layouts
         public override void TakeFocus()
         {
             // and adjust the tooltips
-            if (STK1_Game.Manager_Platform.GameType == GameOwnershipType.Free || STK1_Game.Manager_Platform.GameType == GameOwnershipType.Freemium)
+            if (ALDARO_Game.Manager_Platform.GameType == GameOwnershipType.Free || ALDARO_Game.Manager_Platform.GameType == GameOwnershipType.Freemium)
                 ToolTips["Purchase"] = _ttFree;
             else
                 ToolTips["Purchase"] = _ttPaid;
@@ -58,7 +58,7 @@ namespace ALDARO.Screens.Shelter.Layouts
             // placed 20 pixels above the Restore or Cancel button.
             base.UpdateLayout(ads);
 
-            if (STK1_Game.Manager_Platform.AllowRestorePurchases == true)
+            if (ALDARO_Game.Manager_Platform.AllowRestorePurchases == true)
             {
                 ToolTips["Purchase"].Origin.Y = _purchase.ButtonRestore.Boundary.Y - 20;
             }

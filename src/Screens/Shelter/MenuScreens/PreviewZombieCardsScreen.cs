@@ -31,7 +31,7 @@ namespace ALDARO.Screens.Shelter.MenuScreens
             GameCardPack rtnPack = new GameCardPack(packToUse);
             ALDARO.Cards.Deck preview = rtnPack.DrawCards(RC.Menu);
 
-            foreach (Card card in preview.Cards)
+            foreach (ALDARO.Cards.Card card in preview.Cards)
             {
                 CardsAdd(card.View);
             }

@@ -4,7 +4,7 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Graphics.PackedVector;
-using ALDARO_GameComponents;
+using static ALDARO.STK1_GameComponents;
 using ALDARO.FileTypes.Campaign;
 using ALDARO.FileTypes.Cards;
 using ALDARO.FileTypes.MetaData;
@@ -17,17 +17,17 @@ namespace ALDARO
     /// Runs single-player campaigns: campaign and state objects, the current duel, allies, reward
     /// points and save data all go through this manager.
     /// </summary>
-    public class DORREVIK1Manager_Campaign : DORREVIK1Manager
+    public class STK1Manager_Campaign : STK1Manager
     {
         private Dictionary<string, string> CampaignPaths = new Dictionary<string, string>();
-        public Location CurrentLocation { get; private set; }
+        public ALDARO.GameLogic.Location CurrentLocation { get; private set; }
         private GameLogic.Campaign CurrentCampaign;
         private CampaignState CurrentCampaignState;
 
         //Reward Points
         public int NumRewardPoints;
 
-        public DORREVIK1Manager_Campaign(Game game)
+        public STK1Manager_Campaign(Game game)
             : base(game, UpdatePriorities.Manager_Campaign, DrawPriorities.Manager_Campaign)
         {
             DisplayName = "Campaign Manager";
@@ -58,7 +58,7 @@ namespace ALDARO
         /// Only one duel may run at a time; the deck builder is dropped so the next call to
         /// GetDeckBuilder makes a fresh one.
         /// </summary>
-        public void StartDuel(Location location)
+        public void StartDuel(ALDARO.GameLogic.Location location)
         {
             if (CurrentDuel != null)
                 throw new InvalidOperationException("Concurrent duels not supported");
@@ -108,7 +108,7 @@ namespace ALDARO
         //Campaign Stuff
         public string[] Campaigns { get { return CampaignPaths.Keys.ToArray(); } }
 
-        public Map CurrentMap
+        public ALDARO.GameLogic.Map CurrentMap
         {
             get
             {
@@ -216,7 +216,7 @@ namespace ALDARO
             set
             {
                 CurrentCampaignState.SelectedAlly = value;
-                DORREVIKGame.SaveData();
+                STKGame.SaveData();
             }
         }
         
@@ -317,7 +317,7 @@ namespace ALDARO
         protected override void OnUpdate(GameTime gameTime)
         {
             //Update Dual
-            if (CurrentDuel != null && CurrentDuel.UpdateState == ALDARO.GameLogic.Duel.STState.Run)
+            if (CurrentDuel != null && CurrentDuel.UpdateState == DuelUpdateState.Active)
                 CurrentDuel.Update();
 
             // Unreferenced cards are swept every 30 updates rather than every frame.

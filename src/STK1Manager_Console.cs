@@ -1,23 +1,23 @@
 using System;
 using Microsoft.Xna.Framework;
-using ALDARO_GameComponents;
+using static ALDARO.STK1_GameComponents;
 
 namespace ALDARO
 {
-    public class DORREVIK1Manager_Console : DORREVIK1Manager
+    public class STK1Manager_Console : STK1Manager
     {
-        public DORREVIK1Manager_Console(Game game)
+        public STK1Manager_Console(Game game)
             : base(game, UpdatePriorities.Manager_Console, DrawPriorities.Manager_Console)
         {
             DisplayName = "Console Manager";
         }
 
         /// <summary>
-        /// Does nothing with the output, so device-event messages sent here are dropped.
+        /// Writes the line to standard output, prefixed with its mode.
         /// </summary>
         public void WriteLine(string mode, string line)
         {
-
+            Console.WriteLine("[" + mode + "] " + line);
         }
     }
 }

@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using ALDARO_GameComponents;
+using static ALDARO.STK1_GameComponents;
 
 namespace ALDARO
 {
-    public class DORREVIK1Manager_Graphics : DORREVIK1Manager
+    public class STK1Manager_Graphics : STK1Manager
     {
         #region Helper Textures and Fonts
         public Texture2D TextureFiller { get; private set; }
@@ -178,10 +178,10 @@ namespace ALDARO
         public void EndSpriteBatch() { Sprite.End(); }
         #endregion
 
-        public DORREVIK1Manager_Graphics(Game game)
+        public STK1Manager_Graphics(Game game)
             :base(game, 
-            ALDARO_GameComponents.UpdatePriorities.Manager_Graphics, 
-            ALDARO_GameComponents.DrawPriorities.Manager_Graphics)
+            STK1_GameComponents.UpdatePriorities.Manager_Graphics, 
+            STK1_GameComponents.DrawPriorities.Manager_Graphics)
         {
             DisplayName = "Graphics Manager";
 

@@ -1,13 +1,13 @@
 namespace ALDARO.Cards.GameCards.Traits.Targeting
 {
-    internal class GCT_TargetShotgun : GameCardTrait
+    internal class GCTP_Target_Shotgun : GameCardTrait
     {
         /// <summary>
         /// Created once so Enable and Disable always add and remove the same handler.
         /// </summary>
         private GameCardModel.TargetedTest _testCanPlaceOptOut;
 
-        public GCT_TargetShotgun()
+        public GCTP_Target_Shotgun()
         {
             _testCanPlaceOptOut = TestCanPlaceOptOut;
         }

@@ -4,7 +4,7 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
-using ALDARO_GameComponents;
+using static ALDARO.STK1_GameComponents;
 using ALDARO.GrabBag;
 using ALDARO.Cards;
 using ALDARO.FileTypes.MetaData;
@@ -15,7 +15,7 @@ namespace ALDARO
     /// The Card Manager ensures that all card types and their relative assets are managed.
     /// This includes card instancing, meta file loading, and card processing.
     /// </summary>
-    public class DORREVIK1Manager_Card : DORREVIK1Manager
+    public class STK1Manager_Card : STK1Manager
     {
         #region Object Factories
         /// <summary>
@@ -141,7 +141,7 @@ namespace ALDARO
         }
         #endregion
 
-        public DORREVIK1Manager_Card(Game game)
+        public STK1Manager_Card(Game game)
             : base(game, UpdatePriorities.Manager_Card, DrawPriorities.Manager_Card)
         {
             DisplayName = "Card Manager";

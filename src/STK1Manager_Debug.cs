@@ -6,7 +6,7 @@ using System.Text;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input.Touch;
-using ALDARO_GameComponents;
+using static ALDARO.STK1_GameComponents;
 
 namespace ALDARO
 {
@@ -14,7 +14,7 @@ namespace ALDARO
     /// The Debug Manager is reponsible for providing detailed information about the state of the game.
     /// It displayes the frame rate and builds a report of the game state when an exception is generated.
     /// </summary>
-    public class DORREVIK1Manager_Debug : DORREVIK1Manager
+    public class STK1Manager_Debug : STK1Manager
     {
         //Debug Overlay Controls
         #region -------------------------------------------------------------- Overlay Control Constants
@@ -58,7 +58,7 @@ namespace ALDARO
 
         #endregion 
 
-        public DORREVIK1Manager_Debug(Game game)
+        public STK1Manager_Debug(Game game)
             : base(game, UpdatePriorities.Manager_Debug, DrawPriorities.Manager_Debug)
         {
             DisplayName = "Debug Manager";
@@ -208,14 +208,14 @@ namespace ALDARO
         }
         protected override void OnDraw()
         {
-            if (DORREVIKGame.Settings.ShowDebug)
+            if (STKGame.Settings.ShowDebug)
             {
                 // Frames are only counted while the overlay is shown, so FPS reads low for the
                 // first second after it is turned on.
                 _frames++;
 
                 string fps = string.Format("FPS: {0}", _fps);
-                DORREVIK1Manager_Graphics s = ALDARO_Game.Manager_Graphics;
+                STK1Manager_Graphics s = ALDARO_Game.Manager_Graphics;
 
                 ALDARO_Game.Manager_Graphics.BeginSpriteBatch(true);
                 s.Sprite.DrawString(s.FontDebug, fps, _originFPS, Color.LawnGreen);

@@ -1,0 +1,6 @@
+namespace ALDARO.Cards.GameCards.Traits.Combat
+{
+    internal class GCTE_Combat_CreatureStacking : GameCardTrait
+    {
+    }
+}

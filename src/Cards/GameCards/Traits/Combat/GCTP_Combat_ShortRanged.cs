@@ -1,0 +1,6 @@
+namespace ALDARO.Cards.GameCards.Traits.Combat
+{
+    internal class GCTP_Combat_ShortRanged : GameCardTrait
+    {
+    }
+}

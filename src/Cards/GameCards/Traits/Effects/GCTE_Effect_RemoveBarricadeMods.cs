@@ -1,0 +1,6 @@
+namespace ALDARO.Cards.GameCards.Traits.Effects
+{
+    internal class GCTE_Effect_RemoveBarricadeMods : GameCardTrait
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ALDARO.Cards.GameCards.Traits.Effects
+{
+    internal class GCTP_Effect_BoostPlayerHealth : GameCardTrait
+    {
+    }
+}

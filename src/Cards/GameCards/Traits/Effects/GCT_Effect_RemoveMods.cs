@@ -1,0 +1,6 @@
+namespace ALDARO.Cards.GameCards.Traits.Effects
+{
+    internal class GCT_Effect_RemoveMods : GameCardTrait
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ALDARO.Cards.GameCards.Traits.Inflict
+{
+    internal class GCTE_Inflict_StealAP : GameCardTrait
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ALDARO.Cards.GameCards.Traits.Placement
+{
+    internal class GCTE_Placement_ModCreatureBasic : GameCardTrait
+    {
+    }
+}

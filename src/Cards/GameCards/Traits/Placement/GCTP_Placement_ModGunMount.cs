@@ -1,0 +1,6 @@
+namespace ALDARO.Cards.GameCards.Traits.Placement
+{
+    internal class GCTP_Placement_ModGunMount : GameCardTrait
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ALDARO.Cards.GameCards.Traits.Specials
+{
+    internal class GCTP_Special_KillStack : GameCardTrait
+    {
+    }
+}

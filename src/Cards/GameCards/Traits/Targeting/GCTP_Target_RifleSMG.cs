@@ -1,0 +1,6 @@
+namespace ALDARO.Cards.GameCards.Traits.Targeting
+{
+    internal class GCTP_Target_RifleSMG : GameCardTrait
+    {
+    }
+}

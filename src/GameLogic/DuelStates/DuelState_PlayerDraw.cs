@@ -1,0 +1,9 @@
+namespace ALDARO.GameLogic.DuelStates
+{
+    public class DuelState_PlayerDraw : DuelState
+    {
+        public DuelState_PlayerDraw(Duel duel, string name) : base(duel, name)
+        {
+        }
+    }
+}

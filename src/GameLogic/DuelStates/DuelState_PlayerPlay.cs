@@ -1,0 +1,9 @@
+namespace ALDARO.GameLogic.DuelStates
+{
+    public class DuelState_PlayerPlay : DuelState
+    {
+        public DuelState_PlayerPlay(Duel duel, string name) : base(duel, name)
+        {
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using ALDARO.GrabBag;
+using Microsoft.Xna.Framework;
+using Xunit;
+
+namespace ALDARO.Tests
+{
+    public class EDCTests
+    {
+        [Fact]
+        public void PointInsideOutsideAndOnTheEdges()
+        {
+            Rectangle r = new Rectangle(10, 20, 100, 50);
+
+            Assert.True(new Vector2(50, 40).IsPointInsideRectangle(r));
+            Assert.True(EDC.IsPointInsideRectangle(new Vector2(10, 20), r));
+            Assert.False(new Vector2(5, 40).IsPointInsideRectangle(r));
+            Assert.False(new Vector2(50, 75).IsPointInsideRectangle(r));
+            Assert.False(new Vector2(110, 40).IsPointInsideRectangle(r));
+            Assert.False(new Vector2(50, 70).IsPointInsideRectangle(r));
+        }
+    }
+}
