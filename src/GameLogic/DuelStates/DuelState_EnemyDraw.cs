@@ -51,6 +51,7 @@ namespace ALDARO.GameLogic.DuelStates
             ScreenSwitchPending = true;
 
             _drawn = null;
+            _numDrawn = 0;
             // The enemy refills to five cards plus any bonus stored for this turn; with 3 in hand
             // and a modifier of 1, it draws 3.
             int num = 5 - CurrentDuel.Factions[Faction.Enemy].Hand.Count + CurrentDuel.EnemyDrawModifier;
