@@ -1,10 +1,11 @@
+using ALDARO.Cards.GameCards;
 using ALDARO.GrabBag;
 using Microsoft.Xna.Framework;
 using Xunit;
 
 namespace ALDARO.Tests
 {
-    public class EDCTests
+    public class GrabBagTests
     {
         [Fact]
         public void PointInsideOutsideAndOnTheEdges()
@@ -17,6 +18,17 @@ namespace ALDARO.Tests
             Assert.False(new Vector2(50, 75).IsPointInsideRectangle(r));
             Assert.False(new Vector2(110, 40).IsPointInsideRectangle(r));
             Assert.False(new Vector2(50, 70).IsPointInsideRectangle(r));
+        }
+
+        [Fact]
+        public void TraitFactoryGivesANewTraitPerLookupAndRefusesUnknownNames()
+        {
+            GameCardTraitFactory factory = new GameCardTraitFactory();
+            GameCardTrait a = factory["GCTP_Target_Shotgun"];
+            Assert.NotSame(a, factory["GCTP_Target_Shotgun"]);
+            Assert.Equal("GCTP_Target_Shotgun", a.GetType().Name);
+            Assert.False(factory.IsRegistered("GCT_TargetShotgun"));
+            Assert.Throws<System.InvalidOperationException>(() => factory["Unknown"]);
         }
     }
 }
