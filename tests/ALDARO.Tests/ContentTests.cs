@@ -1,0 +1,119 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ALDARO.Graphics;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+using Xunit;
+
+namespace ALDARO.Tests
+{
+    /// <summary>
+    /// The built content (src/Content/Content.mgcb), loaded back from the test's output folder the
+    /// way the game loads it, through a ContentManager rooted at "Content".
+    /// </summary>
+    [Collection("Game")]
+    public class ContentTests
+    {
+        /// <summary>
+        /// Every fixed-path texture the code loads (notes/content.md 1b), by folder.
+        /// </summary>
+        private static readonly Dictionary<string, string> Textures = new Dictionary<string, string>
+        {
+            { "Textures/Advertising/", "TEX_AdDefault" },
+            { "Textures/BackGrounds/", "TEX_Load_Campaign TEX_Load_DuelLose TEX_Load_DuelStart TEX_Load_DuelWin TEX_StaticDev TEX_StaticExit TEX_StaticMapOverlay TEX_StaticSplash TEX_Static_DeckListOverlay TEX_Static_DuelBG TEX_Static_HandBG TEX_Static_MenuBG TEX_Static_Purchase TEX_Static_ResetStory" },
+            { "Textures/Cards/Illustrations/", "TEX_CardImage" },
+            { "Textures/Cards/LocationCards/", "TEX_LocCard_Commercial TEX_LocCard_Industrial TEX_LocCard_Landmark TEX_LocCard_Military TEX_LocCard_Residential" },
+            { "Textures/Cards/MenuCards/", "TEX_MenuImage" },
+            { "Textures/Cards/PackCards/", "TEX_PackCard_BarricadeRes01 TEX_PackCard_Human01 TEX_PackCard_Zombie01" },
+            { "Textures/Cards/", "TEX_EmptyCard TEX_InvalidCard TEX_MainMenuCard" },
+            { "Textures/Menus/Buttons/", "TEX_GUI_ButtonBlue TEX_GUI_ButtonGreen TEX_GUI_ButtonRed" },
+            { "Textures/Menus/DuelScreen/", "TEX_GUI_ButtonBuyIt TEX_GUI_ButtonCancel TEX_GUI_ButtonDiscard TEX_GUI_ButtonEndTurn TEX_GUI_DuelStatusBG TEX_GUI_HandleDuelRtrctBtm TEX_GUI_HandleDuelRtrctTop" },
+            { "Textures/Menus/Illustrations/", "TEX_GUI_ButtonAboutEmail TEX_GUI_ButtonAboutReview TEX_GUI_ButtonAboutShare TEX_GUI_ButtonAboutWebsite TEX_ILLUS_TuteCards TEX_ILLUS_TuteDuelling TEX_ILLUS_TuteMap" },
+            { "Textures/Menus/Map/", "TEX_GUI_ButtonCampaignTab TEX_GUI_ButtonCampaignTabSelected TEX_GUI_ButtonDeckBuilder TEX_GUI_ButtonOptions TEX_GUI_ButtonSort TEX_GUI_ButtonSortAscending TEX_GUI_ButtonSortDescending TEX_GUI_ListElement_AllyLine TEX_GUI_ListElement_AllyQuestionMark TEX_GUI_ListElement_AllySilhouetteDefault TEX_GUI_ListElement_DeckBuilder TEX_MAP_MarkerGrey TEX_MAP_MarkerKey" },
+            { "Textures/Menus/Retractable/", "TEX_Rtrct_Handle" },
+            { "Textures/Menus/Reward/", "TEX_GUI_ButtonAbout TEX_GUI_ButtonCards TEX_GUI_ButtonContinue" },
+            { "Textures/Menus/Settings/", "TEX_GUI_Minus TEX_GUI_Plus TEX_GUI_ResetCampaign TEX_GUI_Sound TEX_GUI_Vibrate TEX_GUI_Volume" },
+            { "Textures/Menus/Tutorial/", "TEX_GUI_ButtonTutorialBackground" },
+            { "Textures/System/", "TEX_BackButton TEX_Caption TEX_Caption2 TEX_ControlsIcons TEX_Default TEX_Dice TEX_Filler TEX_GameIcons TEX_GameIconsLarge TEX_GuiSheet TEX_IconFFWD TEX_IconLoading TEX_IconTap TEX_Swipe TEX_TableIcon TEX_TableSheet TEX_TouchIcon" },
+        };
+
+        /// <summary>
+        /// A game with only a graphics device, enough for content loading.
+        /// </summary>
+        private sealed class ContentOnlyGame : Game
+        {
+            public ContentOnlyGame() { new GraphicsDeviceManager(this); }
+        }
+
+        private static void WithContent(Action<ContentManager> action)
+        {
+            using (ContentOnlyGame game = new ContentOnlyGame())
+            {
+                game.RunOneFrame();
+                using (ContentManager content = new ContentManager(game.Services, "Content"))
+                    action(content);
+            }
+        }
+
+        [Fact]
+        public void EveryFixedPathAssetLoadsAsItsType()
+        {
+            WithContent(content =>
+            {
+                foreach (string font in new[] { "Fonts/BMF_FeatureLarge", "Fonts/SPF_CardDescription", "Fonts/SPF_CardLabel", "Fonts/SPF_ToolTip", "System/SPF_Default" })
+                    Assert.NotNull(content.Load<SpriteFont>(font));
+                foreach (string sound in new[] { "Music/149_loop1_an-apocalyptic-end_0007", "Music/149_loop3_an-apocalyptic-end_0014", "Music/149_loop4_an-apocalyptic-end_0014",
+                    "Music/149_loop6_an-apocalyptic-end_0031", "Music/149_loop7_an-apocalyptic-end_0035", "SFX/0009_combat_punch_hit_c", "SFX/0028_dice_foley_01",
+                    "SFX/0042_impact_hit_juicy", "SFX/0045_index_card_flip", "SFX/0047_cards_flip_card" })
+                    Assert.NotNull(content.Load<SoundEffect>("Audio/" + sound));
+                int textures = 0;
+                foreach (KeyValuePair<string, string> folder in Textures)
+                    foreach (string name in folder.Value.Split(' '))
+                    {
+                        Assert.NotNull(content.Load<Texture2D>(folder.Key + name));
+                        textures++;
+                    }
+                Assert.Equal(86, textures);
+
+                // Sheets the code cuts source rectangles from must cover them.
+                Texture2D overlay = content.Load<Texture2D>("Textures/BackGrounds/TEX_Static_DeckListOverlay");
+                Assert.True(overlay.Width >= 512 && overlay.Height >= 852);
+                Texture2D icons = content.Load<Texture2D>("Textures/System/TEX_GameIconsLarge");
+                Assert.True(icons.Width >= 512 && icons.Height >= 512);
+            });
+        }
+
+        [Fact]
+        public void ModelsCarryTimelinesForTheirTracksAndTexturedBasicEffects()
+        {
+            // The largest end frame of the tracks the code adds to each model.
+            Dictionary<string, int> lastFrames = new Dictionary<string, int>
+            {
+                { "MDL_TableMarkers", 3 }, { "MDL_ValidCardMarker", 19 }, { "MDL_ActiveCardMarker", 119 },
+                { "MDL_TableCard", 60 }, { "MDL_Card", 240 }, { "MDL_Dice", 455 },
+            };
+            WithContent(content =>
+            {
+                foreach (KeyValuePair<string, int> entry in lastFrames)
+                {
+                    RigidBodyModel rigid = new RigidBodyModel(content, "Models/" + entry.Key);
+                    rigid.AddAnimationTrack(PlayerIndex.One, 0, entry.Value);
+
+                    Model model = content.Load<Model>("Models/" + entry.Key);
+                    AnimationTimeline timeline = Assert.IsType<AnimationTimeline>(model.Tag);
+                    Assert.Equal(timeline.Duration + 1, timeline.Keyframes.Count);
+                    foreach (ModelMesh mesh in model.Meshes)
+                        foreach (Effect effect in mesh.Effects)
+                            Assert.True(Assert.IsType<BasicEffect>(effect).TextureEnabled, entry.Key);
+                }
+
+                // The dice is drawn with default lighting, so it needs normals.
+                VertexElement[] dice = content.Load<Model>("Models/MDL_Dice").Meshes[0].MeshParts[0].VertexBuffer.VertexDeclaration.GetVertexElements();
+                Assert.Contains(dice, e => e.VertexElementUsage == VertexElementUsage.Normal);
+            });
+        }
+    }
+}
