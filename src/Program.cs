@@ -4,6 +4,10 @@ namespace ALDARO
     {
         public static void Main(string[] args)
         {
+            using (ALDARO_DesktopGame game = new ALDARO_DesktopGame())
+            {
+                game.Run();
+            }
         }
     }
 }

@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
+using ALDARO.Screens;
+using ALDARO.Screens.Shelter.MenuScreens;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ALDARO.Tests
+{
+    /// <summary>
+    /// Tests that touch the running game carry [Collection("Game")].
+    /// </summary>
+    [CollectionDefinition("Game")]
+    public class GameCollection
+    {
+    }
+
+    /// <summary>
+    /// One desktop game per test process, made and stepped on its own thread (the GL context
+    /// stays there), with its data folder in a fresh temporary folder. Run every touch of game
+    /// objects through Run.
+    /// </summary>
+    public static class TestGame
+    {
+        private static readonly object _lock = new object();
+        private static readonly BlockingCollection<Action> _work = new BlockingCollection<Action>();
+        private static Thread _thread;
+        private static Exception _startFailure;
+        private static ALDARO_DesktopGame _game;
+
+        public static readonly string DataFolder = Path.Combine(Path.GetTempPath(), "aldaro-tests-" + Guid.NewGuid().ToString("N"));
+
+        public static ALDARO_DesktopGame Game
+        {
+            get { Start(); return _game; }
+        }
+
+        private static void Start()
+        {
+            lock (_lock)
+            {
+                if (_thread == null)
+                {
+                    ManualResetEventSlim started = new ManualResetEventSlim();
+                    Exception firstThrown = null;
+                    EventHandler<System.Runtime.ExceptionServices.FirstChanceExceptionEventArgs> watch = (s, e) =>
+                    {
+                        if (Thread.CurrentThread == _thread && firstThrown == null)
+                            firstThrown = e.Exception;
+                    };
+                    _thread = new Thread(() =>
+                    {
+                        AppDomain.CurrentDomain.FirstChanceException += watch;
+                        try
+                        {
+                            _game = new ALDARO_DesktopGame(DataFolder);
+                            // The first frame initialises the game and loads its content.
+                            _game.RunOneFrame();
+                        }
+                        catch (Exception ex)
+                        {
+                            // The game's crash handler needs the screens, so a failure before
+                            // they exist hides the first exception behind its own: keep both.
+                            _startFailure = firstThrown != null && firstThrown != ex ? new AggregateException(firstThrown.GetType().Name + ": " + firstThrown.Message, firstThrown, ex) : ex;
+                        }
+                        AppDomain.CurrentDomain.FirstChanceException -= watch;
+                        started.Set();
+                        foreach (Action action in _work.GetConsumingEnumerable())
+                            action();
+                    });
+                    _thread.IsBackground = true;
+                    _thread.Name = "Game";
+                    _thread.Start();
+                    started.Wait();
+                }
+            }
+            if (_startFailure != null)
+                throw new InvalidOperationException("The test game could not start (is DISPLAY set, e.g. under xvfb-run, and is the content built?): " + _startFailure.Message, _startFailure);
+        }
+
+        public static T Run<T>(Func<T> f)
+        {
+            Start();
+            if (Thread.CurrentThread == _thread)
+                return f();
+            TaskCompletionSource<T> result = new TaskCompletionSource<T>();
+            _work.Add(() =>
+            {
+                try { result.SetResult(f()); }
+                catch (Exception ex) { result.SetException(ex); }
+            });
+            return result.Task.GetAwaiter().GetResult();
+        }
+
+        public static void Run(Action action)
+        {
+            Run<bool>(() => { action(); return true; });
+        }
+
+        /// <summary>
+        /// Runs that many frames (each an Update at the game's fixed 30 Hz step and a Draw).
+        /// </summary>
+        public static void Step(int frames)
+        {
+            Run(() =>
+            {
+                // Time spent outside Step must not count as frames to catch up.
+                _game.ResetElapsedTime();
+                for (int i = 0; i < frames; i++)
+                    _game.RunOneFrame();
+            });
+        }
+
+        /// <summary>
+        /// Steps until the condition (checked on the game thread) holds, at most maxFrames frames.
+        /// </summary>
+        public static bool StepUntil(Func<bool> condition, int maxFrames)
+        {
+            return Run(() =>
+            {
+                _game.ResetElapsedTime();
+                for (int i = 0; i < maxFrames; i++)
+                {
+                    if (condition())
+                        return true;
+                    _game.RunOneFrame();
+                }
+                return condition();
+            });
+        }
+
+        /// <summary>
+        /// The current layout's name, and the crash report if the game went to the crash screen.
+        /// </summary>
+        public static string Describe()
+        {
+            return Run(() =>
+            {
+                LayoutScreen layout = ALDARO_Game.Manager_Screen.Layout;
+                string name = layout == null ? "(no layout)" : layout.Name;
+                if (name == "ReportCrashLayout_01")
+                    name += ": " + ((ReportCrashScreen)ALDARO_Game.Manager_Screen.GetScreen("ReportCrashScreen_01")).DebugMessage;
+                return name;
+            });
+        }
+    }
+}
