@@ -4,7 +4,7 @@ namespace ALDARO
 {
 	/// <summary>
 	/// The desktop game: the desktop platform manager is assigned before the other managers are
-	/// built, and the mouse pointer stands in for touch.
+	/// built (and the desktop advertising manager), and the mouse pointer stands in for touch.
 	/// </summary>
 	public class ALDARO_DesktopGame : ALDARO_Game
 	{
@@ -14,6 +14,7 @@ namespace ALDARO
 		public ALDARO_DesktopGame(string dataFolder = null)
 		{
 			Manager_Platform = new STK1Manager_PlatformDesktop(this, dataFolder);
+			Manager_Advertising = new STK1Manager_AdvertisingDesktop(this);
 			SetUpComponents();
 			IsMouseVisible = true;
 		}
