@@ -31,6 +31,9 @@ namespace ALDARO.Screens.Shelter.MenuScreens
             CardsAdd(cardManager.BuildCard("MainMenuStory", RC.Menu).View);
             CardsAdd(cardManager.BuildCard("MainMenuTutorial", RC.Menu).View);
             CardsAdd(cardManager.BuildCard("MainMenuOptions", RC.Menu).View);
+            // The two preview layouts are reached only through these cards.
+            CardsAdd(cardManager.BuildCard("MainMenuPlayerCards", RC.Menu).View);
+            CardsAdd(cardManager.BuildCard("MainMenuZombieCards", RC.Menu).View);
 
             // The About card is shown only where the platform allows social features.
             if (ALDARO_Game.Manager_Platform.ShowSocial)
