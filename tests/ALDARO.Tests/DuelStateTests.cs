@@ -31,6 +31,9 @@ namespace ALDARO.Tests
         {
             // The main menu drops any campaign (and an earlier test's duel) as it takes focus, so
             // the duel starts after it.
+            // A few frames first let the card renders an earlier test asked for finish before its
+            // duel goes.
+            TestGame.Step(5);
             TestGame.StepUntil(() => LayoutName != "DevLayout_01" && LayoutName != "SplashLayout_01", 600);
             TestGame.Run(() =>
             {

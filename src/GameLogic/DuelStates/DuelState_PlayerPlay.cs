@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ALDARO.Screens;
 using ALDARO.Screens.Templates;
-using ALDARO.Screens.Transitions;
 using ALDARO.Cards.GameCards;
 using ALDARO.GameLogic.DuelActions;
 
@@ -20,21 +19,11 @@ namespace ALDARO.GameLogic.DuelStates
             Next = "PlayerTurnEnd";
         }
 
-        ScreenTransition NewAttackContinue = null;
-        ScreenTransition OldAttackContinue = null;
-        ScreenTransition NewAttackSkip = null;
-        ScreenTransition OldAttackSkip = null;
-
         ST_DuelTableScreen TableScreen { get { return (ST_DuelTableScreen)ScreenManager.GetScreen("DuelTableScreen_01"); } }
         ST_CancelScreen CancelScreen { get { return (ST_CancelScreen)ScreenManager.GetScreen("CancelScreen_01"); } }
 
         public override void OnTakeFocus()
         {
-            // The draw normally ends on the play layout; with nothing drawn the duel is still on
-            // the main layout and the switch is made from there.
-            ScreenSwitchPending = true;
-            InitialiseScreenTransitions();
-
             TableScreen.OnSelect = OnTableSelect;
             PlayerSelection = null;
 
@@ -46,66 +35,29 @@ namespace ALDARO.GameLogic.DuelStates
             PlayerSelection = null;
             CurrentDuel.SelectableCards = null;
             TableScreen.OnSelect = null;
-            ResetScreenTransitions();
 
             base.OnLoseFocus();
         }
 
+        /// <summary>
+        /// The draw normally ends on the play layout, but with nothing drawn, and after each
+        /// attack (the attack layout returns to the main layout), the duel is on the main layout:
+        /// the play layout is brought back from there.
+        /// </summary>
+        public override void Update()
+        {
+            if (ScreenManager.Layout == GetLayoutScreen("DuelLayout_01"))
+            {
+                ScreenSwitchPending = true;
+            }
+
+            base.Update();
+        }
+
         protected override void HandleScreenSwitch()
         {
-            LayoutScreen layoutScreen = GetLayoutScreen("DuelLayout_01");
-
-            if (ScreenManager.Layout == layoutScreen)
-            {
-                layoutScreen.TriggerTransition("PlayerPlay");
-                base.HandleScreenSwitch();
-            }
-            else if (ScreenManager.Layout == GetLayoutScreen("DuelPlayerPlayLayout_01"))
-            {
-                base.HandleScreenSwitch();
-            }
-        }
-
-        /// <summary>
-        /// Attacks started here leave from the play layout, so the attack layout is sent back to
-        /// it instead of the main layout while this state has focus.
-        /// </summary>
-        void InitialiseScreenTransitions()
-        {
-            if (NewAttackContinue == null)
-            {
-                NewAttackContinue = new TransitionF2B(
-                    GetLayoutScreen("DuelAttackLayout_01"),
-                    GetLayoutScreen("DuelPlayerPlayLayout_01")
-                );
-            }
-
-            if (NewAttackSkip == null)
-            {
-                NewAttackSkip = new TransitionInstant(
-                    GetLayoutScreen("DuelAttackLayout_01"),
-                    GetLayoutScreen("DuelPlayerPlayLayout_01")
-                );
-            }
-
-            LayoutScreen layoutScreen = GetLayoutScreen("DuelAttackLayout_01");
-
-            OldAttackContinue = layoutScreen.Transitions["Continue"];
-            OldAttackSkip = layoutScreen.Transitions["Skip"];
-
-            layoutScreen.Transitions["Continue"] = NewAttackContinue;
-            layoutScreen.Transitions["Skip"] = NewAttackSkip;
-        }
-
-        void ResetScreenTransitions()
-        {
-            LayoutScreen layoutScreen = GetLayoutScreen("DuelAttackLayout_01");
-
-            layoutScreen.Transitions["Continue"] = OldAttackContinue;
-            layoutScreen.Transitions["Skip"] = OldAttackSkip;
-
-            OldAttackContinue = null;
-            OldAttackSkip = null;
+            GetLayoutScreen("DuelLayout_01").TriggerTransition("PlayerPlay");
+            base.HandleScreenSwitch();
         }
 
         /// <summary>
