@@ -87,7 +87,7 @@ namespace ALDARO.Tests
         }
 
         /// <summary>
-        /// An enemy creature placed on its first slot the way EnemyPlace places one.
+        /// An enemy creature placed the way EnemyPlace places one, on the first deploy slot.
         /// </summary>
         static GameCardModel PlaceCreature()
         {
@@ -96,7 +96,7 @@ namespace ALDARO.Tests
             enemy.Hand.Cards.Remove(card);
             enemy.DuelDeck.Cards.Remove(card);
             var creature = (GameCardModel)card.Model;
-            creature.Target(creature.GetFirstTarget());
+            creature.Target(D.ActiveCards.First(c => c.CurrentSlot.Row == CardRow.EnemyDeploy && c.CurrentSlot.Column == 0));
             return creature;
         }
 
@@ -239,8 +239,10 @@ namespace ALDARO.Tests
             Assert.False(drawShown);
 
             // With an empty hand the discard is skipped.
+            GameCardModel walker = null;
             TestGame.Run(() =>
             {
+                walker = PlaceCreature();
                 var player = D.Factions[Faction.Player];
                 Assert.Equal(3, player.Hand.Count);
                 while (player.Hand.Count > 0)
@@ -248,6 +250,14 @@ namespace ALDARO.Tests
                 EndTurn();
             });
             Assert.True(StepTo("EnemyTurn", "DuelEnemyStartLayout_01", 300), TestGame.Describe());
+
+            // The enemy's sort moves the creature through the gap in the barricades in front of it.
+            Assert.True(StepTo("PlayerTurn", null, 3000), TestGame.Describe());
+            TestGame.Run(() =>
+            {
+                Assert.Equal(CardRow.Barricades, walker.CurrentSlot.Row);
+                Assert.Equal(0, walker.CurrentSlot.Column);
+            });
 
             // The next turn draws the three back; Cancel on the discard layout keeps them all.
             Assert.True(StepTo("PlayerPlay", "DuelPlayerPlayLayout_01", 6000), TestGame.Describe());
