@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ALDARO.FileTypes.Cards;
+using ALDARO.FileTypes.MetaData;
+using ALDARO.FileTypes.Screens;
 using ALDARO.Graphics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
@@ -18,7 +21,7 @@ namespace ALDARO.Tests
     public class ContentTests
     {
         /// <summary>
-        /// Every fixed-path texture the code loads (notes/content.md 1b), by folder.
+        /// Every fixed-path texture the code loads, by folder.
         /// </summary>
         private static readonly Dictionary<string, string> Textures = new Dictionary<string, string>
         {
@@ -41,21 +44,15 @@ namespace ALDARO.Tests
         };
 
         /// <summary>
-        /// A game with only a graphics device, enough for content loading.
+        /// Runs the action on the game thread with a fresh ContentManager of the game's.
         /// </summary>
-        private sealed class ContentOnlyGame : Game
-        {
-            public ContentOnlyGame() { new GraphicsDeviceManager(this); }
-        }
-
         private static void WithContent(Action<ContentManager> action)
         {
-            using (ContentOnlyGame game = new ContentOnlyGame())
+            TestGame.Run(() =>
             {
-                game.RunOneFrame();
-                using (ContentManager content = new ContentManager(game.Services, "Content"))
+                using (ContentManager content = new ContentManager(TestGame.Game.Services, "Content"))
                     action(content);
-            }
+            });
         }
 
         [Fact]
@@ -77,6 +74,19 @@ namespace ALDARO.Tests
                         textures++;
                     }
                 Assert.Equal(86, textures);
+
+                Assert.NotNull(content.Load<Meta_CardManager>("Cards/Card_MetaData"));
+                Assert.NotNull(content.Load<Meta_CampaignManager>("Campaigns/Campaign_MetaData"));
+                foreach (string set in new[] { "GameCards/CSET_GamePack_Barricades_01", "GameCards/CSET_GamePack_Human_01", "GameCards/CSET_GamePack_Miscellaneous",
+                    "GameCards/CSET_GamePack_Zombie_01", "LocationCards/CSET_BasicLocation_01", "MenuCards/CSET_Menu_InGameMenu", "MenuCards/CSET_Menu_MainMenu",
+                    "TriggerCards/CSET_Trigger_Duel", "TriggerCards/CSET_Trigger_Map" })
+                    Assert.NotNull(content.Load<Dictionary<string, Card>>("Cards/" + set));
+                foreach (string pack in new[] { "PCK_PREVIEW_Human", "PCK_PREVIEW_Zombies" })
+                    Assert.NotNull(content.Load<PackGame>("Cards/GameCards/Packs/" + pack));
+                foreach (string sequence in new[] { "Campaign/SEQ_00_Intro", "Campaign/SEQ_01_Map1_End", "Campaign/SEQ_02_Map2_Start", "Campaign/SEQ_03_Map2_End",
+                    "Campaign/SEQ_04_Map3_Start", "Campaign/SEQ_05_Map3_End", "Campaign/SEQ_06_Map4_Start", "Campaign/SEQ_07_Outro", "Tutorials/SEQ_T1_Cards",
+                    "Tutorials/SEQ_T1_Duelling", "Tutorials/SEQ_T1_FirstDuel", "Tutorials/SEQ_T1_FirstPlay", "Tutorials/SEQ_T1_Scavenging" })
+                    Assert.NotNull(content.Load<Sequence>("Sequences/" + sequence));
 
                 // Sheets the code cuts source rectangles from must cover them.
                 Texture2D overlay = content.Load<Texture2D>("Textures/BackGrounds/TEX_Static_DeckListOverlay");
