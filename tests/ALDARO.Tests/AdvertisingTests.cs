@@ -15,7 +15,7 @@ namespace ALDARO.Tests
         /// </summary>
         private static void WithEdition(GameOwnershipType edition, Action test)
         {
-            Assert.True(TestGame.StepUntil(() => ALDARO_Game.Manager_Screen.Layout.Name == "MainMenuLayout_01", 600), TestGame.Describe());
+            StartTests.ReachMainMenu();
             STK1Manager_Advertising ads = TestGame.Run(() => ALDARO_Game.Manager_Advertising);
             try
             {

@@ -7,9 +7,14 @@ namespace ALDARO.Tests
     [Collection("Game")]
     public class StartTests
     {
-        private static void ReachMainMenu()
+        /// <summary>
+        /// Steps the game through its splash screens to the main menu, unless an earlier test
+        /// already did (the main menu is where the edition is first asked for).
+        /// </summary>
+        internal static void ReachMainMenu()
         {
-            Assert.True(TestGame.StepUntil(() => ALDARO_Game.Manager_Screen.Layout.Name == "MainMenuLayout_01", 600), TestGame.Describe());
+            Assert.True(TestGame.StepUntil(() => ALDARO_Game.Manager_Screen.Layout.Name == "MainMenuLayout_01" ||
+                ALDARO_Game.Manager_Platform.GameType != GameOwnershipType.UNINITIALISED, 600), TestGame.Describe());
         }
 
         [Fact]
