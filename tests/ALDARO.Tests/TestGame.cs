@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
 using ALDARO.Screens;
@@ -34,6 +35,9 @@ namespace ALDARO.Tests
 
         public static readonly string DataFolder = Path.Combine(Path.GetTempPath(), "aldaro-tests-" + Guid.NewGuid().ToString("N"));
 
+        [DllImport("libSDL2-2.0.so.0")]
+        private static extern void SDL_ShowWindow(IntPtr window);
+
         public static ALDARO_DesktopGame Game
         {
             get { Start(); return _game; }
@@ -60,6 +64,8 @@ namespace ALDARO.Tests
                             _game = new ALDARO_DesktopGame(DataFolder);
                             // The first frame initialises the game and loads its content.
                             _game.RunOneFrame();
+                            // Game.Run shows the window once initialised; RunOneFrame does not.
+                            SDL_ShowWindow(_game.Window.Handle);
                         }
                         catch (Exception ex)
                         {
