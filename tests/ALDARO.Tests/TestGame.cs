@@ -78,6 +78,11 @@ namespace ALDARO.Tests
                         foreach (Action action in _work.GetConsumingEnumerable())
                             action();
                     });
+                    AppDomain.CurrentDomain.ProcessExit += (s, e) =>
+                    {
+                        if (Directory.Exists(DataFolder))
+                            Directory.Delete(DataFolder, true);
+                    };
                     _thread.IsBackground = true;
                     _thread.Name = "Game";
                     _thread.Start();
