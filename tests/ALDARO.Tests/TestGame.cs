@@ -134,6 +134,21 @@ namespace ALDARO.Tests
         }
 
         /// <summary>
+        /// Waits out the splash screens, then goes straight to the main menu from wherever the
+        /// last test left the game (its TakeFocus drops any campaign or duel).
+        /// </summary>
+        public static void ToMainMenu()
+        {
+            Assert.True(StepUntil(() => ALDARO_Game.Manager_Screen.Layout.Name != "DevLayout_01" && ALDARO_Game.Manager_Screen.Layout.Name != "SplashLayout_01", 600), Describe());
+            Run(() =>
+            {
+                if (ALDARO_Game.Manager_Screen.Layout.Name != "MainMenuLayout_01")
+                    ALDARO_Game.Manager_Screen.TriggerTransition(new Screens.Transitions.TransitionInstant(ALDARO_Game.Manager_Screen.Layout, "MainMenuLayout_01"));
+            });
+            Assert.True(StepUntil(() => ALDARO_Game.Manager_Screen.Layout.Name == "MainMenuLayout_01", 120), Describe());
+        }
+
+        /// <summary>
         /// The current layout's name, and the crash report if the game went to the crash screen.
         /// </summary>
         public static string Describe()
