@@ -1,8 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using ALDARO.Cards.GameCards;
 using ALDARO.Cards.GameCards.GameCardTypes;
 using ALDARO.FileTypes.Cards;
+using ALDARO.GameLogic;
+using ALDARO.Screens.Transitions;
 using Xunit;
 
 namespace ALDARO.Tests
@@ -131,6 +135,196 @@ namespace ALDARO.Tests
                 model.Traits.Remove(name);
                 Assert.Equal(bare, Hooks(model));
             }
+        }
+    }
+
+    /// <summary>
+    /// The shipped cards placed on a running duel's table: Target queues DuelAction_PlaceCard,
+    /// whose OnPlace runs the traits.
+    /// </summary>
+    [Collection("Game")]
+    public class PlacementTraitDuelTests
+    {
+        static Duel D { get { return ALDARO_Game.Manager_Campaign.CurrentDuel; } }
+        static string LayoutName { get { return ALDARO_Game.Manager_Screen.Layout.Name; } }
+
+        static void StartDuel()
+        {
+            // The main menu drops any campaign (and an earlier test's duel) as it takes focus, so
+            // the duel starts after it.
+            TestGame.StepUntil(() => LayoutName != "DevLayout_01" && LayoutName != "SplashLayout_01", 600);
+            TestGame.Run(() =>
+            {
+                if (LayoutName != "MainMenuLayout_01")
+                    ALDARO_Game.Manager_Screen.TriggerTransition(new TransitionInstant(ALDARO_Game.Manager_Screen.Layout, "MainMenuLayout_01"));
+            });
+            TestGame.Step(2);
+            Assert.Equal("MainMenuLayout_01", TestGame.Describe());
+            TestGame.Run(() =>
+            {
+                var cm = ALDARO_Game.Manager_Campaign;
+                cm.KillSwitch();
+                cm.StartNewCampaign(cm.Campaigns[0]);
+                var locations = (Dictionary<string, Location>)typeof(Map)
+                    .GetProperty("Locations", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cm.CurrentMap);
+                cm.StartDuel(locations.Values.First(l => l.IsValid));
+                D.ShowTutorial = false;
+                ALDARO_Game.Manager_Asset.StartLoading();
+            });
+            Assert.True(TestGame.StepUntil(() => D.CurrentState != null, 600), TestGame.Describe());
+            // As the duel start sequence does; the duel's actions run on the duel layouts.
+            TestGame.Run(() => ALDARO_Game.Manager_Screen.TriggerTransition(
+                new TransitionInstant(ALDARO_Game.Manager_Screen.Layout, "DuelLayout_01")));
+            Assert.True(TestGame.StepUntil(() => !D.Blocked, 600), TestGame.Describe());
+            TestGame.Run(() => D.PlayerAP = 100);
+        }
+
+        static GameCardModel Build(string key)
+        {
+            return TestGame.Run(() =>
+            {
+                ALDARO_Game.Manager_Card.LoadCardSet("Cards/GameCards/CSET_GamePack_Human_01");
+                ALDARO_Game.Manager_Card.LoadCardSet("Cards/GameCards/CSET_GamePack_Zombie_01");
+                return (GameCardModel)ALDARO_Game.Manager_Card.BuildCard(key, RC.Duel).Model;
+            });
+        }
+
+        static GameCardModel[] Targets(GameCardModel card)
+        {
+            return TestGame.Run(() => card.GetTargets());
+        }
+
+        static void Place(GameCardModel card, GameCardModel target)
+        {
+            TestGame.Run(() => card.Target(target));
+            Assert.True(TestGame.StepUntil(() => !D.Blocked, 300), TestGame.Describe());
+        }
+
+        static bool IsNull(GameCardModel c, CardRow row)
+        {
+            return c.InternalClassName == "Null" && c.CurrentSlot.Row == row;
+        }
+
+        /// <summary>
+        /// A unit takes the Null card's slot; the Null card leaves the table for the neutral pool.
+        /// </summary>
+        static void PlaceUnit(GameCardModel card, GameCardModel target)
+        {
+            GameCardSlot slot = target.CurrentSlot;
+            Place(card, target);
+            TestGame.Run(() =>
+            {
+                Assert.Same(slot, card.CurrentSlot);
+                Assert.Null(target.CurrentSlot);
+                Assert.Contains(card, D.ActiveCards);
+                Assert.DoesNotContain(target, D.ActiveCards);
+                Assert.Contains(target.Card, D.Factions[Faction.Neutral].Graveyard.Cards);
+            });
+        }
+
+        static void PlaceMod(GameCardModel mod, GameCardModel host)
+        {
+            Place(mod, host);
+            TestGame.Run(() =>
+            {
+                Assert.Contains(mod, host.Children);
+                Assert.Null(mod.CurrentSlot);
+                Assert.DoesNotContain(mod, D.ActiveCards);
+            });
+        }
+
+        [Fact]
+        public void PlayerUnitsTakeTheirSlotAndModsGoOnTheHostsTheyFit()
+        {
+            StartDuel();
+
+            var pistol = Build("HumanPistol");
+            GameCardModel[] targets = Targets(pistol);
+            Assert.Equal(5, targets.Length);
+            Assert.All(targets, t => Assert.True(IsNull(t, CardRow.PlayerDeploy)));
+            PlaceUnit(pistol, targets.First(t => t.CurrentSlot.Column == 0));
+
+            // The first barricade pack stands in columns 2 to 4: a mounted gun goes only behind it.
+            var mg = Build("HumanMountedGun");
+            targets = Targets(mg);
+            Assert.Equal(new[] { 2, 3, 4 }, targets.Select(t => t.CurrentSlot.Column).OrderBy(c => c));
+            PlaceUnit(mg, targets[0]);
+
+            var sandbags = Build("HumanSandbags");
+            targets = Targets(sandbags);
+            Assert.Equal(2, targets.Length);
+            Assert.All(targets, t => Assert.True(IsNull(t, CardRow.Barricades)));
+            PlaceUnit(sandbags, targets[0]);
+
+            // Gun mods by class: the laser sight fits the pistol, the ammo belt the mounted gun;
+            // then both have used their one mod slot.
+            var laser = Build("HumanLaserSight");
+            Assert.Equal(new[] { pistol }, Targets(laser));
+            PlaceMod(laser, pistol);
+            var belt = Build("HumanAmmoBelt");
+            Assert.Equal(new[] { mg }, Targets(belt));
+            PlaceMod(belt, mg);
+            Assert.Empty(Targets(Build("HumanHollowPoints")));
+
+            var wire = Build("HumanBarbedWire");
+            targets = Targets(wire);
+            Assert.Equal(4, targets.Length);
+            Assert.All(targets, t => Assert.Equal("Barricade", t.InternalClassName));
+            PlaceMod(wire, sandbags);
+
+            var backpack = Build("HumanBackpack");
+            targets = Targets(backpack);
+            Assert.NotEmpty(targets);
+            Assert.All(targets, t => Assert.IsType<GCM_HeroSurvivor>(t));
+            PlaceMod(backpack, targets[0]);
+        }
+
+        [Fact]
+        public void EnemyCreaturesTakeTheirSlotStackOrJumpAndModsGoOnTheirHosts()
+        {
+            StartDuel();
+
+            var walker = Build("ZombieWalker");
+            GameCardModel[] targets = Targets(walker);
+            Assert.Equal(5, targets.Length);
+            Assert.All(targets, t => Assert.True(IsNull(t, CardRow.EnemyDeploy)));
+            PlaceUnit(walker, targets[0]);
+
+            // A second crawler may stack on the first: the host gains its Health and a StackDepth.
+            var crawler = Build("ZombieCrawler");
+            PlaceUnit(crawler, Targets(crawler)[0]);
+            var second = Build("ZombieCrawler");
+            Assert.Contains(crawler, Targets(second));
+            Assert.DoesNotContain(walker, Targets(second));
+            int health = crawler.IntProperties["Health"].Value;
+            PlaceMod(second, crawler);
+            Assert.Equal(2, crawler.IntProperties["StackDepth"].Value);
+            Assert.Equal(health + second.IntProperties["Health"].Value, crawler.IntProperties["Health"].Value);
+
+            // The runner jumps past the barricades when it can.
+            var runner = Build("ZombieRunner");
+            targets = Targets(runner);
+            Assert.True(IsNull(targets[0], CardRow.Barricades));
+            Assert.Contains(targets, t => IsNull(t, CardRow.EnemyDeploy));
+            PlaceUnit(runner, targets[0]);
+
+            // Creature mods go on creatures with a free mod slot (not the full stack).
+            var armour = Build("ZombieArmour");
+            targets = Targets(armour);
+            Assert.Equal(new[] { walker, runner }.OrderBy(c => c.ID), targets.OrderBy(c => c.ID));
+            PlaceMod(armour, walker);
+
+            var frenzy = Build("ZombieFrenzy");
+            targets = Targets(frenzy);
+            Assert.NotEmpty(targets);
+            Assert.All(targets, t => Assert.IsType<GCM_HeroSwarm>(t));
+            PlaceMod(frenzy, targets[0]);
+
+            var rot = Build("ZombieRot");
+            targets = Targets(rot);
+            Assert.Equal(3, targets.Length);
+            Assert.All(targets, t => Assert.Equal("Barricade", t.InternalClassName));
+            PlaceMod(rot, targets[0]);
         }
     }
 }

@@ -19,8 +19,9 @@ namespace ALDARO.Cards.GameCards.Traits.Placement
 
         public GCTE_Placement_CreatureStacking()
         {
+            // Not shown: GCTE_Combat_CreatureStacking, which a stacking card needs to fight as a
+            // stack, shows the same name.
             Name = "Stacking";
-            ShowName = true;
             _testCanPlaceOptIn = TestCanPlaceOptIn;
             _onPlace = OnPlace;
             _doMod = DoMod;
