@@ -46,14 +46,8 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
 
             CurrentDuel.Factions[Faction.Enemy].Graveyard.Cards.Remove(card);
 
-            foreach (string affliction in new[] { "GCT_Effect_Acid", "GCT_Effect_Poison" })
-            {
-                if (creature.Traits.Contains(affliction))
-                {
-                    creature.Traits.Remove(affliction);
-                    creature.IntProperties.Remove(affliction.Substring("GCT_Effect_".Length));
-                }
-            }
+            creature.Traits.Remove("GCT_Effect_Acid");
+            creature.Traits.Remove("GCT_Effect_Poison");
 
             foreach (var property in creature.IntProperties.Values)
                 property.Reset();

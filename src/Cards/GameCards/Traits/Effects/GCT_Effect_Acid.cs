@@ -4,8 +4,9 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
 {
     /// <summary>
     /// Acid eats armour. On a card played from the hand it is a targeted effect: a card of the
-    /// other side with armour left takes this card's "Acid" and this trait. On a card on the table
-    /// it is that acid: at each of the card's turn ends its Armour drops by its "Acid", down to 0.
+    /// other side with armour left gets this trait with this card's "Acid" as its dose. On a card
+    /// on the table it is that acid: at each of the card's turn ends its Armour drops by the dose,
+    /// down to 0.
     /// </summary>
     internal class GCT_Effect_Acid : GameCardTrait
     {
@@ -13,6 +14,10 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
         /// Which of the two jobs Enable took on, so Disable undoes the same one.
         /// </summary>
         private bool _onTable;
+        /// <summary>
+        /// On a card on the table: the Armour it loses per turn.
+        /// </summary>
+        private int _dose;
         private GameCardModel.TargetedTest _testCanTargetForEffectsOptIn;
         private GameCardModel.TargetedEvent _onUseTargeted;
         private GameCardModel.CardEvent _onTurnEnd;
@@ -28,17 +33,13 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
         }
 
         /// <summary>
-        /// Puts acid on a card: its "Acid" grows by amount (a shown property, made if missing) and
-        /// it gets this trait. An acid attack can call this as well.
+        /// Puts acid on a card: it gets this trait (if it lacks it) and the trait's dose grows by
+        /// amount. A acid attack can call this as well.
         /// </summary>
         public static void Inflict(GameCardModel victim, int amount)
         {
-            if (victim.IntProperties.ContainsKey("Acid"))
-                victim.IntProperties["Acid"].Value += amount;
-            else
-                victim.IntProperties.Add("Acid", new GameCardProperty<int>(victim, amount, PropertyType.Value, true));
-
             victim.Traits.Add("GCT_Effect_Acid");
+            ((GCT_Effect_Acid)victim.Traits["GCT_Effect_Acid"])._dose += amount;
         }
 
         /// <summary>
@@ -63,10 +64,10 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
 
         public void OnTurnEnd()
         {
-            if (Model.IntProperties.ContainsKey("Acid") && Model.IntProperties.ContainsKey("Armour"))
+            if (_dose > 0 && Model.IntProperties.ContainsKey("Armour"))
             {
                 var armour = Model.IntProperties["Armour"];
-                armour.Value = Math.Max(armour.Value - Model.IntProperties["Acid"].Value, 0);
+                armour.Value = Math.Max(armour.Value - _dose, 0);
             }
         }
 

@@ -4,9 +4,9 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
 {
     /// <summary>
     /// Poison eats health. On a card played from the hand it is a targeted effect: a card of the
-    /// other side with health left takes this card's "Poison" and this trait. On a card on the
-    /// table it is that poison: at each of the card's turn ends its Health drops by its "Poison",
-    /// and a card brought to 0 is destroyed as a fight's victim is.
+    /// other side with health left gets this trait with this card's "Poison" as its dose. On a
+    /// card on the table it is that poison: at each of the card's turn ends its Health drops by the
+    /// dose, and a card brought to 0 is destroyed as a fight's victim is.
     /// </summary>
     internal class GCT_Effect_Poison : GameCardTrait
     {
@@ -14,6 +14,10 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
         /// Which of the two jobs Enable took on, so Disable undoes the same one.
         /// </summary>
         private bool _onTable;
+        /// <summary>
+        /// On a card on the table: the Health it loses per turn.
+        /// </summary>
+        private int _dose;
         private GameCardModel.TargetedTest _testCanTargetForEffectsOptIn;
         private GameCardModel.TargetedEvent _onUseTargeted;
         private GameCardModel.CardEvent _onTurnEnd;
@@ -29,17 +33,13 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
         }
 
         /// <summary>
-        /// Puts poison on a card: its "Poison" grows by amount (a shown property, made if missing)
-        /// and it gets this trait. A poison attack can call this as well.
+        /// Puts poison on a card: it gets this trait (if it lacks it) and the trait's dose grows by
+        /// amount. A poison attack can call this as well.
         /// </summary>
         public static void Inflict(GameCardModel victim, int amount)
         {
-            if (victim.IntProperties.ContainsKey("Poison"))
-                victim.IntProperties["Poison"].Value += amount;
-            else
-                victim.IntProperties.Add("Poison", new GameCardProperty<int>(victim, amount, PropertyType.Value, true));
-
             victim.Traits.Add("GCT_Effect_Poison");
+            ((GCT_Effect_Poison)victim.Traits["GCT_Effect_Poison"])._dose += amount;
         }
 
         /// <summary>
@@ -63,10 +63,10 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
 
         public void OnTurnEnd()
         {
-            if (Model.IntProperties.ContainsKey("Poison") && Model.IntProperties.ContainsKey("Health"))
+            if (_dose > 0 && Model.IntProperties.ContainsKey("Health"))
             {
                 var health = Model.IntProperties["Health"];
-                health.Value -= Model.IntProperties["Poison"].Value;
+                health.Value -= _dose;
 
                 // Killed outside a fight, the card still leaves through Destroy so a Null card
                 // takes its slot.
