@@ -3,12 +3,15 @@ using System;
 namespace ALDARO.Cards.GameCards.Traits.Effects
 {
     /// <summary>
-    /// On a card that stays in play: at each of the player's turn starts the player gains "Heal"
-    /// health, never above PlayerMaxHealth.
+    /// On a card that stays in play, or on a mod for the host it is put on: at each of the
+    /// player's turn starts the player gains this card's "Heal" health, never above
+    /// PlayerMaxHealth.
     /// </summary>
     internal class GCTP_Effect_HealPlayerOnTurn : GameCardTrait
     {
         private GameCardModel.CardEvent _onTurnStart;
+        private GameCardModel.TargetedEvent _doMod;
+        private GameCardModel.TargetedEvent _undoMod;
 
         public GCTP_Effect_HealPlayerOnTurn()
         {
@@ -16,6 +19,21 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
             ShowName = true;
 
             _onTurnStart = OnTurnStart;
+            _doMod = DoMod;
+            _undoMod = UndoMod;
+        }
+
+        /// <summary>
+        /// A mod is never on the table itself, so it listens to its host's turn start.
+        /// </summary>
+        public void DoMod(GameCardModel host)
+        {
+            host.OnTurnStart += _onTurnStart;
+        }
+
+        public void UndoMod(GameCardModel host)
+        {
+            host.OnTurnStart -= _onTurnStart;
         }
 
         public void OnTurnStart()
@@ -29,6 +47,8 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
             base.Enable();
 
             Model.OnTurnStart += _onTurnStart;
+            Model.DoMod += _doMod;
+            Model.UndoMod += _undoMod;
         }
 
         protected override void Disable()
@@ -36,6 +56,8 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
             base.Disable();
 
             Model.OnTurnStart -= _onTurnStart;
+            Model.DoMod -= _doMod;
+            Model.UndoMod -= _undoMod;
         }
     }
 }

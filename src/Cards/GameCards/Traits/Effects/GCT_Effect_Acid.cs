@@ -6,7 +6,8 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
     /// Acid eats armour. On a card played from the hand it is a targeted effect: a card of the
     /// other side with armour left gets this trait with this card's "Acid" as its dose. On a card
     /// on the table it is that acid: at each of the card's turn ends its Armour drops by the dose,
-    /// down to 0.
+    /// down to 0. On a mod it eats the host's Armour by the mod's own "Acid" while the mod is on
+    /// it.
     /// </summary>
     internal class GCT_Effect_Acid : GameCardTrait
     {
@@ -15,12 +16,18 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
         /// </summary>
         private bool _onTable;
         /// <summary>
-        /// On a card on the table: the Armour it loses per turn.
+        /// The Armour eaten per turn.
         /// </summary>
         private int _dose;
+        /// <summary>
+        /// On a mod: the card it is on, which the acid eats instead.
+        /// </summary>
+        private GameCardModel _host;
         private GameCardModel.TargetedTest _testCanTargetForEffectsOptIn;
         private GameCardModel.TargetedEvent _onUseTargeted;
         private GameCardModel.CardEvent _onTurnEnd;
+        private GameCardModel.TargetedEvent _doMod;
+        private GameCardModel.TargetedEvent _undoMod;
 
         public GCT_Effect_Acid()
         {
@@ -30,11 +37,13 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
             _testCanTargetForEffectsOptIn = TestCanTargetForEffectsOptIn;
             _onUseTargeted = OnUseTargeted;
             _onTurnEnd = OnTurnEnd;
+            _doMod = DoMod;
+            _undoMod = UndoMod;
         }
 
         /// <summary>
         /// Puts acid on a card: it gets this trait (if it lacks it) and the trait's dose grows by
-        /// amount. A acid attack can call this as well.
+        /// amount. An acid attack can call this as well.
         /// </summary>
         public static void Inflict(GameCardModel victim, int amount)
         {
@@ -62,11 +71,31 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
             Model.OnDie();
         }
 
+        /// <summary>
+        /// A mod is never on the table itself: it eats its host at the host's turn ends, by its own
+        /// "Acid".
+        /// </summary>
+        public void DoMod(GameCardModel host)
+        {
+            _host = host;
+            _dose = Model.IntProperties["Acid"].Value;
+            host.OnTurnEnd += _onTurnEnd;
+        }
+
+        public void UndoMod(GameCardModel host)
+        {
+            host.OnTurnEnd -= _onTurnEnd;
+            _host = null;
+            _dose = 0;
+        }
+
         public void OnTurnEnd()
         {
-            if (_dose > 0 && Model.IntProperties.ContainsKey("Armour"))
+            GameCardModel victim = _host ?? Model;
+
+            if (_dose > 0 && victim.IntProperties.ContainsKey("Armour"))
             {
-                var armour = Model.IntProperties["Armour"];
+                var armour = victim.IntProperties["Armour"];
                 armour.Value = Math.Max(armour.Value - _dose, 0);
             }
         }
@@ -80,6 +109,8 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
             if (_onTable)
             {
                 Model.OnTurnEnd += _onTurnEnd;
+                Model.DoMod += _doMod;
+                Model.UndoMod += _undoMod;
             }
             else
             {
@@ -95,6 +126,8 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
             if (_onTable)
             {
                 Model.OnTurnEnd -= _onTurnEnd;
+                Model.DoMod -= _doMod;
+                Model.UndoMod -= _undoMod;
             }
             else
             {

@@ -6,7 +6,8 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
     /// Poison eats health. On a card played from the hand it is a targeted effect: a card of the
     /// other side with health left gets this trait with this card's "Poison" as its dose. On a
     /// card on the table it is that poison: at each of the card's turn ends its Health drops by the
-    /// dose, and a card brought to 0 is destroyed as a fight's victim is.
+    /// dose, and a card brought to 0 is destroyed as a fight's victim is. On a mod it poisons the
+    /// host by the mod's own "Poison" while the mod is on it.
     /// </summary>
     internal class GCT_Effect_Poison : GameCardTrait
     {
@@ -15,12 +16,18 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
         /// </summary>
         private bool _onTable;
         /// <summary>
-        /// On a card on the table: the Health it loses per turn.
+        /// The Health eaten per turn.
         /// </summary>
         private int _dose;
+        /// <summary>
+        /// On a mod: the card it is on, which the poison eats instead.
+        /// </summary>
+        private GameCardModel _host;
         private GameCardModel.TargetedTest _testCanTargetForEffectsOptIn;
         private GameCardModel.TargetedEvent _onUseTargeted;
         private GameCardModel.CardEvent _onTurnEnd;
+        private GameCardModel.TargetedEvent _doMod;
+        private GameCardModel.TargetedEvent _undoMod;
 
         public GCT_Effect_Poison()
         {
@@ -30,6 +37,8 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
             _testCanTargetForEffectsOptIn = TestCanTargetForEffectsOptIn;
             _onUseTargeted = OnUseTargeted;
             _onTurnEnd = OnTurnEnd;
+            _doMod = DoMod;
+            _undoMod = UndoMod;
         }
 
         /// <summary>
@@ -61,17 +70,37 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
             Model.OnDie();
         }
 
+        /// <summary>
+        /// A mod is never on the table itself: it eats its host at the host's turn ends, by its own
+        /// "Poison".
+        /// </summary>
+        public void DoMod(GameCardModel host)
+        {
+            _host = host;
+            _dose = Model.IntProperties["Poison"].Value;
+            host.OnTurnEnd += _onTurnEnd;
+        }
+
+        public void UndoMod(GameCardModel host)
+        {
+            host.OnTurnEnd -= _onTurnEnd;
+            _host = null;
+            _dose = 0;
+        }
+
         public void OnTurnEnd()
         {
-            if (_dose > 0 && Model.IntProperties.ContainsKey("Health"))
+            GameCardModel victim = _host ?? Model;
+
+            if (_dose > 0 && victim.IntProperties.ContainsKey("Health"))
             {
-                var health = Model.IntProperties["Health"];
+                var health = victim.IntProperties["Health"];
                 health.Value -= _dose;
 
                 // Killed outside a fight, the card still leaves through Destroy so a Null card
                 // takes its slot.
-                if (health.Value <= 0 && Model.CurrentSlot != null)
-                    CurrentDuel.EnqueueAction(new DuelAction_Destroy(Model));
+                if (health.Value <= 0 && victim.CurrentSlot != null)
+                    CurrentDuel.EnqueueAction(new DuelAction_Destroy(victim));
             }
         }
 
@@ -84,6 +113,8 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
             if (_onTable)
             {
                 Model.OnTurnEnd += _onTurnEnd;
+                Model.DoMod += _doMod;
+                Model.UndoMod += _undoMod;
             }
             else
             {
@@ -99,6 +130,8 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
             if (_onTable)
             {
                 Model.OnTurnEnd -= _onTurnEnd;
+                Model.DoMod -= _doMod;
+                Model.UndoMod -= _undoMod;
             }
             else
             {
