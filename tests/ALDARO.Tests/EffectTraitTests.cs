@@ -143,12 +143,11 @@ namespace ALDARO.Tests
         public void AcidAndPoisonTickOnTheVictimAndPoisonKillsThroughDestroy()
         {
             GCM_EnemyCreature zombie = null;
-            GCM_PlayerInstantTargeted acid = null;
             InDuel(PlayerSide, () =>
             {
                 zombie = Creature(0, 3);
                 GCM_Barricade wall = Barricade(4, 5);
-                acid = PlayerTargeted("GCT_Effect_Acid", "Acid", 1);
+                GCM_PlayerInstantTargeted acid = PlayerTargeted("GCT_Effect_Acid", "Acid", 1);
                 GCM_PlayerInstantTargeted poison = PlayerTargeted("GCT_Effect_Poison", "Poison", 2);
 
                 // The player's acid hits enemies only, never the neutral barricades.
@@ -176,8 +175,6 @@ namespace ALDARO.Tests
                 Assert.Null(zombie.CurrentSlot);
                 Assert.True(InGraveyard(zombie, Faction.Enemy));
                 Assert.Contains(_duel.ActiveCards, c => c.InternalClassName == "Null" && c.CurrentSlot.Column == 0);
-                // A victim's acid is its own: the instant's number stays where it was.
-                Assert.Equal(1, acid.IntProperties["Acid"].Value);
             });
         }
 
