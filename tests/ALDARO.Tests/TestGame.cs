@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
 using ALDARO.Screens;
@@ -34,6 +35,9 @@ namespace ALDARO.Tests
 
         public static readonly string DataFolder = Path.Combine(Path.GetTempPath(), "aldaro-tests-" + Guid.NewGuid().ToString("N"));
 
+        [DllImport("libSDL2-2.0.so.0")]
+        private static extern void SDL_ShowWindow(IntPtr window);
+
         public static ALDARO_DesktopGame Game
         {
             get { Start(); return _game; }
@@ -60,6 +64,8 @@ namespace ALDARO.Tests
                             _game = new ALDARO_DesktopGame(DataFolder);
                             // The first frame initialises the game and loads its content.
                             _game.RunOneFrame();
+                            // Game.Run shows the window once initialised; RunOneFrame does not.
+                            SDL_ShowWindow(_game.Window.Handle);
                         }
                         catch (Exception ex)
                         {
@@ -72,6 +78,11 @@ namespace ALDARO.Tests
                         foreach (Action action in _work.GetConsumingEnumerable())
                             action();
                     });
+                    AppDomain.CurrentDomain.ProcessExit += (s, e) =>
+                    {
+                        if (Directory.Exists(DataFolder))
+                            Directory.Delete(DataFolder, true);
+                    };
                     _thread.IsBackground = true;
                     _thread.Name = "Game";
                     _thread.Start();
@@ -131,6 +142,21 @@ namespace ALDARO.Tests
                 }
                 return condition();
             });
+        }
+
+        /// <summary>
+        /// Waits out the splash screens, then goes straight to the main menu from wherever the
+        /// last test left the game (its TakeFocus drops any campaign or duel).
+        /// </summary>
+        public static void ToMainMenu()
+        {
+            Assert.True(StepUntil(() => ALDARO_Game.Manager_Screen.Layout.Name != "DevLayout_01" && ALDARO_Game.Manager_Screen.Layout.Name != "SplashLayout_01", 600), Describe());
+            Run(() =>
+            {
+                if (ALDARO_Game.Manager_Screen.Layout.Name != "MainMenuLayout_01")
+                    ALDARO_Game.Manager_Screen.TriggerTransition(new Screens.Transitions.TransitionInstant(ALDARO_Game.Manager_Screen.Layout, "MainMenuLayout_01"));
+            });
+            Assert.True(StepUntil(() => ALDARO_Game.Manager_Screen.Layout.Name == "MainMenuLayout_01", 120), Describe());
         }
 
         /// <summary>
