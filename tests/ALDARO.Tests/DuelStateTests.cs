@@ -29,19 +29,10 @@ namespace ALDARO.Tests
         /// </summary>
         static void StartDuel()
         {
-            // The main menu drops any campaign (and an earlier test's duel) as it takes focus, so
-            // the duel starts after it.
             // A few frames first let the card renders an earlier test asked for finish before its
-            // duel goes.
+            // duel goes; the main menu drops any campaign or duel as it takes focus.
             TestGame.Step(5);
-            TestGame.StepUntil(() => LayoutName != "DevLayout_01" && LayoutName != "SplashLayout_01", 600);
-            TestGame.Run(() =>
-            {
-                if (LayoutName != "MainMenuLayout_01")
-                    ALDARO_Game.Manager_Screen.TriggerTransition(new TransitionInstant(ALDARO_Game.Manager_Screen.Layout, "MainMenuLayout_01"));
-            });
-            TestGame.Step(2);
-            Assert.Equal("MainMenuLayout_01", TestGame.Describe());
+            TestGame.ToMainMenu();
             TestGame.Run(() =>
             {
                 var cm = ALDARO_Game.Manager_Campaign;
