@@ -18,8 +18,18 @@ namespace ALDARO.Tests
     /// player's picks through the hand card's controller and the table's OnSelect.
     /// </summary>
     [Collection("Game")]
-    public class DuelStateTests
+    public class DuelStateTests : IDisposable
     {
+        /// <summary>
+        /// Each test leaves the game on the main menu, with no duel, for the next.
+        /// </summary>
+        public void Dispose()
+        {
+            // A few frames let the card renders the test asked for finish before its duel goes.
+            TestGame.Step(5);
+            TestGame.ToMainMenu();
+        }
+
         static Duel D { get { return ALDARO_Game.Manager_Campaign.CurrentDuel; } }
         static string LayoutName { get { return ALDARO_Game.Manager_Screen.Layout.Name; } }
 
@@ -29,9 +39,7 @@ namespace ALDARO.Tests
         /// </summary>
         static void StartDuel()
         {
-            // A few frames first let the card renders an earlier test asked for finish before its
-            // duel goes; the main menu drops any campaign or duel as it takes focus.
-            TestGame.Step(5);
+            // The main menu drops any campaign or duel as it takes focus.
             TestGame.ToMainMenu();
             TestGame.Run(() =>
             {
