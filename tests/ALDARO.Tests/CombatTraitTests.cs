@@ -118,7 +118,7 @@ namespace ALDARO.Tests
         /// </summary>
         private static void InDuel(string state, params Action[] steps)
         {
-            Assert.True(TestGame.StepUntil(() => ALDARO_Game.Manager_Screen.Layout.Name == "MainMenuLayout_01", 600), TestGame.Describe());
+            TestGame.ToMainMenu();
             LayoutScreen menu = null, home = null, attack = null;
             ScreenTransition oldContinue = null, oldSkip = null;
             string context = TestGame.Run(() => ALDARO_Game.Manager_Time.CurrentContext);
@@ -163,13 +163,9 @@ namespace ALDARO.Tests
                     ALDARO_Game.Manager_Campaign.CurrentDuel = null;
                     ALDARO_Game.Manager_Time.CurrentContext = context;
                     if (oldContinue != null) { attack.Transitions["Continue"] = oldContinue; attack.Transitions["Skip"] = oldSkip; }
-                    if (home != null)
-                    {
-                        home.Transitions.Remove("Attack");
-                        ALDARO_Game.Manager_Screen.TriggerTransition(new TransitionInstant(ALDARO_Game.Manager_Screen.Layout, menu));
-                    }
+                    if (home != null) home.Transitions.Remove("Attack");
                 });
-                Assert.True(TestGame.StepUntil(() => ALDARO_Game.Manager_Screen.Layout == menu, 600), TestGame.Describe());
+                TestGame.ToMainMenu();
             }
         }
 
@@ -264,6 +260,28 @@ namespace ALDARO.Tests
                 Assert.True(_duel.Blocked);
             });
             Assert.True(Destroyed(zombie));
+        }
+
+        [Fact]
+        public void AStackLosesOneStackedCreaturePerLevel()
+        {
+            GCM_EnemyCreature host = null, stacked = null;
+            const string crawler = "GCTE_Placement_CreatureStacking GCTE_Combat_CreatureStacking";
+            InDuel("EnemyPlace", () =>
+            {
+                host = Zombie(CardRow.EnemyDeploy, 0, 1, 4, crawler);
+                stacked = Make(new GCM_EnemyCreature(), new GameCardEnemyCreature { Name = "Zombie", Attack = 1, Health = 4, RollCost = 1 }, crawler);
+                stacked.Target(host);
+            }, () =>
+            {
+                Assert.Equal(8, host.IntProperties["Health"].Value);
+                // Attack 5 stops at the wall line 4 and the stacked card comes off to the graveyard.
+                new Fight(PlacedGun(0, 5, 1), host).Resolve();
+                Assert.Equal(4, host.IntProperties["Health"].Value);
+                Assert.Empty(host.Children);
+                Assert.False(host.IntProperties.ContainsKey("StackDepth"));
+                Assert.Contains(stacked.Card, _duel.Factions[Faction.Enemy].Graveyard.Cards);
+            });
         }
 
         [Fact]
