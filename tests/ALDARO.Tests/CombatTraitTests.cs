@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using ALDARO.Cards;
 using ALDARO.Cards.GameCards;
 using ALDARO.Cards.GameCards.GameCardTypes;
@@ -77,17 +78,12 @@ namespace ALDARO.Tests
             Assert.Equal(6, Hit(Gun(2), stack));
             Assert.Equal(2, stack.IntProperties["StackDepth"].Value);
 
-            // KillStack lets all the damage through and takes a level per 4 hits.
-            var killStack = Creature(1, 0, 4, new[] { "GCTE_Combat_CreatureStacking" }, ("StackDepth", 3));
-            killStack.IntProperties["Health"].Value = 12;
+            // KillStack lets all the damage through, a level per 4 hits, after the armour's share:
+            // Attack 9 on Armour 2 leaves 7 hits.
             var gun = Gun(9, "GCTP_Special_KillStack");
-            Assert.True(new Fight(gun, killStack).IgnoreStack);
-            Assert.Equal(3, Hit(gun, killStack));
-            Assert.Equal(1, killStack.IntProperties["StackDepth"].Value);
-
-            // Armour still takes its share first: Attack 9 on Armour 2 leaves 7 hits.
             var armoured = Creature(1, 2, 4, new[] { "GCTE_Combat_CreatureStacking" }, ("StackDepth", 3));
             armoured.IntProperties["Health"].Value = 12;
+            Assert.True(new Fight(gun, armoured).IgnoreStack);
             Assert.Equal(5, Hit(gun, armoured));
             Assert.Equal(2, armoured.IntProperties["StackDepth"].Value);
         }
@@ -263,24 +259,41 @@ namespace ALDARO.Tests
         }
 
         [Fact]
-        public void AStackLosesOneStackedCreaturePerLevel()
+        public void AStackLosesItsStackedCreaturesAsTheAttackScreenShows()
         {
-            GCM_EnemyCreature host = null, stacked = null;
+            GCM_EnemyCreature host = null;
+            GCM_EnemyCreature[] stacked = new GCM_EnemyCreature[2];
             const string crawler = "GCTE_Placement_CreatureStacking GCTE_Combat_CreatureStacking";
-            InDuel("EnemyPlace", () =>
+            var screen = TestGame.Run(() => ALDARO_Game.Manager_Screen.GetScreen("DuelAttackScreen_01"));
+            Func<string, int> shown = field => (int)screen.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);
+            InDuel("PlayerPlay", () =>
             {
+                // Three creatures of 4 Health in one stack.
                 host = Zombie(CardRow.EnemyDeploy, 0, 1, 4, crawler);
-                stacked = Make(new GCM_EnemyCreature(), new GameCardEnemyCreature { Name = "Zombie", Attack = 1, Health = 4, RollCost = 1 }, crawler);
-                stacked.Target(host);
+                for (int i = 0; i < 2; i++)
+                {
+                    stacked[i] = Make(new GCM_EnemyCreature(), new GameCardEnemyCreature { Name = "Zombie", Attack = 1, Health = 4, RollCost = 1 }, crawler);
+                    stacked[i].Target(host);
+                }
+            }, () =>
+            {
+                Assert.Equal(12, host.IntProperties["Health"].Value);
+                // Attack 6 stops at the wall line 8 and the top creature comes off.
+                PlacedGun(0, 6, 1).Target(host);
             }, () =>
             {
                 Assert.Equal(8, host.IntProperties["Health"].Value);
-                // Attack 5 stops at the wall line 4 and the stacked card comes off to the graveyard.
-                new Fight(PlacedGun(0, 5, 1), host).Resolve();
-                Assert.Equal(4, host.IntProperties["Health"].Value);
+                Assert.Equal(2, host.IntProperties["StackDepth"].Value);
+                Assert.Equal((8, 2), (shown("Health"), shown("StackDepth")));
+                Assert.Contains(stacked[1].Card, _duel.Factions[Faction.Enemy].Graveyard.Cards);
+                // KillStack: Attack 5 goes through the wall line and takes a level.
+                PlacedGun(1, 5, 1, "GCTP_Combat_Basic GCTP_Special_KillStack").Target(host);
+            }, () =>
+            {
+                Assert.Equal((3, 1), (shown("Health"), shown("StackDepth")));
+                Assert.Equal(3, host.IntProperties["Health"].Value);
                 Assert.Empty(host.Children);
                 Assert.False(host.IntProperties.ContainsKey("StackDepth"));
-                Assert.Contains(stacked.Card, _duel.Factions[Faction.Enemy].Graveyard.Cards);
             });
         }
 
