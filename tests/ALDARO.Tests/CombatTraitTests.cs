@@ -89,6 +89,34 @@ namespace ALDARO.Tests
         }
 
         [Fact]
+        public void DisableTakesOffEveryHandlerEnableAdded()
+        {
+            // Every combat, inflict and special name the factory registers.
+            FieldInfo table = typeof(GrabBag.BasicFactory<string, GameCardTrait>).GetField("CreateFunctors", BindingFlags.NonPublic | BindingFlags.Instance);
+            string[] names = ((System.Collections.IDictionary)table.GetValue(new GameCardTraitFactory())).Keys.Cast<string>()
+                .Where(n => n.Contains("_Combat_") || n.Contains("_Inflict_") || n.Contains("_Special_")).ToArray();
+            Assert.Equal(26, names.Length);
+            foreach (string name in names)
+            {
+                GameCardModel model = name.StartsWith("GCTP_") ? Gun(1) : Creature(1, 0, 1, new string[0]);
+                Func<string> hooks = () => string.Join(",", typeof(GameCardModel).GetFields()
+                    .Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType))
+                    .Select(f => ((Delegate)f.GetValue(model)).GetInvocationList().Length))
+                    + (model.IntProperties.ContainsKey("Ammo") && model.IntProperties["Ammo"].OnPropertyChange != null);
+                string bare = hooks();
+
+                model.Traits.Add(name);
+                string hooked = hooks();
+                model.Traits[name].Enabled = false;
+                Assert.True(bare == hooks(), name);
+                model.Traits[name].Enabled = true;
+                Assert.Equal(hooked, hooks());
+                model.Traits.Remove(name);
+                Assert.True(bare == hooks(), name);
+            }
+        }
+
+        [Fact]
         public void AcidEatsTheDefendersArmourAfterTheHit()
         {
             var barricade = new GCM_Barricade();
