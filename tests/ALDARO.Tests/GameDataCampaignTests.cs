@@ -16,6 +16,7 @@ namespace ALDARO.Tests
         [Fact]
         public void MainMenuCardsOpenBothPreviews()
         {
+            TestGame.ToMainMenu();
             foreach (string[] preview in new[] { new[] { "Survivor Cards", "PreviewPlayerCardsLayout_01" }, new[] { "Zombie Cards", "PreviewZombieCardsLayout_01" } })
             {
                 Assert.True(TestGame.StepUntil(() => ALDARO_Game.Manager_Screen.Layout.Name == "MainMenuLayout_01", 300), TestGame.Describe());
@@ -32,7 +33,7 @@ namespace ALDARO.Tests
         public void NewCampaignDealsBothDecksAtTheFirstLocation()
         {
             // The main menu ends any campaign as it takes focus, so the splash must be past.
-            Assert.True(TestGame.StepUntil(() => ALDARO_Game.Manager_Screen.Layout.Name == "MainMenuLayout_01", 300), TestGame.Describe());
+            TestGame.ToMainMenu();
             TestGame.Run(() =>
             {
                 STK1Manager_Campaign campaigns = ALDARO_Game.Manager_Campaign;
