@@ -96,20 +96,7 @@ namespace ALDARO
         /// </summary>
         public override bool ReadSecureFileStream(String path, ProcessFileStreamIn process)
         {
-            string _fullPath = Path.Combine(this.DataFolder, path);
-            try
-            {
-                if (!File.Exists(_fullPath))
-                    return false;
-                using (FileStream _stream = new FileStream(_fullPath, FileMode.Open, FileAccess.Read))
-                {
-                    return process(_stream);
-                }
-            }
-            catch
-            {
-                return false;
-            }
+            return ReadFile(Path.Combine(this.DataFolder, path), stream => process(stream));
         }
 
         /// <summary>
@@ -117,26 +104,12 @@ namespace ALDARO
         /// </summary>
         public override bool WriteSecureFileStream(String path, ProcessFileStreamOut process)
         {
-            string _fullPath = Path.Combine(this.DataFolder, path);
-            try
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(_fullPath));
-                using (FileStream _stream = new FileStream(_fullPath, FileMode.Create, FileAccess.Write))
-                {
-                    return process(_stream);
-                }
-            }
-            catch
-            {
-                return false;
-            }
+            return WriteFile(Path.Combine(this.DataFolder, path), stream => process(stream));
         }
 
         public override void DeleteSecureFile(String path)
         {
-            string _fullPath = Path.Combine(this.DataFolder, path);
-            if (File.Exists(_fullPath))
-                File.Delete(_fullPath);
+            DeleteFile(Path.Combine(this.DataFolder, path));
         }
 
         /// <summary>
@@ -147,28 +120,26 @@ namespace ALDARO
             string _fullPath = Path.Combine(this.DataFolder, path);
             if (!File.Exists(_fullPath))
                 _fullPath = Path.Combine(AppContext.BaseDirectory, path);
-            try
-            {
-                if (!File.Exists(_fullPath))
-                    return false;
-                using (FileStream _stream = new FileStream(_fullPath, FileMode.Open, FileAccess.Read))
-                {
-                    return process(_stream);
-                }
-            }
-            catch
-            {
-                return false;
-            }
+            return ReadFile(_fullPath, stream => process(stream));
         }
 
         public override bool WriteLocalFileStream(String path, ProcessStreamOut process)
         {
-            string _fullPath = Path.Combine(this.DataFolder, path);
+            return WriteFile(Path.Combine(this.DataFolder, path), stream => process(stream));
+        }
+
+        public override void DeleteLocalFile(String path)
+        {
+            DeleteFile(Path.Combine(this.DataFolder, path));
+        }
+
+        private static bool ReadFile(string fullPath, Func<FileStream, bool> process)
+        {
             try
             {
-                Directory.CreateDirectory(Path.GetDirectoryName(_fullPath));
-                using (FileStream _stream = new FileStream(_fullPath, FileMode.Create, FileAccess.Write))
+                if (!File.Exists(fullPath))
+                    return false;
+                using (FileStream _stream = new FileStream(fullPath, FileMode.Open, FileAccess.Read))
                 {
                     return process(_stream);
                 }
@@ -179,11 +150,26 @@ namespace ALDARO
             }
         }
 
-        public override void DeleteLocalFile(String path)
+        private static bool WriteFile(string fullPath, Func<FileStream, bool> process)
         {
-            string _fullPath = Path.Combine(this.DataFolder, path);
-            if (File.Exists(_fullPath))
-                File.Delete(_fullPath);
+            try
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(fullPath));
+                using (FileStream _stream = new FileStream(fullPath, FileMode.Create, FileAccess.Write))
+                {
+                    return process(_stream);
+                }
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        private static void DeleteFile(string fullPath)
+        {
+            if (File.Exists(fullPath))
+                File.Delete(fullPath);
         }
         #endregion
     }
