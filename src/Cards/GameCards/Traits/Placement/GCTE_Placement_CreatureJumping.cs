@@ -8,29 +8,18 @@ namespace ALDARO.Cards.GameCards.Traits.Placement
     /// come first among its placement targets, so a card that also carries
     /// GCTE_Placement_CreatureBasic jumps whenever it can.
     /// </summary>
-    internal class GCTE_Placement_CreatureJumping : GameCardTrait
+    internal class GCTE_Placement_CreatureJumping : GCT_Placement_NullSlot
     {
         /// <summary>
-        /// Created once so Enable and Disable always add and remove the same handlers.
+        /// Created once so Enable and Disable always set and clear the same comparer.
         /// </summary>
-        private GameCardModel.TargetedTest _testCanPlaceOptIn;
-        private GameCardModel.TargetedEvent _onPlace;
         private IComparer<GameCardModel> _placementPriorityComparer;
 
         public GCTE_Placement_CreatureJumping()
+            : base("Jumping", CardRow.Barricades)
         {
-            Name = "Jumping";
             ShowName = true;
-            _testCanPlaceOptIn = TestCanPlaceOptIn;
-            _onPlace = OnPlace;
             _placementPriorityComparer = Comparer<GameCardModel>.Create(ComparePlacementPriority);
-        }
-
-        public bool TestCanPlaceOptIn(GameCardModel target)
-        {
-            return target.InternalClassName == "Null"
-                && target.CurrentSlot != null
-                && target.CurrentSlot.Row == CardRow.Barricades;
         }
 
         /// <summary>
@@ -43,28 +32,10 @@ namespace ALDARO.Cards.GameCards.Traits.Placement
             return bJump.CompareTo(aJump);
         }
 
-        /// <summary>
-        /// The inverse of GCM_Null's placement: this card takes the Null card's slot, and the Null
-        /// card dies back into the neutral graveyard.
-        /// </summary>
-        public void OnPlace(GameCardModel target)
-        {
-            // A card with several placement traits is moved by the one whose slot it was placed on.
-            if (!TestCanPlaceOptIn(target))
-                return;
-
-            Model.CurrentSlot = target.CurrentSlot;
-            CurrentDuel.ActiveCards.AddLast(Model);
-            target.CurrentSlot = null;
-            target.OnDie();
-        }
-
         protected override void Enable()
         {
             base.Enable();
 
-            Model.TestCanPlaceOptIn += _testCanPlaceOptIn;
-            Model.OnPlace += _onPlace;
             Model.PlacementPriorityComparer = _placementPriorityComparer;
         }
 
@@ -72,8 +43,6 @@ namespace ALDARO.Cards.GameCards.Traits.Placement
         {
             base.Disable();
 
-            Model.TestCanPlaceOptIn -= _testCanPlaceOptIn;
-            Model.OnPlace -= _onPlace;
             if (Model.PlacementPriorityComparer == _placementPriorityComparer)
                 Model.PlacementPriorityComparer = null;
         }

@@ -3,60 +3,17 @@ namespace ALDARO.Cards.GameCards.Traits.Placement
     /// <summary>
     /// An enemy mod goes onto an enemy creature on the table that has a free mod slot.
     /// </summary>
-    internal class GCTE_Placement_ModCreatureBasic : GameCardTrait
+    internal class GCTE_Placement_ModCreatureBasic : GCT_Placement_ModBasic
     {
-        /// <summary>
-        /// Created once so Enable and Disable always add and remove the same handlers.
-        /// </summary>
-        private GameCardModel.TargetedTest _testCanPlaceOptIn;
-        private GameCardModel.TargetedEvent _onPlace;
-
         public GCTE_Placement_ModCreatureBasic()
+            : base("Creature Mod")
         {
-            Name = "Creature Mod";
-            _testCanPlaceOptIn = TestCanPlaceOptIn;
-            _onPlace = OnPlace;
         }
 
-        /// <summary>
-        /// A host has a free mod slot while it has fewer children than its ModCount.
-        /// </summary>
-        public bool TestCanPlaceOptIn(GameCardModel target)
+        protected override bool IsHost(GameCardModel target)
         {
-            GameCardProperty<int> modCount;
             return target.InternalClassName == "Creature"
-                && target.Faction == Faction.Enemy
-                && target.IntProperties.TryGetValue("ModCount", out modCount)
-                && target.Children.Count < modCount.Value;
-        }
-
-        /// <summary>
-        /// The mod applies itself to the host, and the host takes it as a child.
-        /// </summary>
-        public void OnPlace(GameCardModel target)
-        {
-            // A card with several placement traits is applied once, by the first one that fits.
-            if (target.Children.Contains(Model) || !TestCanPlaceOptIn(target))
-                return;
-
-            Model.DoMod(target);
-            target.OnModded(Model);
-        }
-
-        protected override void Enable()
-        {
-            base.Enable();
-
-            Model.TestCanPlaceOptIn += _testCanPlaceOptIn;
-            Model.OnPlace += _onPlace;
-        }
-
-        protected override void Disable()
-        {
-            base.Disable();
-
-            Model.TestCanPlaceOptIn -= _testCanPlaceOptIn;
-            Model.OnPlace -= _onPlace;
+                && target.Faction == Faction.Enemy;
         }
     }
 }

@@ -5,27 +5,17 @@ namespace ALDARO.Cards.GameCards.Traits.Placement
     /// PlayerDeploy row only where a barricade stands in the same column of the Barricades row,
     /// and takes that slot over.
     /// </summary>
-    internal class GCTP_Placement_GunMounted : GameCardTrait
+    internal class GCTP_Placement_GunMounted : GCT_Placement_NullSlot
     {
-        /// <summary>
-        /// Created once so Enable and Disable always add and remove the same handlers.
-        /// </summary>
-        private GameCardModel.TargetedTest _testCanPlaceOptIn;
-        private GameCardModel.TargetedEvent _onPlace;
-
         public GCTP_Placement_GunMounted()
+            : base("Mounted", CardRow.PlayerDeploy)
         {
-            Name = "Mounted";
             ShowName = true;
-            _testCanPlaceOptIn = TestCanPlaceOptIn;
-            _onPlace = OnPlace;
         }
 
-        public bool TestCanPlaceOptIn(GameCardModel target)
+        public override bool TestCanPlaceOptIn(GameCardModel target)
         {
-            if (target.InternalClassName != "Null"
-                || target.CurrentSlot == null
-                || target.CurrentSlot.Row != CardRow.PlayerDeploy)
+            if (!base.TestCanPlaceOptIn(target))
                 return false;
 
             foreach (GameCardModel card in CurrentDuel.ActiveCards)
@@ -38,38 +28,6 @@ namespace ALDARO.Cards.GameCards.Traits.Placement
             }
 
             return false;
-        }
-
-        /// <summary>
-        /// The inverse of GCM_Null's placement: this card takes the Null card's slot, and the Null
-        /// card dies back into the neutral graveyard.
-        /// </summary>
-        public void OnPlace(GameCardModel target)
-        {
-            // A card with several placement traits is moved by the one whose slot it was placed on.
-            if (!TestCanPlaceOptIn(target))
-                return;
-
-            Model.CurrentSlot = target.CurrentSlot;
-            CurrentDuel.ActiveCards.AddLast(Model);
-            target.CurrentSlot = null;
-            target.OnDie();
-        }
-
-        protected override void Enable()
-        {
-            base.Enable();
-
-            Model.TestCanPlaceOptIn += _testCanPlaceOptIn;
-            Model.OnPlace += _onPlace;
-        }
-
-        protected override void Disable()
-        {
-            base.Disable();
-
-            Model.TestCanPlaceOptIn -= _testCanPlaceOptIn;
-            Model.OnPlace -= _onPlace;
         }
     }
 }

@@ -4,62 +4,19 @@ namespace ALDARO.Cards.GameCards.Traits.Placement
     /// A player mod that fits only mounted guns: it goes onto a player gun carrying
     /// GCTP_Placement_GunMounted that has a free mod slot.
     /// </summary>
-    internal class GCTP_Placement_ModGunMount : GameCardTrait
+    internal class GCTP_Placement_ModGunMount : GCT_Placement_ModBasic
     {
-        /// <summary>
-        /// Created once so Enable and Disable always add and remove the same handlers.
-        /// </summary>
-        private GameCardModel.TargetedTest _testCanPlaceOptIn;
-        private GameCardModel.TargetedEvent _onPlace;
-
         public GCTP_Placement_ModGunMount()
+            : base("Mounted Guns Only")
         {
-            Name = "Mounted Guns Only";
             ShowName = true;
-            _testCanPlaceOptIn = TestCanPlaceOptIn;
-            _onPlace = OnPlace;
         }
 
-        /// <summary>
-        /// A host has a free mod slot while it has fewer children than its ModCount.
-        /// </summary>
-        public bool TestCanPlaceOptIn(GameCardModel target)
+        protected override bool IsHost(GameCardModel target)
         {
-            GameCardProperty<int> modCount;
             return target.InternalClassName == "Gun"
                 && target.Faction == Faction.Player
-                && target.Traits.Contains("GCTP_Placement_GunMounted")
-                && target.IntProperties.TryGetValue("ModCount", out modCount)
-                && target.Children.Count < modCount.Value;
-        }
-
-        /// <summary>
-        /// The mod applies itself to the host, and the host takes it as a child.
-        /// </summary>
-        public void OnPlace(GameCardModel target)
-        {
-            // A card with several placement traits is applied once, by the first one that fits.
-            if (target.Children.Contains(Model) || !TestCanPlaceOptIn(target))
-                return;
-
-            Model.DoMod(target);
-            target.OnModded(Model);
-        }
-
-        protected override void Enable()
-        {
-            base.Enable();
-
-            Model.TestCanPlaceOptIn += _testCanPlaceOptIn;
-            Model.OnPlace += _onPlace;
-        }
-
-        protected override void Disable()
-        {
-            base.Disable();
-
-            Model.TestCanPlaceOptIn -= _testCanPlaceOptIn;
-            Model.OnPlace -= _onPlace;
+                && target.Traits.Contains("GCTP_Placement_GunMounted");
         }
     }
 }
