@@ -9,36 +9,11 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
     /// down to 0. On a mod it eats the host's Armour by the mod's own "Acid" while the mod is on
     /// it.
     /// </summary>
-    internal class GCT_Effect_Acid : GameCardTrait
+    internal class GCT_Effect_Acid : GCT_Effect_Dose
     {
-        /// <summary>
-        /// Which of the two jobs Enable took on, so Disable undoes the same one.
-        /// </summary>
-        private bool _onTable;
-        /// <summary>
-        /// The Armour eaten per turn.
-        /// </summary>
-        private int _dose;
-        /// <summary>
-        /// On a mod: the card it is on, which the acid eats instead.
-        /// </summary>
-        private GameCardModel _host;
-        private GameCardModel.TargetedTest _testCanTargetForEffectsOptIn;
-        private GameCardModel.TargetedEvent _onUseTargeted;
-        private GameCardModel.CardEvent _onTurnEnd;
-        private GameCardModel.TargetedEvent _doMod;
-        private GameCardModel.TargetedEvent _undoMod;
-
         public GCT_Effect_Acid()
+            : base("Acid", "Acid", "Armour")
         {
-            Name = "Acid";
-            ShowName = true;
-
-            _testCanTargetForEffectsOptIn = TestCanTargetForEffectsOptIn;
-            _onUseTargeted = OnUseTargeted;
-            _onTurnEnd = OnTurnEnd;
-            _doMod = DoMod;
-            _undoMod = UndoMod;
         }
 
         /// <summary>
@@ -47,93 +22,12 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
         /// </summary>
         public static void Inflict(GameCardModel victim, int amount)
         {
-            victim.Traits.Add("GCT_Effect_Acid");
-            ((GCT_Effect_Acid)victim.Traits["GCT_Effect_Acid"])._dose += amount;
+            AddDose(victim, "GCT_Effect_Acid", amount);
         }
 
-        /// <summary>
-        /// Exactly one of the two cards is an enemy card, so the player's acid never hits neutral
-        /// barricades and the enemy's hits both.
-        /// </summary>
-        public bool TestCanTargetForEffectsOptIn(GameCardModel target)
+        protected override void Bite(GameCardModel victim, GameCardProperty<int> armour, int dose)
         {
-            return (Model.Faction == Faction.Enemy) != (target.Faction == Faction.Enemy)
-                && target.IntProperties.ContainsKey("Armour")
-                && target.IntProperties["Armour"].Value > 0;
-        }
-
-        public void OnUseTargeted(GameCardModel target)
-        {
-            if (!TestCanTargetForEffectsOptIn(target)) return;
-
-            Inflict(target, Model.IntProperties["Acid"].Value);
-            // A card played from the hand is spent once used.
-            Model.OnDie();
-        }
-
-        /// <summary>
-        /// A mod is never on the table itself: it eats its host at the host's turn ends, by its own
-        /// "Acid".
-        /// </summary>
-        public void DoMod(GameCardModel host)
-        {
-            _host = host;
-            _dose = Model.IntProperties["Acid"].Value;
-            host.OnTurnEnd += _onTurnEnd;
-        }
-
-        public void UndoMod(GameCardModel host)
-        {
-            host.OnTurnEnd -= _onTurnEnd;
-            _host = null;
-            _dose = 0;
-        }
-
-        public void OnTurnEnd()
-        {
-            GameCardModel victim = _host ?? Model;
-
-            if (_dose > 0 && victim.IntProperties.ContainsKey("Armour"))
-            {
-                var armour = victim.IntProperties["Armour"];
-                armour.Value = Math.Max(armour.Value - _dose, 0);
-            }
-        }
-
-        protected override void Enable()
-        {
-            base.Enable();
-
-            _onTable = Model.IsDeployed;
-
-            if (_onTable)
-            {
-                Model.OnTurnEnd += _onTurnEnd;
-                Model.DoMod += _doMod;
-                Model.UndoMod += _undoMod;
-            }
-            else
-            {
-                Model.TestCanTargetForEffectsOptIn += _testCanTargetForEffectsOptIn;
-                Model.OnUseTargeted += _onUseTargeted;
-            }
-        }
-
-        protected override void Disable()
-        {
-            base.Disable();
-
-            if (_onTable)
-            {
-                Model.OnTurnEnd -= _onTurnEnd;
-                Model.DoMod -= _doMod;
-                Model.UndoMod -= _undoMod;
-            }
-            else
-            {
-                Model.TestCanTargetForEffectsOptIn -= _testCanTargetForEffectsOptIn;
-                Model.OnUseTargeted -= _onUseTargeted;
-            }
+            armour.Value = Math.Max(armour.Value - dose, 0);
         }
     }
 }

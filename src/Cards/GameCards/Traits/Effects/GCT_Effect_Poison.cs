@@ -9,36 +9,11 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
     /// dose, and a card brought to 0 is destroyed as a fight's victim is. On a mod it poisons the
     /// host by the mod's own "Poison" while the mod is on it.
     /// </summary>
-    internal class GCT_Effect_Poison : GameCardTrait
+    internal class GCT_Effect_Poison : GCT_Effect_Dose
     {
-        /// <summary>
-        /// Which of the two jobs Enable took on, so Disable undoes the same one.
-        /// </summary>
-        private bool _onTable;
-        /// <summary>
-        /// The Health eaten per turn.
-        /// </summary>
-        private int _dose;
-        /// <summary>
-        /// On a mod: the card it is on, which the poison eats instead.
-        /// </summary>
-        private GameCardModel _host;
-        private GameCardModel.TargetedTest _testCanTargetForEffectsOptIn;
-        private GameCardModel.TargetedEvent _onUseTargeted;
-        private GameCardModel.CardEvent _onTurnEnd;
-        private GameCardModel.TargetedEvent _doMod;
-        private GameCardModel.TargetedEvent _undoMod;
-
         public GCT_Effect_Poison()
+            : base("Poison", "Poison", "Health")
         {
-            Name = "Poison";
-            ShowName = true;
-
-            _testCanTargetForEffectsOptIn = TestCanTargetForEffectsOptIn;
-            _onUseTargeted = OnUseTargeted;
-            _onTurnEnd = OnTurnEnd;
-            _doMod = DoMod;
-            _undoMod = UndoMod;
         }
 
         /// <summary>
@@ -47,97 +22,17 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
         /// </summary>
         public static void Inflict(GameCardModel victim, int amount)
         {
-            victim.Traits.Add("GCT_Effect_Poison");
-            ((GCT_Effect_Poison)victim.Traits["GCT_Effect_Poison"])._dose += amount;
+            AddDose(victim, "GCT_Effect_Poison", amount);
         }
 
-        /// <summary>
-        /// Exactly one of the two cards is an enemy card, as for acid.
-        /// </summary>
-        public bool TestCanTargetForEffectsOptIn(GameCardModel target)
+        protected override void Bite(GameCardModel victim, GameCardProperty<int> health, int dose)
         {
-            return (Model.Faction == Faction.Enemy) != (target.Faction == Faction.Enemy)
-                && target.IntProperties.ContainsKey("Health")
-                && target.IntProperties["Health"].Value > 0;
-        }
+            health.Value -= dose;
 
-        public void OnUseTargeted(GameCardModel target)
-        {
-            if (!TestCanTargetForEffectsOptIn(target)) return;
-
-            Inflict(target, Model.IntProperties["Poison"].Value);
-            // A card played from the hand is spent once used.
-            Model.OnDie();
-        }
-
-        /// <summary>
-        /// A mod is never on the table itself: it eats its host at the host's turn ends, by its own
-        /// "Poison".
-        /// </summary>
-        public void DoMod(GameCardModel host)
-        {
-            _host = host;
-            _dose = Model.IntProperties["Poison"].Value;
-            host.OnTurnEnd += _onTurnEnd;
-        }
-
-        public void UndoMod(GameCardModel host)
-        {
-            host.OnTurnEnd -= _onTurnEnd;
-            _host = null;
-            _dose = 0;
-        }
-
-        public void OnTurnEnd()
-        {
-            GameCardModel victim = _host ?? Model;
-
-            if (_dose > 0 && victim.IntProperties.ContainsKey("Health"))
-            {
-                var health = victim.IntProperties["Health"];
-                health.Value -= _dose;
-
-                // Killed outside a fight, the card still leaves through Destroy so a Null card
-                // takes its slot.
-                if (health.Value <= 0 && victim.CurrentSlot != null)
-                    CurrentDuel.EnqueueAction(new DuelAction_Destroy(victim));
-            }
-        }
-
-        protected override void Enable()
-        {
-            base.Enable();
-
-            _onTable = Model.IsDeployed;
-
-            if (_onTable)
-            {
-                Model.OnTurnEnd += _onTurnEnd;
-                Model.DoMod += _doMod;
-                Model.UndoMod += _undoMod;
-            }
-            else
-            {
-                Model.TestCanTargetForEffectsOptIn += _testCanTargetForEffectsOptIn;
-                Model.OnUseTargeted += _onUseTargeted;
-            }
-        }
-
-        protected override void Disable()
-        {
-            base.Disable();
-
-            if (_onTable)
-            {
-                Model.OnTurnEnd -= _onTurnEnd;
-                Model.DoMod -= _doMod;
-                Model.UndoMod -= _undoMod;
-            }
-            else
-            {
-                Model.TestCanTargetForEffectsOptIn -= _testCanTargetForEffectsOptIn;
-                Model.OnUseTargeted -= _onUseTargeted;
-            }
+            // Killed outside a fight, the card still leaves through Destroy so a Null card
+            // takes its slot.
+            if (health.Value <= 0 && victim.CurrentSlot != null)
+                CurrentDuel.EnqueueAction(new DuelAction_Destroy(victim));
         }
     }
 }
