@@ -1,61 +1,14 @@
-using ALDARO.GameLogic;
-using ALDARO.GameLogic.DuelActions;
-
 namespace ALDARO.Cards.GameCards.Traits.Combat
 {
     /// <summary>
     /// A deployed gun shoots an enemy creature in any row; each shot costs the gun's APCost
     /// (checked and paid by GCM_Player). Cards it kills are destroyed.
     /// </summary>
-    internal class GCTP_Combat_Basic : GameCardTrait
+    internal class GCTP_Combat_Basic : GCTP_Combat_Strike
     {
-        /// <summary>
-        /// Created once so Enable and Disable always add and remove the same handlers.
-        /// </summary>
-        private GameCardModel.TargetedTest _testCanTargetForCombatOptIn;
-        private GameCardModel.TargetedEvent _onUseTargeted;
-        private GameCardModel.TargetedEvent _onKill;
-
         public GCTP_Combat_Basic()
+            : base("Ranged")
         {
-            Name = "Ranged";
-            _testCanTargetForCombatOptIn = TestCanTargetForCombatOptIn;
-            _onUseTargeted = OnUseTargeted;
-            _onKill = OnKill;
-        }
-
-        public bool TestCanTargetForCombatOptIn(GameCardModel target)
-        {
-            return target.Faction == Faction.Enemy && target.InternalClassName == "Creature";
-        }
-
-        public void OnUseTargeted(GameCardModel target)
-        {
-            var f = new Fight(Model, target);
-            CurrentDuel.EnqueueAction(new DuelAction_Attack(f, Model.Name));
-        }
-
-        public void OnKill(GameCardModel target)
-        {
-            CurrentDuel.EnqueueAction(new DuelAction_Destroy(target));
-        }
-
-        protected override void Enable()
-        {
-            base.Enable();
-
-            Model.TestCanTargetForCombatOptIn += _testCanTargetForCombatOptIn;
-            Model.OnUseTargeted += _onUseTargeted;
-            Model.OnKill += _onKill;
-        }
-
-        protected override void Disable()
-        {
-            base.Disable();
-
-            Model.TestCanTargetForCombatOptIn -= _testCanTargetForCombatOptIn;
-            Model.OnUseTargeted -= _onUseTargeted;
-            Model.OnKill -= _onKill;
         }
     }
 }

@@ -5,49 +5,16 @@ namespace ALDARO.Cards.GameCards.Traits.Inflict
     /// turn start, which DuelAction_EnemyAttackPlayer calls as its attack. A Tunneler does so from
     /// the EnemyDeploy row too.
     /// </summary>
-    internal class GCTE_Inflict_Damage : GameCardTrait
+    internal class GCTE_Inflict_Damage : GCTE_Inflict_InReach
     {
-        /// <summary>
-        /// Created once so Enable and Disable always add and remove the same handler.
-        /// </summary>
-        private GameCardModel.CardEvent _onTurnStart;
-
         public GCTE_Inflict_Damage()
+            : base("Attacks Player")
         {
-            Name = "Attacks Player";
-            _onTurnStart = OnTurnStart;
         }
 
-        private bool InReach()
+        protected override void Inflict()
         {
-            if (Model.CurrentSlot == null)
-                return false;
-
-            if (Model.CurrentSlot.Row == CardRow.Barricades)
-                return true;
-
-            GameCardTrait tunneler = Model.Traits["GCTE_Special_Tunneler"];
-            return Model.CurrentSlot.Row == CardRow.EnemyDeploy && tunneler != null && tunneler.Enabled;
-        }
-
-        public void OnTurnStart()
-        {
-            if (InReach())
-                CurrentDuel.PlayerHealth -= Model.IntProperties["Attack"].Value;
-        }
-
-        protected override void Enable()
-        {
-            base.Enable();
-
-            Model.OnTurnStart += _onTurnStart;
-        }
-
-        protected override void Disable()
-        {
-            base.Disable();
-
-            Model.OnTurnStart -= _onTurnStart;
+            CurrentDuel.PlayerHealth -= Model.IntProperties["Attack"].Value;
         }
     }
 }

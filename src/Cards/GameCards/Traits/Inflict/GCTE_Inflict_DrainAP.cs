@@ -5,50 +5,17 @@ namespace ALDARO.Cards.GameCards.Traits.Inflict
     /// next turn by its "DrainAP" value in action points (1 when it has none), through the AP
     /// modifier that the player's turn start adds in.
     /// </summary>
-    internal class GCTE_Inflict_DrainAP : GameCardTrait
+    internal class GCTE_Inflict_DrainAP : GCTE_Inflict_InReach
     {
-        /// <summary>
-        /// Created once so Enable and Disable always add and remove the same handler.
-        /// </summary>
-        private GameCardModel.CardEvent _onTurnStart;
-
         public GCTE_Inflict_DrainAP()
+            : base("Drain AP")
         {
-            Name = "Drain AP";
             ShowName = true;
-            _onTurnStart = OnTurnStart;
         }
 
-        private bool InReach()
+        protected override void Inflict()
         {
-            if (Model.CurrentSlot == null)
-                return false;
-
-            if (Model.CurrentSlot.Row == CardRow.Barricades)
-                return true;
-
-            GameCardTrait tunneler = Model.Traits["GCTE_Special_Tunneler"];
-            return Model.CurrentSlot.Row == CardRow.EnemyDeploy && tunneler != null && tunneler.Enabled;
-        }
-
-        public void OnTurnStart()
-        {
-            if (InReach())
-                CurrentDuel.PlayerAPModifier -= Model.IntProperties.ContainsKey("DrainAP") ? Model.IntProperties["DrainAP"].Value : 1;
-        }
-
-        protected override void Enable()
-        {
-            base.Enable();
-
-            Model.OnTurnStart += _onTurnStart;
-        }
-
-        protected override void Disable()
-        {
-            base.Disable();
-
-            Model.OnTurnStart -= _onTurnStart;
+            CurrentDuel.PlayerAPModifier -= Model.IntProperties.ContainsKey("DrainAP") ? Model.IntProperties["DrainAP"].Value : 1;
         }
     }
 }

@@ -7,55 +7,20 @@ namespace ALDARO.Cards.GameCards.Traits.Inflict
     /// (or, as a Tunneler, from the EnemyDeploy row): the player loses its "Explosive" value in
     /// Health (its Attack when it has none) and the creature is destroyed.
     /// </summary>
-    internal class GCTE_Inflict_Kamikaze : GameCardTrait
+    internal class GCTE_Inflict_Kamikaze : GCTE_Inflict_InReach
     {
-        /// <summary>
-        /// Created once so Enable and Disable always add and remove the same handler.
-        /// </summary>
-        private GameCardModel.CardEvent _onTurnStart;
-
         public GCTE_Inflict_Kamikaze()
+            : base("Kamikaze")
         {
-            Name = "Kamikaze";
             ShowName = true;
-            _onTurnStart = OnTurnStart;
         }
 
-        private bool InReach()
+        protected override void Inflict()
         {
-            if (Model.CurrentSlot == null)
-                return false;
-
-            if (Model.CurrentSlot.Row == CardRow.Barricades)
-                return true;
-
-            GameCardTrait tunneler = Model.Traits["GCTE_Special_Tunneler"];
-            return Model.CurrentSlot.Row == CardRow.EnemyDeploy && tunneler != null && tunneler.Enabled;
-        }
-
-        public void OnTurnStart()
-        {
-            if (!InReach())
-                return;
-
             string key = Model.IntProperties.ContainsKey("Explosive") ? "Explosive" : "Attack";
             CurrentDuel.PlayerHealth -= Model.IntProperties[key].Value;
             // A Null card takes the slot, as for any other kill.
             CurrentDuel.EnqueueAction(new DuelAction_Destroy(Model));
-        }
-
-        protected override void Enable()
-        {
-            base.Enable();
-
-            Model.OnTurnStart += _onTurnStart;
-        }
-
-        protected override void Disable()
-        {
-            base.Disable();
-
-            Model.OnTurnStart -= _onTurnStart;
         }
     }
 }
