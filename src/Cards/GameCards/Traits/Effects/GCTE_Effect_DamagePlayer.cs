@@ -4,47 +4,17 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
     /// Untargeted: the player loses "PlayerDamage" health. A creature does it in the EnemyEffects
     /// state only.
     /// </summary>
-    internal class GCTE_Effect_DamagePlayer : GameCardTrait
+    internal class GCTE_Effect_DamagePlayer : GCTE_Effect_OnPlayer
     {
-        private GameCardModel.BasicTest _testCanUseOptIn;
-        private GameCardModel.CardEvent _onUse;
-
         public GCTE_Effect_DamagePlayer()
+            : base("Damage Player")
         {
-            Name = "Damage Player";
-            ShowName = true;
-
-            _testCanUseOptIn = TestCanUseOptIn;
-            _onUse = OnUse;
         }
 
-        public bool TestCanUseOptIn()
+        protected override void Use()
         {
-            return !Model.IsDeployed || CurrentDuel.CurrentState == "EnemyEffects";
-        }
-
-        public void OnUse()
-        {
-            if (!TestCanUseOptIn()) return;
-
             // The setter flags the progress check, so a player brought to 0 loses.
             CurrentDuel.PlayerHealth -= Model.IntProperties["PlayerDamage"].Value;
-        }
-
-        protected override void Enable()
-        {
-            base.Enable();
-
-            Model.TestCanUseOptIn += _testCanUseOptIn;
-            Model.OnUse += _onUse;
-        }
-
-        protected override void Disable()
-        {
-            base.Disable();
-
-            Model.TestCanUseOptIn -= _testCanUseOptIn;
-            Model.OnUse -= _onUse;
         }
     }
 }

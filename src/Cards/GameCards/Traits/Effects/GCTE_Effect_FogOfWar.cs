@@ -4,46 +4,16 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
     /// Untargeted: the fog hides the player's next draw, which is "FogOfWar" cards shorter (the
     /// player's draw modifier drops). A creature does it in the EnemyEffects state only.
     /// </summary>
-    internal class GCTE_Effect_FogOfWar : GameCardTrait
+    internal class GCTE_Effect_FogOfWar : GCTE_Effect_OnPlayer
     {
-        private GameCardModel.BasicTest _testCanUseOptIn;
-        private GameCardModel.CardEvent _onUse;
-
         public GCTE_Effect_FogOfWar()
+            : base("Fog of War")
         {
-            Name = "Fog of War";
-            ShowName = true;
-
-            _testCanUseOptIn = TestCanUseOptIn;
-            _onUse = OnUse;
         }
 
-        public bool TestCanUseOptIn()
+        protected override void Use()
         {
-            return !Model.IsDeployed || CurrentDuel.CurrentState == "EnemyEffects";
-        }
-
-        public void OnUse()
-        {
-            if (!TestCanUseOptIn()) return;
-
             CurrentDuel.PlayerDrawModifier -= Model.IntProperties["FogOfWar"].Value;
-        }
-
-        protected override void Enable()
-        {
-            base.Enable();
-
-            Model.TestCanUseOptIn += _testCanUseOptIn;
-            Model.OnUse += _onUse;
-        }
-
-        protected override void Disable()
-        {
-            base.Disable();
-
-            Model.TestCanUseOptIn -= _testCanUseOptIn;
-            Model.OnUse -= _onUse;
         }
     }
 }
