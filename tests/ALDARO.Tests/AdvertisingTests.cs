@@ -15,7 +15,7 @@ namespace ALDARO.Tests
         /// </summary>
         private static void WithEdition(GameOwnershipType edition, Action test)
         {
-            StartTests.ReachMainMenu();
+            TestGame.ToMainMenu();
             STK1Manager_Advertising ads = TestGame.Run(() => ALDARO_Game.Manager_Advertising);
             try
             {

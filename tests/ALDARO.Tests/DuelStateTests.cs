@@ -33,31 +33,6 @@ namespace ALDARO.Tests
         static Duel D { get { return ALDARO_Game.Manager_Campaign.CurrentDuel; } }
         static string LayoutName { get { return ALDARO_Game.Manager_Screen.Layout.Name; } }
 
-        /// <summary>
-        /// A new campaign's first playable location, loaded and shown on the duel layout with its
-        /// tutorial off, as the duel start sequence leaves it.
-        /// </summary>
-        static void StartDuel()
-        {
-            // The main menu drops any campaign or duel as it takes focus.
-            TestGame.ToMainMenu();
-            TestGame.Run(() =>
-            {
-                var cm = ALDARO_Game.Manager_Campaign;
-                cm.KillSwitch();
-                cm.StartNewCampaign(cm.Campaigns[0]);
-                var locations = (Dictionary<string, Location>)typeof(Map)
-                    .GetProperty("Locations", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cm.CurrentMap);
-                cm.StartDuel(locations.Values.First(l => l.IsValid));
-                D.ShowTutorial = false;
-                // As the duel start sequence's loading screen does.
-                ALDARO_Game.Manager_Asset.StartLoading();
-            });
-            Assert.True(TestGame.StepUntil(() => D.CurrentState != null, 600), TestGame.Describe());
-            TestGame.Run(() => ALDARO_Game.Manager_Screen.TriggerTransition(
-                new TransitionInstant(ALDARO_Game.Manager_Screen.Layout, "DuelLayout_01")));
-        }
-
         static bool StepTo(string state, string layout, int frames = 3000)
         {
             return TestGame.StepUntil(() => D != null && D.CurrentState == state && !D.Blocked
@@ -115,7 +90,7 @@ namespace ALDARO.Tests
         [Fact]
         public void PlayerTurnRunsFromTheEnemyDrawToTheEnemyTurnAndBack()
         {
-            StartDuel();
+            TestGame.StartDuel();
 
             // Enemy draw, the "Player's turn!" card, the draw, AP: on to the play layout.
             Assert.True(StepTo("PlayerPlay", "DuelPlayerPlayLayout_01"), TestGame.Describe());
@@ -188,7 +163,7 @@ namespace ALDARO.Tests
         [Fact]
         public void PlayRefusesWhatCannotBePlayedAndCancelKeepsTheCard()
         {
-            StartDuel();
+            TestGame.StartDuel();
             Assert.True(StepTo("PlayerPlay", "DuelPlayerPlayLayout_01"), TestGame.Describe());
             TestGame.Run(() =>
             {
@@ -217,7 +192,7 @@ namespace ALDARO.Tests
         [Fact]
         public void NothingToDrawAndSkippedDiscardsStillLeadToTheEnemyTurn()
         {
-            StartDuel();
+            TestGame.StartDuel();
             Assert.True(StepTo("PlayerTurn", null, 1200), TestGame.Describe());
 
             // Three cards in the hand and none left to draw.
@@ -275,7 +250,7 @@ namespace ALDARO.Tests
         public void TheDuelEndsInAWinAndInALoss()
         {
             // Win: the enemy has nothing left when the player's draw checks progress.
-            StartDuel();
+            TestGame.StartDuel();
             Location location = TestGame.Run(() => D.Location);
             Assert.True(StepTo("PlayerTurn", null, 1200), TestGame.Describe());
             TestGame.Run(() =>
@@ -294,7 +269,7 @@ namespace ALDARO.Tests
             });
 
             // Loss: the player discards the last card that can fight.
-            StartDuel();
+            TestGame.StartDuel();
             Assert.True(StepTo("PlayerPlay", "DuelPlayerPlayLayout_01"), TestGame.Describe());
             TestGame.Run(() =>
             {

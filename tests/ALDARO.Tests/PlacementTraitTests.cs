@@ -150,31 +150,7 @@ namespace ALDARO.Tests
 
         static void StartDuel()
         {
-            // The main menu drops any campaign (and an earlier test's duel) as it takes focus, so
-            // the duel starts after it.
-            TestGame.StepUntil(() => LayoutName != "DevLayout_01" && LayoutName != "SplashLayout_01", 600);
-            TestGame.Run(() =>
-            {
-                if (LayoutName != "MainMenuLayout_01")
-                    ALDARO_Game.Manager_Screen.TriggerTransition(new TransitionInstant(ALDARO_Game.Manager_Screen.Layout, "MainMenuLayout_01"));
-            });
-            TestGame.Step(2);
-            Assert.Equal("MainMenuLayout_01", TestGame.Describe());
-            TestGame.Run(() =>
-            {
-                var cm = ALDARO_Game.Manager_Campaign;
-                cm.KillSwitch();
-                cm.StartNewCampaign(cm.Campaigns[0]);
-                var locations = (Dictionary<string, Location>)typeof(Map)
-                    .GetProperty("Locations", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cm.CurrentMap);
-                cm.StartDuel(locations.Values.First(l => l.IsValid));
-                D.ShowTutorial = false;
-                ALDARO_Game.Manager_Asset.StartLoading();
-            });
-            Assert.True(TestGame.StepUntil(() => D.CurrentState != null, 600), TestGame.Describe());
-            // As the duel start sequence does; the duel's actions run on the duel layouts.
-            TestGame.Run(() => ALDARO_Game.Manager_Screen.TriggerTransition(
-                new TransitionInstant(ALDARO_Game.Manager_Screen.Layout, "DuelLayout_01")));
+            TestGame.StartDuel();
             Assert.True(TestGame.StepUntil(() => !D.Blocked, 600), TestGame.Describe());
             TestGame.Run(() => D.PlayerAP = 100);
         }

@@ -160,6 +160,31 @@ namespace ALDARO.Tests
         }
 
         /// <summary>
+        /// A new campaign's first playable location, loaded and shown on the duel layout with its
+        /// tutorial off, as the duel start sequence leaves it.
+        /// </summary>
+        public static void StartDuel()
+        {
+            // The main menu drops any campaign or duel as it takes focus.
+            ToMainMenu();
+            Run(() =>
+            {
+                STK1Manager_Campaign cm = ALDARO_Game.Manager_Campaign;
+                cm.KillSwitch();
+                cm.StartNewCampaign(cm.Campaigns[0]);
+                var locations = (System.Collections.Generic.Dictionary<string, GameLogic.Location>)typeof(GameLogic.Map)
+                    .GetProperty("Locations", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(cm.CurrentMap);
+                cm.StartDuel(System.Linq.Enumerable.First(locations.Values, l => l.IsValid));
+                cm.CurrentDuel.ShowTutorial = false;
+                // As the duel start sequence's loading screen does.
+                ALDARO_Game.Manager_Asset.StartLoading();
+            });
+            Assert.True(StepUntil(() => ALDARO_Game.Manager_Campaign.CurrentDuel.CurrentState != null, 600), Describe());
+            Run(() => ALDARO_Game.Manager_Screen.TriggerTransition(
+                new Screens.Transitions.TransitionInstant(ALDARO_Game.Manager_Screen.Layout, "DuelLayout_01")));
+        }
+
+        /// <summary>
         /// The current layout's name, and the crash report if the game went to the crash screen.
         /// </summary>
         public static string Describe()
