@@ -6,37 +6,15 @@ namespace ALDARO.Cards.GameCards.Traits.Specials
     /// This card's attacks ignore a stack's wall line: all the damage lands, through as many
     /// levels as it takes.
     /// </summary>
-    internal class GCTP_Special_KillStack : GameCardTrait
+    internal class GCTP_Special_KillStack : GCT_Special_FightFlag
     {
-        /// <summary>
-        /// Created once so Enable and Disable always add and remove the same handler.
-        /// </summary>
-        private GameCardModel.CombatEvent _doAttack;
-
-        public GCTP_Special_KillStack()
+        public GCTP_Special_KillStack() : base("Kill Stack")
         {
-            Name = "Kill Stack";
-            ShowName = true;
-            _doAttack = DoAttack;
         }
 
-        public void DoAttack(Fight fight)
+        public override void DoAttack(Fight fight)
         {
             fight.IgnoreStack = true;
-        }
-
-        protected override void Enable()
-        {
-            base.Enable();
-
-            Model.DoAttack += _doAttack;
-        }
-
-        protected override void Disable()
-        {
-            base.Disable();
-
-            Model.DoAttack -= _doAttack;
         }
     }
 }

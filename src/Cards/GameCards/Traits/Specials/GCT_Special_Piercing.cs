@@ -5,37 +5,15 @@ namespace ALDARO.Cards.GameCards.Traits.Specials
     /// <summary>
     /// This card's attacks ignore the defender's Armour.
     /// </summary>
-    internal class GCT_Special_Piercing : GameCardTrait
+    internal class GCT_Special_Piercing : GCT_Special_FightFlag
     {
-        /// <summary>
-        /// Created once so Enable and Disable always add and remove the same handler.
-        /// </summary>
-        private GameCardModel.CombatEvent _doAttack;
-
-        public GCT_Special_Piercing()
+        public GCT_Special_Piercing() : base("Piercing")
         {
-            Name = "Piercing";
-            ShowName = true;
-            _doAttack = DoAttack;
         }
 
-        public void DoAttack(Fight fight)
+        public override void DoAttack(Fight fight)
         {
             fight.IgnoreArmour = true;
-        }
-
-        protected override void Enable()
-        {
-            base.Enable();
-
-            Model.DoAttack += _doAttack;
-        }
-
-        protected override void Disable()
-        {
-            base.Disable();
-
-            Model.DoAttack -= _doAttack;
         }
     }
 }
