@@ -120,6 +120,21 @@ namespace ALDARO.Tests
                             Assert.True(Assert.IsType<BasicEffect>(effect).TextureEnabled, entry.Key);
                 }
 
+                // The card slides along X: off to the left at 0, centred at 60, off to the right at
+                // 120, centred at 180, off to the left at 240, and a carousel neighbour 48 frames
+                // from the front card is clear of it.
+                List<Keyframe> card = content.Load<Model>("Models/MDL_Card").Tag is AnimationTimeline t ? t.Keyframes : null;
+                Vector3 at(int frame) => card[frame].Transform.Translation;
+                ModelMeshPart face = content.Load<Model>("Models/MDL_Card").Meshes[0].MeshParts[0];
+                Vector3[] corners = new Vector3[face.NumVertices];
+                face.VertexBuffer.GetData(0, corners, 0, corners.Length, face.VertexBuffer.VertexDeclaration.VertexStride);
+                float width = corners.Max(c => c.X) - corners.Min(c => c.X);
+                Assert.Equal(Vector3.Zero, at(60));
+                Assert.Equal(Vector3.Zero, at(180));
+                Assert.True(at(0).X < 0 && at(120).X > 0 && at(240).X < 0);
+                Assert.True(at(59).X < 0 && at(61).X > 0 && at(179).X > 0 && at(181).X < 0);
+                Assert.True(Math.Abs(at(12).X) >= width && at(108).X >= width && at(132).X >= width && Math.Abs(at(228).X) >= width);
+
                 // The dice is drawn with default lighting, so it needs normals.
                 VertexElement[] dice = content.Load<Model>("Models/MDL_Dice").Meshes[0].MeshParts[0].VertexBuffer.VertexDeclaration.GetVertexElements();
                 Assert.Contains(dice, e => e.VertexElementUsage == VertexElementUsage.Normal);
