@@ -27,7 +27,7 @@ namespace ALDARO
         /// </summary>
         public STK1Manager_PlatformDesktop(Game game, string dataFolder = null) : base(game)
         {
-            this.DataFolder = dataFolder ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), DefaultDataFolderName);
+            this.DataFolder = dataFolder ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), DefaultDataFolderName);
 
             this.DeviceScreenBoundaries = new Rectangle(0, 0, 480, 800);
             this.FullScreen = false;

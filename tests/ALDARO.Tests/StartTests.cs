@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using ALDARO.Stubs;
 using Xunit;
@@ -78,6 +79,23 @@ namespace ALDARO.Tests
                 ALDARO_Game.Manager_Platform.DeleteSecureFile(Path.Combine("Settings", "Settings_001.dat"));
                 Assert.False(game.LoadSettings());
             });
+        }
+
+        [Fact]
+        public void DefaultDataFolderIsUnderLocalApplicationDataEvenBeforeThatExists()
+        {
+            string missing = Path.Combine(TestGame.DataFolder, "no-such-data-home");
+            string before = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            try
+            {
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", missing);
+                string folder = TestGame.Run(() => new STK1Manager_PlatformDesktop(TestGame.Game).DataFolder);
+                Assert.Equal(Path.Combine(missing, STK1Manager_PlatformDesktop.DefaultDataFolderName), folder);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", before);
+            }
         }
 
         [Fact]
