@@ -30,6 +30,32 @@ namespace ALDARO.Tests
         }
 
         [Fact]
+        public void BackOnTheAllyRewardGrantsTheAllyAndGoesOnAsContinueDoes()
+        {
+            TestGame.ToMainMenu();
+            STK1Manager_Campaign campaigns = ALDARO_Game.Manager_Campaign;
+            TestGame.Run(() =>
+            {
+                campaigns.KillSwitch();
+                campaigns.StartNewCampaign(campaigns.Campaigns[0]);
+                // As the dismissed map-complete card and map 1's end sequence leave it.
+                campaigns.CurrentMap.Complete = true;
+                ALDARO_Game.Manager_Screen.TriggerTransition(new Screens.Transitions.TransitionInstant(ALDARO_Game.Manager_Screen.Layout, "RewardAllyOptionsLayout_01"));
+            });
+            Assert.True(TestGame.StepUntil(() => ALDARO_Game.Manager_Screen.Layout.Name == "RewardAllyOptionsLayout_01", 300), TestGame.Describe());
+            TestGame.Step(30);
+
+            // Esc, the phone's Back, as its input handler hands it to the layout.
+            TestGame.Run(() => ALDARO_Game.Manager_Screen.Layout.HandleNewInput(new Input.InputHandler(InputSample.Back), InputSample.Back));
+            Assert.True(TestGame.StepUntil(() => ALDARO_Game.Manager_Screen.Layout.Name == "SequenceMap02_Start", 300), TestGame.Describe());
+            TestGame.Run(() =>
+            {
+                Assert.Equal(1, campaigns.MapIndex);
+                Assert.Equal("Mechanic", Assert.Single(campaigns.Allies).Name);
+            });
+        }
+
+        [Fact]
         public void NewCampaignDealsBothDecksAtTheFirstLocation()
         {
             // The main menu ends any campaign as it takes focus, so the splash must be past.

@@ -40,6 +40,12 @@ namespace ALDARO.Screens.Shelter.Layouts
             ShowAds = true;
         }
 
+        public override bool HandleBackButton()
+        {
+            // Back is left to the options screen, which counts it as Continue.
+            return false;
+        }
+
         public override void Initialise()
         {
             Transitions["Popup"] = new Transitions.TransitionFade(
