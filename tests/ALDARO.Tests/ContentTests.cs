@@ -90,7 +90,16 @@ namespace ALDARO.Tests
 
                 // Sheets the code cuts source rectangles from must cover them.
                 Texture2D overlay = content.Load<Texture2D>("Textures/BackGrounds/TEX_Static_DeckListOverlay");
-                Assert.True(overlay.Width >= 512 && overlay.Height >= 852);
+                Assert.True(overlay.Width >= 512 && overlay.Height >= 1024);
+                // The deck list (8,240 to 472,794 on screen) shows through the overlay's frame: its
+                // top maps through 0,0,512,512 onto 0,0,480,400, its bottom from row 1024 up.
+                Color[] pixels = new Color[overlay.Width * overlay.Height];
+                overlay.GetData(pixels);
+                Color pixel(int x, int y) => pixels[y * overlay.Width + x];
+                Assert.Equal(0, pixel(9, 308).A);
+                Assert.Equal(0, pixel(502, 1015).A);
+                Assert.Equal(255, pixel(256, 100).A);
+                Assert.Equal(255, pixel(256, 1023).A);
                 Texture2D icons = content.Load<Texture2D>("Textures/System/TEX_GameIconsLarge");
                 Assert.True(icons.Width >= 512 && icons.Height >= 512);
             });
