@@ -132,9 +132,9 @@ namespace ALDARO.Tests
                 // The card slides along X: off to the left at 0, centred at 60, off to the right at
                 // 120, centred at 180, off to the left at 240, and a carousel neighbour 48 frames
                 // from the front card is clear of it.
-                List<Keyframe> card = content.Load<Model>("Models/MDL_Card").Tag is AnimationTimeline t ? t.Keyframes : null;
-                Vector3 at(int frame) => card[frame].Transform.Translation;
-                ModelMeshPart face = content.Load<Model>("Models/MDL_Card").Meshes[0].MeshParts[0];
+                Model card = content.Load<Model>("Models/MDL_Card");
+                Vector3 at(int frame) => ((AnimationTimeline)card.Tag).Keyframes[frame].Transform.Translation;
+                ModelMeshPart face = card.Meshes[0].MeshParts[0];
                 Vector3[] corners = new Vector3[face.NumVertices];
                 face.VertexBuffer.GetData(0, corners, 0, corners.Length, face.VertexBuffer.VertexDeclaration.VertexStride);
                 float width = corners.Max(c => c.X) - corners.Min(c => c.X);
