@@ -17,7 +17,7 @@ namespace ALDARO.Screens
         public bool IsModal = true;
         private bool _showAds;
 
-        private System.Collections.Generic.Dictionary<string, ToolTip> _toolTips = new System.Collections.Generic.Dictionary<string, ToolTip>();
+        private ToolTipDictionary _toolTips = new ToolTipDictionary();
         private string _context = "default";
 
         private string _music = string.Empty;
@@ -42,7 +42,28 @@ namespace ALDARO.Screens
             Manager.TriggerTransition(Transitions[name]);
         }
 
-        public System.Collections.Generic.Dictionary<string, ToolTip> ToolTips
+        /// <summary>
+        /// Tooltips by name. One put under a name in place of another takes over its loaded
+        /// caption, as layouts swap captions while they take focus.
+        /// </summary>
+        public class ToolTipDictionary : System.Collections.Generic.Dictionary<string, ToolTip>
+        {
+            public new ToolTip this[string name]
+            {
+                get { return base[name]; }
+                set
+                {
+                    ToolTip replaced;
+                    if (TryGetValue(name, out replaced))
+                    {
+                        replaced.HandOver(value);
+                    }
+                    base[name] = value;
+                }
+            }
+        }
+
+        public ToolTipDictionary ToolTips
         {
             get
             {

@@ -59,6 +59,7 @@ namespace ALDARO.Screens
         #region Private Vars
 
         private int _fadeAlpha;
+        string _captionText;
         Color _fadeColour = new Color(255, 255, 255, 255);
 
         protected Color FadeColour
@@ -146,7 +147,7 @@ namespace ALDARO.Screens
         #region Basic Methods
 
         /// <summary>
-        /// Zeros the counter, sets alpha to 255
+        /// Zeros the counter, sets alpha to 255, and rebuilds a loaded caption whose Text has changed
         /// </summary>
         public virtual void Reset()
         {
@@ -154,6 +155,12 @@ namespace ALDARO.Screens
             Counter = 0;
             FadeAlpha = 255;
             _visible = true;
+
+            if (Caption != null && Text != _captionText)
+            {
+                UnloadContent();
+                LoadContent(null);
+            }
         }
 
         /// <summary>
@@ -188,12 +195,26 @@ namespace ALDARO.Screens
         }
 
         /// <summary>
-        /// The caption is built from Text and MaxWidth at this point, so changing either one later
-        /// has no effect until this is called again. The content argument is not used.
+        /// The caption is built from Text and MaxWidth at this point; a later Text shows once Reset
+        /// is called. The content argument is not used.
         /// </summary>
         public void LoadContent(ContentManager content)
         {
             Caption = new CaptionBox(Text, MaxWidth);
+            _captionText = Text;
+        }
+
+        /// <summary>
+        /// The tooltip put in this one's place takes over a loaded caption: this caption box is
+        /// released and the other's built.
+        /// </summary>
+        public void HandOver(ToolTip next)
+        {
+            if (Caption != null && next != this)
+            {
+                UnloadContent();
+                next.LoadContent(null);
+            }
         }
         /// <summary>
         /// A second call does nothing, since Caption is already null.

@@ -1,0 +1,82 @@
+using System;
+using System.Reflection;
+using ALDARO.Graphics;
+using ALDARO.Screens;
+using ALDARO.Screens.Templates;
+using ALDARO.Screens.Transitions;
+using Xunit;
+
+namespace ALDARO.Tests
+{
+    /// <summary>
+    /// Captions that a layout sets as it takes focus, as the caption box drawn for them reads.
+    /// </summary>
+    [Collection("Game")]
+    public class CaptionTests : IDisposable
+    {
+        public void Dispose()
+        {
+            TestGame.Step(5);
+            TestGame.ToMainMenu();
+        }
+
+        static ToolTip Tip(string name)
+        {
+            return ALDARO_Game.Manager_Screen.Layout.ToolTips[name];
+        }
+
+        /// <summary>
+        /// The text of the tooltip's built caption box, its lines joined again; null when none is built.
+        /// </summary>
+        static string Shown(ToolTip tip)
+        {
+            var box = (TextBox)typeof(ToolTip).GetField("Caption", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tip);
+            return box == null ? null : string.Join(" ", box.Text.Split(new[] { '\r', '\n', ' ' }, StringSplitOptions.RemoveEmptyEntries));
+        }
+
+        static void Go(string transition, string layout)
+        {
+            TestGame.Run(() => ALDARO_Game.Manager_Screen.Layout.TriggerTransition(transition));
+            Assert.True(TestGame.StepUntil(() => ALDARO_Game.Manager_Screen.Layout.Name == layout, 300), TestGame.Describe());
+        }
+
+        [Fact]
+        public void AllyRewardCaptionsNameTheAllyOnEachVisitAndReleaseTheOnesTheyReplace()
+        {
+            TestGame.ToMainMenu();
+            TestGame.Run(() =>
+            {
+                STK1Manager_Campaign campaigns = ALDARO_Game.Manager_Campaign;
+                campaigns.KillSwitch();
+                campaigns.StartNewCampaign(campaigns.Campaigns[0]);
+                campaigns.CurrentMap.Complete = true;
+                ALDARO_Game.Manager_Screen.TriggerTransition(new TransitionInstant(ALDARO_Game.Manager_Screen.Layout, "RewardAllyOptionsLayout_01"));
+            });
+            Assert.True(TestGame.StepUntil(() => ALDARO_Game.Manager_Screen.Layout.Name == "RewardAllyOptionsLayout_01", 300), TestGame.Describe());
+            ToolTip first = TestGame.Run(() => Tip("Character"));
+            Assert.Equal("Mechanic has joined your group.", TestGame.Run(() => Shown(first)));
+
+            Go("Popup", "RewardAllyPopupLayout_01");
+            Assert.Equal("About Mechanic...", TestGame.Run(() => Shown(Tip("Character"))));
+            Go("Continue", "RewardAllyOptionsLayout_01");
+            Assert.Equal("Mechanic has joined your group.", TestGame.Run(() => Shown(Tip("Character"))));
+            Assert.Null(TestGame.Run(() => Shown(first)));
+        }
+
+        [Fact]
+        public void EnemyPlacementShowsTheRollJustMadeFromItsFirstVisit()
+        {
+            TestGame.StartDuel();
+            foreach (bool win in new[] { true, false })
+            {
+                string shown = TestGame.Run(() =>
+                {
+                    ((ST_DiceRollScreen)ALDARO_Game.Manager_Screen.GetScreen("DiceRollScreen_01")).RollWin = win;
+                    ALDARO_Game.Manager_Screen.TriggerTransition(new TransitionInstant(ALDARO_Game.Manager_Screen.Layout, "DuelEnemyPlaceLayout_01"));
+                    return Shown(Tip("Status"));
+                });
+                Assert.Equal(win ? "SUCCESS!" : "Failed...", shown);
+            }
+        }
+    }
+}
