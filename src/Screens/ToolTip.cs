@@ -147,7 +147,8 @@ namespace ALDARO.Screens
         #region Basic Methods
 
         /// <summary>
-        /// Zeros the counter, sets alpha to 255, and rebuilds a loaded caption whose Text has changed
+        /// Zeros the counter, sets alpha to 255, and rebuilds a loaded caption whose Text has
+        /// changed
         /// </summary>
         public virtual void Reset()
         {
