@@ -43,16 +43,7 @@ namespace ALDARO.Tests
         [Fact]
         public void AllyRewardCaptionsNameTheAllyOnEachVisitAndReleaseTheOnesTheyReplace()
         {
-            TestGame.ToMainMenu();
-            TestGame.Run(() =>
-            {
-                STK1Manager_Campaign campaigns = ALDARO_Game.Manager_Campaign;
-                campaigns.KillSwitch();
-                campaigns.StartNewCampaign(campaigns.Campaigns[0]);
-                campaigns.CurrentMap.Complete = true;
-                ALDARO_Game.Manager_Screen.TriggerTransition(new TransitionInstant(ALDARO_Game.Manager_Screen.Layout, "RewardAllyOptionsLayout_01"));
-            });
-            Assert.True(TestGame.StepUntil(() => ALDARO_Game.Manager_Screen.Layout.Name == "RewardAllyOptionsLayout_01", 300), TestGame.Describe());
+            TestGame.ToAllyReward();
             ToolTip first = TestGame.Run(() => Tip("Character"));
             Assert.Equal("Mechanic has joined your group.", TestGame.Run(() => Shown(first)));
 

@@ -32,17 +32,8 @@ namespace ALDARO.Tests
         [Fact]
         public void BackOnTheAllyRewardGrantsTheAllyAndGoesOnAsContinueDoes()
         {
-            TestGame.ToMainMenu();
+            TestGame.ToAllyReward();
             STK1Manager_Campaign campaigns = ALDARO_Game.Manager_Campaign;
-            TestGame.Run(() =>
-            {
-                campaigns.KillSwitch();
-                campaigns.StartNewCampaign(campaigns.Campaigns[0]);
-                // As the dismissed map-complete card and map 1's end sequence leave it.
-                campaigns.CurrentMap.Complete = true;
-                ALDARO_Game.Manager_Screen.TriggerTransition(new Screens.Transitions.TransitionInstant(ALDARO_Game.Manager_Screen.Layout, "RewardAllyOptionsLayout_01"));
-            });
-            Assert.True(TestGame.StepUntil(() => ALDARO_Game.Manager_Screen.Layout.Name == "RewardAllyOptionsLayout_01", 300), TestGame.Describe());
             TestGame.Step(30);
 
             // Esc, the phone's Back, as its input handler hands it to the layout.

@@ -185,6 +185,24 @@ namespace ALDARO.Tests
         }
 
         /// <summary>
+        /// A new campaign with map 1 complete, on the ally reward's options layout.
+        /// </summary>
+        public static void ToAllyReward()
+        {
+            ToMainMenu();
+            Run(() =>
+            {
+                STK1Manager_Campaign campaigns = ALDARO_Game.Manager_Campaign;
+                campaigns.KillSwitch();
+                campaigns.StartNewCampaign(campaigns.Campaigns[0]);
+                // As the dismissed map-complete card and map 1's end sequence leave it.
+                campaigns.CurrentMap.Complete = true;
+                ALDARO_Game.Manager_Screen.TriggerTransition(new Screens.Transitions.TransitionInstant(ALDARO_Game.Manager_Screen.Layout, "RewardAllyOptionsLayout_01"));
+            });
+            Assert.True(StepUntil(() => ALDARO_Game.Manager_Screen.Layout.Name == "RewardAllyOptionsLayout_01", 300), Describe());
+        }
+
+        /// <summary>
         /// The current layout's name, and the crash report if the game went to the crash screen.
         /// </summary>
         public static string Describe()
