@@ -98,19 +98,19 @@ namespace ALDARO
 				byte[] bytes = new byte[16];
 
 				// ScrollSensitivity
-				stream.Read(bytes, 0, 4);
+				if (stream.Read(bytes, 0, 4) != 4) { return false; }
 				ScrollSensitivity = BitConverter.ToInt32(bytes, 0);
 
 				// VolumeMusic
-				stream.Read(bytes, 0, 4);
+				if (stream.Read(bytes, 0, 4) != 4) { return false; }
 				VolumeMusic = BitConverter.ToInt32(bytes, 0);
 
 				// Vibrate
-				stream.Read(bytes, 0, 1);
+				if (stream.Read(bytes, 0, 1) != 1) { return false; }
 				Vibrate = BitConverter.ToBoolean(bytes, 0);
 
 				// EnableSoundEffects
-				stream.Read(bytes, 0, 1);
+				if (stream.Read(bytes, 0, 1) != 1) { return false; }
 				EnableSoundEffects = BitConverter.ToBoolean(bytes, 0);
 
 				return true;
