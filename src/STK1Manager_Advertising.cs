@@ -357,9 +357,9 @@ namespace ALDARO
         public string UserAgent { get; protected set; }
 
         /// <summary>
-        /// Weighted pick. Next(n) returns 0 to n-1, and each entry owns the range (cumulative -
-        /// probability, cumulative]. Example: weights 50, 30, 20 give cumulatives 50, 80, 100. A
-        /// choice of 60 falls in (50, 80] and picks the second entry. Entries with weight 0 own no
+        /// Weighted pick. Next(n) returns 0 to n-1, and each entry owns the range [cumulative -
+        /// probability, cumulative). Example: weights 50, 30, 20 give cumulatives 50, 80, 100. A
+        /// choice of 60 falls in [50, 80) and picks the second entry. Entries with weight 0 own no
         /// range.
         /// </summary>
         public void ChooseProvider()
@@ -375,7 +375,7 @@ namespace ALDARO
             foreach (var entry in _providers.ToArray())
             {
                 if (entry != null && entry.Provider != null &&
-                    choice <= entry.CumulativeProbability && choice > entry.CumulativeProbability - entry.Probability)
+                    choice < entry.CumulativeProbability && choice >= entry.CumulativeProbability - entry.Probability)
                 {
                     entry.Provider.LoadContent(Content);
                     CurrentProvider = entry.Provider;
@@ -410,8 +410,8 @@ namespace ALDARO
             double choice = _rand.Next((int)_interstitialProbabilityTotal);
             foreach (var entry in _interstitialProviders.ToArray())
             {
-                if (choice <= entry.CumulativeProbability &&
-                    choice > entry.CumulativeProbability - entry.Probability)
+                if (choice < entry.CumulativeProbability &&
+                    choice >= entry.CumulativeProbability - entry.Probability)
                 {
                     entry.Provider.LoadContent(Content);
                     CurrentInterstitialProvider = entry.Provider;
@@ -474,7 +474,8 @@ namespace ALDARO
         /// </summary>
         public void RemoveAdProvider(Advertising.AdProvider provider)
         {
-            if (provider != null)
+            // A provider on screen keeps its content for the slide-out; the Hiding branch unloads it.
+            if (provider != null && (CurrentProvider != provider || CurrentAdState == AdState.Hidden))
             {
                 provider.UnloadContent();
             }
@@ -593,6 +594,8 @@ namespace ALDARO
 
             _providers.Clear();
             _failedProviders.Clear();
+            _interstitialProviders.Clear();
+            _failedInterstitials.Clear();
 
             // Get the matching culture
             foreach (var current in description.AdProbabilities)
