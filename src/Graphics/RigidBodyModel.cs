@@ -124,8 +124,8 @@ namespace ALDARO.Graphics
                         break;
                     case AnimationTrack.Infinity.Loop:
                         // Adds whole periods until non-negative, e.g. frame -7 with period 5 gives
-                        // 3. A zero-length period never ends.
-                        int forwardFrame = frame;
+                        // 3. A zero-length track shows its one frame.
+                        int forwardFrame = track.EndFrame > track.StartFrame ? frame : 0;
                         int period = track.EndFrame - track.StartFrame;
                         do
                         {
@@ -147,8 +147,9 @@ namespace ALDARO.Graphics
                         break;
                     case AnimationTrack.Infinity.Loop:
                         // Subtracts periods while above period, so the result lands in 1..period
-                        // rather than 0..period-1; e.g. 12 with period 5 gives 2, 10 gives 5.
-                        int backwardFrame = frame;
+                        // rather than 0..period-1; e.g. 12 with period 5 gives 2, 10 gives 5. A
+                        // zero-length track shows its one frame.
+                        int backwardFrame = track.EndFrame > track.StartFrame ? frame : 0;
                         int period = track.EndFrame - track.StartFrame;
                         do
                         {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using ALDARO.FileTypes.Cards;
 using ALDARO.FileTypes.MetaData;
 using ALDARO.FileTypes.Screens;
@@ -148,6 +149,33 @@ namespace ALDARO.Tests
                 VertexElement[] dice = content.Load<Model>("Models/MDL_Dice").Meshes[0].MeshParts[0].VertexBuffer.VertexDeclaration.GetVertexElements();
                 Assert.Contains(dice, e => e.VertexElementUsage == VertexElementUsage.Normal);
             });
+        }
+
+        [Fact]
+        public void ASingleFrameLoopingTrackDrawsItsFrameBeforeAndAfterIt()
+        {
+            ContentManager content = null;
+            RigidBodyModel card = null;
+            TestGame.Run(() =>
+            {
+                content = new ContentManager(TestGame.Game.Services, "Content");
+                card = new RigidBodyModel(content, "Models/MDL_Card");
+                card.AddAnimationTrack(PlayerIndex.One, 60, 60, AnimationTrack.Infinity.Loop, AnimationTrack.Infinity.Loop);
+            });
+            // The draws get a time limit, so one that never returns fails here.
+            Task<Matrix[]> draws = Task.Run(() => TestGame.Run(() =>
+            {
+                BasicEffect effect = (BasicEffect)content.Load<Model>("Models/MDL_Card").Meshes[0].Effects[0];
+                return new[] { 0, 5, -5 }.Select(frame =>
+                {
+                    card.Draw(PlayerIndex.One, frame);
+                    return effect.World;
+                }).ToArray();
+            }));
+            Assert.True(draws.Wait(TimeSpan.FromSeconds(30)), "Draw did not return");
+            Assert.Equal(draws.Result[0], draws.Result[1]);
+            Assert.Equal(draws.Result[0], draws.Result[2]);
+            TestGame.Run(() => content.Dispose());
         }
     }
 }
