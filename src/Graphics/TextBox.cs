@@ -33,8 +33,8 @@ namespace ALDARO.Graphics
             set
             {
                 _text.Unwrapped = value;
-                // Each visual setter marks the box dirty, which re-measures and queues a redraw
-                // unless a render is already pending.
+                // Each visual setter marks the box dirty, which re-measures at once and queues a
+                // redraw unless one is already queued.
                 Dirty = true;
             }
         }
@@ -217,9 +217,9 @@ namespace ALDARO.Graphics
             set
             {
                 _dirty = value;
-                // While a render is queued only the flag is stored; the queued Draw reads the
-                // current fields when it runs.
-                if (_dirty && !_renderPending)
+                // Re-measures even while a render is queued; the queued Draw then uses the new
+                // rectangles and target.
+                if (_dirty)
                 {
                     PushRenderRequest();
                 }
@@ -342,9 +342,10 @@ namespace ALDARO.Graphics
                 ALDARO_Game.Manager_Graphics.EndSpriteBatch();
 
                 dx.SetRenderTarget(null);
-                _renderPending = false;
             }
 
+            // The request is retired either way, so a later Dirty queues a new one.
+            _renderPending = false;
             return true;
         }
 

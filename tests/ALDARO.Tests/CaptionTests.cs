@@ -3,7 +3,9 @@ using System.Reflection;
 using ALDARO.Graphics;
 using ALDARO.Screens;
 using ALDARO.Screens.Templates;
+using ALDARO.Screens.ToolTips;
 using ALDARO.Screens.Transitions;
+using Microsoft.Xna.Framework;
 using Xunit;
 
 namespace ALDARO.Tests
@@ -26,11 +28,19 @@ namespace ALDARO.Tests
         }
 
         /// <summary>
+        /// The tooltip's built caption box; null when none is built.
+        /// </summary>
+        static TextBox Box(ToolTip tip)
+        {
+            return (TextBox)typeof(ToolTip).GetField("Caption", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tip);
+        }
+
+        /// <summary>
         /// The text of the tooltip's built caption box, its lines joined again; null when none is built.
         /// </summary>
         static string Shown(ToolTip tip)
         {
-            var box = (TextBox)typeof(ToolTip).GetField("Caption", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tip);
+            var box = Box(tip);
             return box == null ? null : string.Join(" ", box.Text.Split(new[] { '\r', '\n', ' ' }, StringSplitOptions.RemoveEmptyEntries));
         }
 
@@ -68,6 +78,53 @@ namespace ALDARO.Tests
                 });
                 Assert.Equal(win ? "SUCCESS!" : "Failed...", shown);
             }
+        }
+
+        /// <summary>
+        /// What the caption box has drawn into its texture.
+        /// </summary>
+        static Color[] Pixels(TextBox box)
+        {
+            Color[] pixels = new Color[box.Texture.Width * box.Texture.Height];
+            box.Texture.GetData(pixels);
+            return pixels;
+        }
+
+        [Fact]
+        public void CaptionBoxesDrawTextSetBeforeTheirFirstDrawAndDrawAgainAfterAPauseThatCaughtThemQueued()
+        {
+            const string text = "Tap to continue...";
+            ToolTip changed = null, plain = null, paused = null;
+            TestGame.Run(() =>
+            {
+                changed = new ToolTip_CaptionPermanent("Tap", Vector2.Zero);
+                plain = new ToolTip_CaptionPermanent(text, Vector2.Zero);
+                changed.LoadContent(null);
+                plain.LoadContent(null);
+                Box(changed).Text = text;
+            });
+            TestGame.Step(1);
+            TestGame.Run(() =>
+            {
+                Assert.False(Box(changed).Dirty);
+                Assert.Equal(Box(plain).Width, Box(changed).Width);
+                Assert.Equal(Pixels(Box(plain)), Pixels(Box(changed)));
+
+                // Targets paused while a box's first draw is queued; that draw runs, then the
+                // targets are reset.
+                paused = new ToolTip_CaptionPermanent(text, Vector2.Zero);
+                paused.LoadContent(null);
+                TextBox.PauseRenderTargets();
+                ALDARO_Game.Manager_RenderTarget.Draw(new GameTime());
+                TextBox.ResetRenderTargets();
+            });
+            TestGame.Step(1);
+            TestGame.Run(() =>
+            {
+                Assert.Equal(Pixels(Box(plain)), Pixels(Box(paused)));
+                foreach (ToolTip tip in new[] { changed, plain, paused })
+                    tip.UnloadContent();
+            });
         }
     }
 }
