@@ -2,7 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using ALDARO.Input;
+using ALDARO.Input.Triggers;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input.Touch;
 using Xunit;
 
 namespace ALDARO.Tests
@@ -51,6 +53,23 @@ namespace ALDARO.Tests
                 input.SetEnabledInputs(InputSample.Click | InputSample.HoldLeft);
                 Assert.Equal(new[] { InputSample.Click, InputSample.HoldLeft }, handlers.Where(h => h.Enabled).Select(h => h.Sample).OrderBy(s => s));
                 Assert.False(input.InputEnabled(InputSample.Click | InputSample.Enter));
+                input.SetEnabledInputs(before);
+            });
+        }
+
+        [Fact]
+        public void DisablingATriggerLeavesItsGestureOnForAnotherThatSharesIt()
+        {
+            TestGame.Run(() =>
+            {
+                STK1Manager_Input input = ALDARO_Game.Manager_Input;
+                InputSample before = Handlers().Where(h => h.Enabled).Aggregate(InputSample.None, (a, h) => a | h.Sample);
+                input.SetEnabledInputs(InputSample.Click);
+                // RightClick has no gesture of its own and falls back to Click's Tap.
+                GestureInputTrigger rightClick = new GestureInputTrigger(ScreenInput.RightClick);
+                rightClick.Enabled = true;
+                rightClick.Enabled = false;
+                Assert.Equal(GestureType.Tap, TouchPanel.EnabledGestures & GestureType.Tap);
                 input.SetEnabledInputs(before);
             });
         }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Microsoft.Xna.Framework.Input.Touch;
 
 namespace ALDARO.Input.Triggers
@@ -10,6 +11,12 @@ namespace ALDARO.Input.Triggers
     {
         private bool _enabled;
         private ScreenInput _inputFilter;
+
+        /// <summary>
+        /// The gesture each enabled trigger has turned on, so one trigger's disable keeps a gesture
+        /// another still uses.
+        /// </summary>
+        private static Dictionary<GestureInputTrigger, GestureType> _enabledGestures = new Dictionary<GestureInputTrigger, GestureType>();
 
         public GestureInputTrigger(ScreenInput filter)
         {
@@ -49,12 +56,14 @@ namespace ALDARO.Input.Triggers
                     // EnabledGestures is shared by the whole touch panel, so enabling ORs this
                     // gesture into what other triggers have already enabled.
                     TouchPanel.EnabledGestures |= enableValue;
+                    _enabledGestures[this] = enableValue;
                 }
                 else
                 {
-                    // Disabling clears the gesture for every trigger that shares it, even if
-                    // another trigger still has it enabled.
-                    TouchPanel.EnabledGestures &= ~enableValue;
+                    // Disabling clears the gesture only once no other enabled trigger shares it.
+                    _enabledGestures.Remove(this);
+                    if (!_enabledGestures.ContainsValue(enableValue))
+                        TouchPanel.EnabledGestures &= ~enableValue;
                 }
             }
         }
