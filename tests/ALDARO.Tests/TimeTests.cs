@@ -1,9 +1,12 @@
 using System.Collections.Generic;
+using System.Reflection;
+using ALDARO.Screens.Templates;
 using ALDARO.Time;
 using Xunit;
 
 namespace ALDARO.Tests
 {
+    [Collection("Game")]
     public class TimeTests
     {
         [Fact]
@@ -68,6 +71,29 @@ namespace ALDARO.Tests
             Assert.Equal(1, fired);
             timer.Reset();
             Assert.False(timer.Tick());
+        }
+
+        [Fact]
+        public void ATutorialLeftByBackMidSegmentReplaysItsKeyframesInFrameOrder()
+        {
+            // SEQ_T1_Cards shows Picture and Caption1 on frame 1 and hides Caption1 on frame 80.
+            TestGame.ToMainMenu();
+            TestGame.Run(() => ALDARO_Game.Manager_Screen.TriggerTransition(new Screens.Transitions.TransitionInstant(ALDARO_Game.Manager_Screen.Layout, "TutorialListLayout_01")));
+            Assert.True(TestGame.StepUntil(() => ALDARO_Game.Manager_Screen.Layout.Name == "TutorialListLayout_01", 120), TestGame.Describe());
+            for (int visit = 0; visit < 2; visit++)
+            {
+                TestGame.Run(() => ALDARO_Game.Manager_Screen.Layout.TriggerTransition("Cards"));
+                Assert.True(TestGame.StepUntil(() => ALDARO_Game.Manager_Screen.Layout.Name == "SequenceTutorialCards_01", 120), TestGame.Describe());
+                var sequence = TestGame.Run(() => (ST_AnimSequenceScreen)typeof(ST_AnimSequenceLayout).GetField("SequenceScreen", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ALDARO_Game.Manager_Screen.Layout));
+                Assert.True(TestGame.StepUntil(() => sequence.ElementsVisual["Picture"].Visible, 120), TestGame.Describe());
+                // Past the captions' 10-frame fades.
+                TestGame.Step(15);
+                Assert.True(TestGame.Run(() => sequence.ElementsVisual["Caption1"].Visible), "visit " + visit);
+
+                // Back before frame 80 leaves the first segment's last keyframe unfired.
+                TestGame.Run(() => ALDARO_Game.Manager_Screen.Layout.HandleBackButton());
+                Assert.True(TestGame.StepUntil(() => ALDARO_Game.Manager_Screen.Layout.Name == "TutorialListLayout_01", 120), TestGame.Describe());
+            }
         }
     }
 }

@@ -223,11 +223,15 @@ namespace ALDARO.Graphics.Sequence
         /// </summary>
         public override void Reset()
         {
+            // Keys not yet fired go behind the fired ones first, so the fired keys lead again.
+            while (ForwardQueueKeyFrames.Count > 0)
+                ReverseQueueKeyFrames.Enqueue(ForwardQueueKeyFrames.Dequeue());
+
             //bring all reverse keyframes back into forward queue
             while (ReverseQueueKeyFrames.Count > 0)
             {
-                // Fired keys dequeue in firing order and are appended after the keys not yet
-                // fired, so the order is only the original one if every key had fired.
+                // Keys dequeue in firing order followed by the unfired ones, which is the original
+                // frame order.
                 SeqKeyframe toRest = ReverseQueueKeyFrames.Dequeue();
                 ForwardQueueKeyFrames.Enqueue(toRest);
             }
