@@ -63,9 +63,9 @@ namespace ALDARO.GrabBag
 
         private void WrapString()
         {
-            // With no width or no text the previous result is kept, so clearing Unwrapped leaves
-            // the old Wrapped and NumLines.
-            if (_pixelWidth <= 0 || _unwrapped == string.Empty)
+            // With no width or no font yet the previous result is kept; empty text wraps to no
+            // lines.
+            if (_pixelWidth <= 0 || _font == null)
                 return;
             
             string toWrap = _unwrapped;

@@ -1,10 +1,12 @@
 using ALDARO.Cards.GameCards;
 using ALDARO.GrabBag;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
 namespace ALDARO.Tests
 {
+    [Collection("Game")]
     public class GrabBagTests
     {
         [Fact]
@@ -29,6 +31,27 @@ namespace ALDARO.Tests
             Assert.Equal("GCTP_Target_Shotgun", a.GetType().Name);
             Assert.False(factory.IsRegistered("GCT_TargetShotgun"));
             Assert.Throws<System.InvalidOperationException>(() => factory["Unknown"]);
+        }
+
+        [Fact]
+        public void WrappedStringShowsClearedTextAndWrapsTextSetBeforeItsFont()
+        {
+            const string text = "It started on a quiet morning.";
+            TestGame.Run(() =>
+            {
+                SpriteFont font = TestGame.Game.Content.Load<SpriteFont>("Fonts/SPF_ToolTip");
+                WrappedString wrapped = new WrappedString(text, font, 120);
+                Assert.True(wrapped.NumLines > 1);
+                wrapped.Unwrapped = string.Empty;
+                Assert.Equal(string.Empty, wrapped.Wrapped);
+                Assert.Equal(0, wrapped.NumLines);
+
+                WrappedString late = new WrappedString();
+                late.Unwrapped = text;
+                late.PixelWidth = 120;
+                late.Font = font;
+                Assert.Equal(new WrappedString(text, font, 120).Wrapped, late.Wrapped);
+            });
         }
     }
 }
