@@ -33,11 +33,11 @@ namespace ALDARO.GrabBag
             }
 
             var current = _contents.First;
-            // Stops at the last node whose successor has priority at or above the new one, so
-            // equal priorities keep arrival order.
+            // Stops at the last node whose successor has priority above the new one, so equal
+            // priorities keep arrival order.
             while (current.Next != null)
             {
-                if(current.Next.Value.Priority >= newNode.Priority)
+                if(current.Next.Value.Priority > newNode.Priority)
                     break;
                 current = current.Next;
             }

@@ -34,6 +34,18 @@ namespace ALDARO.Tests
         }
 
         [Fact]
+        public void PriorityQueueDequeuesLowestFirstAndEqualPrioritiesInArrivalOrder()
+        {
+            PriorityQueue<string> queue = new PriorityQueue<string>();
+            queue.Enqueue("a", 4);
+            queue.Enqueue("b", 4);
+            queue.Enqueue("c", 4);
+            queue.Enqueue("first", 0);
+            queue.Enqueue("last", 5);
+            Assert.Equal(new[] { "first", "a", "b", "c", "last" }, queue.Values);
+        }
+
+        [Fact]
         public void WrappedStringShowsClearedTextAndWrapsTextSetBeforeItsFont()
         {
             const string text = "It started on a quiet morning.";
