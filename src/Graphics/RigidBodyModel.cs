@@ -194,11 +194,15 @@ namespace ALDARO.Graphics
                     }
                     #endregion
 
-                    // Lighting is only switched on here, never off, so it stays on for later
-                    // draws.
+                    // The effects are shared by every user of the model, so lighting is switched
+                    // off again for a draw without it.
                     if (defaultLighting)
                     {
                         effect.EnableDefaultLighting();
+                    }
+                    else
+                    {
+                        effect.LightingEnabled = false;
                     }
                 }
                 mesh.Draw();
