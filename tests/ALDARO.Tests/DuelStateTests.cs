@@ -9,6 +9,7 @@ using ALDARO.GameLogic;
 using ALDARO.Screens;
 using ALDARO.Screens.Templates;
 using ALDARO.Screens.Transitions;
+using Microsoft.Xna.Framework;
 using Xunit;
 
 namespace ALDARO.Tests
@@ -158,6 +159,19 @@ namespace ALDARO.Tests
             Assert.True(StepTo("EnemyTurn", "DuelEnemyStartLayout_01", 300), TestGame.Describe());
             Assert.True(StepTo("PlayerPlay", "DuelPlayerPlayLayout_01", 6000), TestGame.Describe());
             TestGame.Run(() => Assert.Equal(2, D.TurnCount));
+        }
+
+        [Fact]
+        public void HoldOnEndTurnWithNoDuelIsLeftAlone()
+        {
+            TestGame.ToMainMenu();
+            TestGame.Run(() =>
+            {
+                Assert.Null(D);
+                // A hold on the status bar's end-turn button, as the long click handler hands it on.
+                var hold = new Input.InputHandler(InputSample.LongClick) { Position = new Vector2(420, 60) };
+                Assert.False(ALDARO_Game.Manager_Screen.GetScreen("DuelStatusScreen_01").HandleNewInput(hold, InputSample.LongClick));
+            });
         }
 
         [Fact]

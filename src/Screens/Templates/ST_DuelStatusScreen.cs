@@ -104,7 +104,7 @@ namespace ALDARO.Screens.Templates
 					Duel duel = ALDARO_Game.Manager_Campaign.CurrentDuel;
 					// Turn ending is only allowed in the "PlayerPlay" state. Marking that state
 					// Complete lets the duel advance itself rather than switching state here.
-					if ((duel.CurrentState == "PlayerPlay") &&
+					if (duel != null && (duel.CurrentState == "PlayerPlay") &&
 						EDC.IsPointInsideRectangle(input.Position, _endTurn))
 					{
 						duel.States[duel.CurrentState].Complete = true;
