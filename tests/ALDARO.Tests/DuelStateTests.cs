@@ -162,6 +162,31 @@ namespace ALDARO.Tests
         }
 
         [Fact]
+        public void DuelMenuSentBackBeforeAFrameEndsWhereItWasLastSent()
+        {
+            TestGame.StartDuel();
+            Assert.True(StepTo("PlayerPlay", "DuelPlayerPlayLayout_01"), TestGame.Describe());
+            var menu = TestGame.Run(() => (ST_ButtonScreen)ALDARO_Game.Manager_Screen.GetScreen("DuelMenu_01"));
+
+            // Opened and closed again before a frame: it ends closed.
+            TestGame.Run(() => { menu.Show(); menu.Hide(); });
+            Assert.True(TestGame.StepUntil(() => menu.ButtonState == ST_ButtonScreen.State.Hidden, 30), menu.ButtonState + " " + menu.ButtonColour.A);
+
+            // Open, then closed and opened again before a frame: it stays open.
+            TestGame.Run(() => menu.Show());
+            Assert.True(TestGame.StepUntil(() => menu.ButtonState == ST_ButtonScreen.State.Visible, 30), menu.ButtonState + " " + menu.ButtonColour.A);
+            TestGame.Run(() => { menu.Hide(); menu.Show(); });
+            TestGame.Step(1);
+            TestGame.Run(() =>
+            {
+                Assert.Equal(ST_ButtonScreen.State.Visible, menu.ButtonState);
+                Assert.Equal(255, menu.ButtonColour.A);
+                menu.Hide();
+            });
+            Assert.True(TestGame.StepUntil(() => menu.ButtonState == ST_ButtonScreen.State.Hidden, 30), menu.ButtonState + " " + menu.ButtonColour.A);
+        }
+
+        [Fact]
         public void HoldOnEndTurnWithNoDuelIsLeftAlone()
         {
             TestGame.ToMainMenu();

@@ -380,12 +380,12 @@ namespace ALDARO.Screens.Templates
                     case State.TransitionVisible:
 
                         // Color channels are bytes, so adding past 255 would wrap to a small
-                        // value. With a step of 15 from 0, A lands exactly on 255 after 17 steps
-                        // and the check below stops it there.
+                        // value. A stops at 255, where the check below ends the fade, even when
+                        // the fade starts there.
                         ButtonColour.R += _colourStep;
                         ButtonColour.G += _colourStep;
                         ButtonColour.B += _colourStep;
-                        ButtonColour.A += _colourStep;
+                        ButtonColour.A = (byte)System.Math.Min(ButtonColour.A + _colourStep, 255);
 
                         DisabledColour.R += _disabledStep;
                         DisabledColour.G += _disabledStep;
@@ -395,12 +395,11 @@ namespace ALDARO.Screens.Templates
                         break;
                     case State.TransitionHidden:
 
-                        // Subtracting below 0 would likewise wrap. Starting from 255, A reaches
-                        // exactly 0 after 17 steps.
+                        // Subtracting below 0 would likewise wrap, so A stops at 0.
                         ButtonColour.R -= _colourStep;
                         ButtonColour.G -= _colourStep;
                         ButtonColour.B -= _colourStep;
-                        ButtonColour.A -= _colourStep;
+                        ButtonColour.A = (byte)System.Math.Max(ButtonColour.A - _colourStep, 0);
 
                         DisabledColour.R -= _disabledStep;
                         DisabledColour.G -= _disabledStep;
@@ -409,8 +408,7 @@ namespace ALDARO.Screens.Templates
 
                         break;
                 }
-                // Both checks run every frame, so A must hit exactly 255 or 0. A starting value
-                // that is not a multiple of 15 would skip the end and wrap.
+                // Both checks run every frame; reaching an end snaps every channel to it.
                 if (ButtonColour.A >= 255)
                 {
                     ButtonState = State.Visible;
