@@ -133,7 +133,7 @@ namespace ALDARO.Screens.Templates
 						{
 							// If the available height is greater: the image is too small; scale it to fill
 							// First get the scale factor to get the new width to fit the height
-							float scaleFactor = (float)VirtualRect.Height / (float)height;
+							float scaleFactor = (float)height / (float)VirtualRect.Height;
 							int width = (int)(scaleFactor * VirtualRect.Width);
 							// Next, get the x offset
 							DrawRect.X = (PortraitRect.Width - width) / 2; // Center it horizontally
@@ -159,9 +159,6 @@ namespace ALDARO.Screens.Templates
 							break;
 						}
 					}
-					// This assignment replaces every result of the switch above, so Fill always
-					// draws at VirtualRect.
-					DrawRect = VirtualRect;
 					break;
 				}
 				case ImageFillMode.Center:
