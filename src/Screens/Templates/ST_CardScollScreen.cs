@@ -499,14 +499,15 @@ namespace ALDARO.Screens.Templates
                     foreach (ScrollableCard card in Cards)
                     {
                         // Looping wraps cards that go past either end back to the other side of
-                        // the range.
+                        // the range, by the length of the ring (Duration + FrameSeparation), so the
+                        // spacing holds.
                         if (card.AnimationFrameCounter >= Duration + MidPointFrame)
                         {
-                            card.AnimationFrameCounter -= (Duration + MidPointFrame);
+                            card.AnimationFrameCounter -= (Duration + FrameSeparation);
                         }
                         if (card.AnimationFrameCounter < -MidPointFrame)
                         {
-                            card.AnimationFrameCounter += Duration;
+                            card.AnimationFrameCounter += (Duration + FrameSeparation);
                         }
                     }
                 }
