@@ -284,8 +284,8 @@ namespace ALDARO.Screens.Templates
 				Vector2 point = GetPointInsideRectangle(DrawRect, 50, 60);
 				_interstitialRect.X = (int)(point.X - (iad.AdWidth / (2f * ALDARO_Game.Manager_Graphics.ScreenTransformScaleX)));
 				_interstitialRect.Y = (int)(point.Y - (iad.AdHeight / (2f * ALDARO_Game.Manager_Graphics.ScreenTransformScaleY)));
-				_interstitialRect.Width = iad.AdWidth;
-				_interstitialRect.Height = iad.AdHeight;
+				_interstitialRect.Width = (int)(iad.AdWidth / ALDARO_Game.Manager_Graphics.ScreenTransformScaleX);
+				_interstitialRect.Height = (int)(iad.AdHeight / ALDARO_Game.Manager_Graphics.ScreenTransformScaleY);
 				_interstitialBorder.X = _interstitialRect.X - 2;
 				_interstitialBorder.Y = _interstitialRect.Y - 2;
 				_interstitialBorder.Width = _interstitialRect.Width + 4;
