@@ -166,6 +166,7 @@ namespace ALDARO.Screens.Templates
 					ALDARO_Game.Manager_Audio.PlayEffect("SFX_hit_dull");
 					CurrentLayout.TriggerTransition("Continue");
 					_adManager.DiscardInterstitial();
+					_startTime = TimeSpan.Zero;
 					return true;
 				}
 				default:
