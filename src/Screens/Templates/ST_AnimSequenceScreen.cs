@@ -388,6 +388,8 @@ namespace ALDARO.Screens.Templates
         /// </summary>
         public void Complete()
         {
+            // Stop and Back complete here too, so fast-forward is cleared as on the normal path.
+            FastForward = false;
             UnloadElements();
             // Reset is not called here; the next Load sees the pending flag, reloads the elements
             // and resets the timeline.
