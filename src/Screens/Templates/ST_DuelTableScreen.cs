@@ -295,13 +295,12 @@ namespace ALDARO.Screens.Templates
 		public override void UpdateLayout(bool ads)
 		{
 			_ads = ads;
-			// Bounds are checked with the old ortho and offset values, before they are updated
-			// from PortraitRect below.
-			CheckViewportBounds();
 
 			_ortho.X = PortraitRect.Width;
 			_ortho.Y = PortraitRect.Height;
 			_touchOffset.Y =  PortraitRect.Height / 2;
+			// Bounds are checked with the ortho and offset values just taken from PortraitRect.
+			CheckViewportBounds();
 			
 			base.UpdateLayout(ads);
 		}
