@@ -9,6 +9,7 @@ using ALDARO.GameLogic;
 using ALDARO.Screens;
 using ALDARO.Screens.Templates;
 using ALDARO.Screens.Transitions;
+using Microsoft.Xna.Framework;
 using Xunit;
 
 namespace ALDARO.Tests
@@ -158,6 +159,44 @@ namespace ALDARO.Tests
             Assert.True(StepTo("EnemyTurn", "DuelEnemyStartLayout_01", 300), TestGame.Describe());
             Assert.True(StepTo("PlayerPlay", "DuelPlayerPlayLayout_01", 6000), TestGame.Describe());
             TestGame.Run(() => Assert.Equal(2, D.TurnCount));
+        }
+
+        [Fact]
+        public void DuelMenuSentBackBeforeAFrameEndsWhereItWasLastSent()
+        {
+            TestGame.StartDuel();
+            Assert.True(StepTo("PlayerPlay", "DuelPlayerPlayLayout_01"), TestGame.Describe());
+            var menu = TestGame.Run(() => (ST_ButtonScreen)ALDARO_Game.Manager_Screen.GetScreen("DuelMenu_01"));
+
+            // Opened and closed again before a frame: it ends closed.
+            TestGame.Run(() => { menu.Show(); menu.Hide(); });
+            Assert.True(TestGame.StepUntil(() => menu.ButtonState == ST_ButtonScreen.State.Hidden, 30), menu.ButtonState + " " + menu.ButtonColour.A);
+
+            // Open, then closed and opened again before a frame: it stays open.
+            TestGame.Run(() => menu.Show());
+            Assert.True(TestGame.StepUntil(() => menu.ButtonState == ST_ButtonScreen.State.Visible, 30), menu.ButtonState + " " + menu.ButtonColour.A);
+            TestGame.Run(() => { menu.Hide(); menu.Show(); });
+            TestGame.Step(1);
+            TestGame.Run(() =>
+            {
+                Assert.Equal(ST_ButtonScreen.State.Visible, menu.ButtonState);
+                Assert.Equal(255, menu.ButtonColour.A);
+                menu.Hide();
+            });
+            Assert.True(TestGame.StepUntil(() => menu.ButtonState == ST_ButtonScreen.State.Hidden, 30), menu.ButtonState + " " + menu.ButtonColour.A);
+        }
+
+        [Fact]
+        public void HoldOnEndTurnWithNoDuelIsLeftAlone()
+        {
+            TestGame.ToMainMenu();
+            TestGame.Run(() =>
+            {
+                Assert.Null(D);
+                // A hold on the status bar's end-turn button, as the long click handler hands it on.
+                var hold = new Input.InputHandler(InputSample.LongClick) { Position = new Vector2(420, 60) };
+                Assert.False(ALDARO_Game.Manager_Screen.GetScreen("DuelStatusScreen_01").HandleNewInput(hold, InputSample.LongClick));
+            });
         }
 
         [Fact]
