@@ -115,13 +115,12 @@ namespace ALDARO.Screens.Templates
 
         }
         /// <summary>
-        /// Called when a new time segment starts, is skipped, or ends.
+        /// Called when a time segment is skipped or ends.
         /// </summary>
         public void SignalSegmentCompletion()
         {
-            // Called once per segment start, skip or end, so the count can run ahead of the number
-            // of segments; the >= test below still fires completion once the count reaches the
-            // array length.
+            // Called once per segment, when it is skipped or ends (a segment's start goes to
+            // SignalBlocking), so completion fires once the count reaches the array length.
             _segmentCounter++;
 
             if (_segmentCounter >= _segments.Length)

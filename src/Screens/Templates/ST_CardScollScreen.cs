@@ -347,8 +347,8 @@ namespace ALDARO.Screens.Templates
                     return true;
                 case InputSample.FreeDrag:
                     IsDragging = true;
-                    // Uses the absolute X position, not a delta, clamped to ScrollSensitivity + 4.
-                    // With a sensitivity of 4, the range is -8 to 8.
+                    // A drag's Position is the movement since the last sample, clamped to
+                    // ScrollSensitivity + 4. With a sensitivity of 4, the range is -8 to 8.
                     IncrementAmount = (int)input.Position.X / InputDragDivisor;
                     if (ReverseScroll)
                     {
