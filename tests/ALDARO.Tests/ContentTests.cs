@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Xml;
+using ALDARO.Cards.GameCards;
 using ALDARO.FileTypes.Cards;
 using ALDARO.FileTypes.MetaData;
 using ALDARO.FileTypes.Screens;
@@ -8,6 +11,7 @@ using ALDARO.Graphics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Content.Pipeline.Serialization.Intermediate;
 using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
@@ -102,6 +106,31 @@ namespace ALDARO.Tests
                 Assert.Equal(255, pixel(256, 1023).A);
                 Texture2D icons = content.Load<Texture2D>("Textures/System/TEX_GameIconsLarge");
                 Assert.True(icons.Width >= 512 && icons.Height >= 512);
+            });
+        }
+
+        [Fact]
+        public void CardDataLeavingOutItsTexturesGetsDefaultsThatLoad()
+        {
+            // Read as the content build's XmlImporter reads the card data.
+            Func<string, object> read = asset =>
+            {
+                using (XmlReader reader = XmlReader.Create(new StringReader("<XnaContent><Asset Type=\"ALDARO.FileTypes.Cards." + asset + "</Asset></XnaContent>")))
+                    return IntermediateSerializer.Deserialize<object>(reader, null);
+            };
+            TriggerCard trigger = (TriggerCard)read("TriggerCard\"><Name>Turn</Name><Description>Go.</Description><CardClass>Trigger</CardClass>");
+            PackGame pack = (PackGame)read("PackGame\"><Name>Survivors</Name><CardSet>Cards/GameCards/CSET_GamePack_Human_01</CardSet><Cards /><HeroCard>HumanHero</HeroCard><Type>Human</Type>");
+
+            WithContent(content => Assert.NotNull(content.Load<Texture2D>(trigger.IllustrationTexture)));
+            // A card of the pack loads its face from the pack's texture, and is drawn.
+            ALDARO.Cards.Card hero = TestGame.Run(() => new GameCardPack(pack).DrawHeroCard(RC.Duel));
+            TestGame.Run(() => hero.View.Subscribe());
+            TestGame.Step(5);
+            TestGame.Run(() =>
+            {
+                Assert.NotNull(((GameCardView)hero.View).TextureBackground);
+                hero.View.ClearSubscribers();
+                hero.Destroy();
             });
         }
 

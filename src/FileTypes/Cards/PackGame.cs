@@ -15,6 +15,12 @@ namespace ALDARO.FileTypes.Cards
         /// </summary>
         [ContentSerializer(Optional = true)]
         public string Description = string.Empty;
-        public string TextureCard = "Textures/System/TEX_Filler";
+
+        /// <summary>
+        /// A name under Textures/Cards/PackCards/, where the pack's cards load it from; left out,
+        /// the human pack card, as a GameCardPack made in code has.
+        /// </summary>
+        [ContentSerializer(Optional = true)]
+        public string TextureCard = "TEX_PackCard_Human01";
     }
 }

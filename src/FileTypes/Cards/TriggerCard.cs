@@ -14,6 +14,7 @@ namespace ALDARO.FileTypes.Cards
         /// <summary>
         /// Used when content gives no illustration.
         /// </summary>
+        [ContentSerializer(Optional = true)]
         public string IllustrationTexture = "Textures/Cards/Illustrations/TEX_CardImage";
     }
 }
