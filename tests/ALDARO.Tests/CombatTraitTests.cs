@@ -456,6 +456,29 @@ namespace ALDARO.Tests
         }
 
         [Fact]
+        public void ACardWithSevenShownPropertiesLaysOutSixIcons()
+        {
+            GameCardView view = null;
+            InDuel("PlayerPlay", () =>
+            {
+                // Card data may show any number of the properties that have icons.
+                GCM_EnemyCreature creature = new GCM_EnemyCreature();
+                creature.Populate(new GameCardEnemyCreature { Name = "Shown", CardClass = "Test", Description = "Test", Attack = 1, Health = 5, RollCost = 1,
+                    CustomIntProperties = new[] { "Acid", "Poison", "Explosive", "StackDepth", "RollMod", "APMod", "DrawMod" }
+                        .Select(n => new GameCard.IntProperty { Name = n, Value = 1, ShowProperty = true }).ToArray() });
+                view = new GameCardView();
+                view.ResContext = ALDARO_Game.ResourceContexts[RC.Duel];
+                new ALDARO.Cards.Card(creature, new GameCardController(), view).Initialise();
+                Put(creature, CardRow.EnemyDeploy, 0);
+                view.Subscribe();
+            }, () =>
+            {
+                Assert.True(view.IsLoaded);
+                Assert.Equal(6, view.DrawableIcons.Select(i => i.IconOrigin).Distinct().Count());
+            });
+        }
+
+        [Fact]
         public void PoisonTicksAndDismemberedVictimsLeaveNoCorpse()
         {
             GCM_EnemyCreature poisoned = null, victim = null;

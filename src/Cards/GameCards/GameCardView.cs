@@ -1006,10 +1006,12 @@ namespace ALDARO.Cards.GameCards
             }
 
             DrawableIcons.Sort(_propertyPriorityComparer);
+            // Only the first six by priority have a slot.
+            if (DrawableIcons.Count > OriginIcons.Length)
+                DrawableIcons.RemoveRange(OriginIcons.Length, DrawableIcons.Count - OriginIcons.Length);
 
             for (int i = 0; i < DrawableIcons.Count; i ++)
             {
-                // More than six shown properties would index past the six origin slots.
                 DrawableIcons[i].IconOrigin = OriginIcons[i];
                 DrawableIcons[i].PropertyOrigin = OriginProperties[i];
             }
