@@ -31,9 +31,13 @@ namespace ALDARO.GameLogic.DuelActions
 			SlotFrom = Source.CurrentSlot;
             SlotTo = Destination.CurrentSlot;
 
-			// Both slots animate with this segment until OnComplete restores them to idle.
-			SlotFrom.Animation = AnimTrack.Replace;
-			SlotFrom.TimeSegment = TimeSegment;
+			// Both slots animate with this segment until OnComplete restores them to idle; a
+			// source on no slot, which Switch allows, has none to animate.
+			if (SlotFrom != null)
+			{
+				SlotFrom.Animation = AnimTrack.Replace;
+				SlotFrom.TimeSegment = TimeSegment;
+			}
 
             SlotTo.Animation = AnimTrack.Replace;
             SlotTo.TimeSegment = TimeSegment;
@@ -100,8 +104,11 @@ namespace ALDARO.GameLogic.DuelActions
 			// Finalise the action by removing the animations from the sprite and setting them back to
 			// idle.
 		
-			SlotFrom.Animation = AnimTrack.Idle;
-			SlotFrom.TimeSegment = null;
+			if (SlotFrom != null)
+			{
+				SlotFrom.Animation = AnimTrack.Idle;
+				SlotFrom.TimeSegment = null;
+			}
 			SlotTo.Animation = AnimTrack.Idle;
 			SlotTo.TimeSegment = null;
 			
