@@ -20,7 +20,7 @@ namespace ALDARO.Cards
 		public CardView View { get; private set; }
 
 		/// <summary>
-		/// View stays null here, and Initialise dereferences View.
+		/// View stays null here, and Initialise then ties in only the model and controller.
 		/// </summary>
 		public Card(CardModel model, CardController controller)
 		{
@@ -42,6 +42,7 @@ namespace ALDARO.Cards
 		{
 			Model.Card = this;
 			Controller.Card = this;
+			if (View == null) return;
 			View.Card = this;
 
             // Register the view with the model, so it gets updates
