@@ -161,7 +161,7 @@ namespace ALDARO.Cards
             int modX = (int)rendertargetsize.X % 4;
             int modY = (int)rendertargetsize.Y % 4;
             if (modX != 0) { rendertargetsize.X += (4 - modX); }
-            if (modX != 0) { rendertargetsize.Y += (4 - modY); }
+            if (modY != 0) { rendertargetsize.Y += (4 - modY); }
 
             // An existing target is kept when its size already matches, so reloads reuse it.
             if (CardRenderTarget == null)
@@ -174,7 +174,7 @@ namespace ALDARO.Cards
                 ALDARO_Game.Manager_Platform.ValidRTSurfaceFormat_NoAlpha,
                 DepthFormat.None);
             }
-            else if (CardRenderTarget.Width != (int)rendertargetsize.X && CardRenderTarget.Height != (int)rendertargetsize.Y)
+            else if (CardRenderTarget.Width != (int)rendertargetsize.X || CardRenderTarget.Height != (int)rendertargetsize.Y)
             {
                 CardRenderTarget.Dispose();
 

@@ -557,8 +557,8 @@ namespace ALDARO.Cards.GameCards
                 BaseCard cardTarget = BaseCards[Subject.Name];
                 RenderTarget2D newBaseTarget = cardTarget.Target;
 
-                // The target is rebuilt only when both width and height differ.
-                if(newBaseTarget.Width != (int)rtSize.X && newBaseTarget.Height != (int)rtSize.Y)
+                // The target is rebuilt when its width or height differs.
+                if(newBaseTarget.Width != (int)rtSize.X || newBaseTarget.Height != (int)rtSize.Y)
                 {
                     newBaseTarget.Dispose();
                     newBaseTarget = new RenderTarget2D(device, (int)rtSize.X, (int)rtSize.Y, false,
@@ -568,7 +568,7 @@ namespace ALDARO.Cards.GameCards
             }
             else
             {
-                if(CardRenderTarget.Width != (int)rtSize.X && CardRenderTarget.Height != (int)rtSize.Y)
+                if(CardRenderTarget.Width != (int)rtSize.X || CardRenderTarget.Height != (int)rtSize.Y)
                 {
                     CardRenderTarget.Dispose();
                     CardRenderTarget = new RenderTarget2D(device, (int)rtSize.X, (int)rtSize.Y, false, ALDARO_Game.Manager_Platform.ValidRTSurfaceFormat_NoAlpha, DepthFormat.None);
