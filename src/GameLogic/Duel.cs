@@ -417,6 +417,8 @@ namespace ALDARO.GameLogic
 
                     Factions[faction].Hand.AddTop(c);
                     CardsToDraw.Add(c);
+                    c.View.Subscribe();
+                    c.UpdateView();
                     dr++;
                 }
 

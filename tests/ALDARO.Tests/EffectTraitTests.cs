@@ -214,6 +214,10 @@ namespace ALDARO.Tests
                 PlayerInstant("GCT_Effect_DrawCards", "DrawCards", 2).OnUse();
                 Assert.Equal(2, _duel.Factions[Faction.Player].Hand.Count);
                 Assert.Equal(1, _duel.Factions[Faction.Player].DuelDeck.Count);
+                // A short deck hands over what it has, each view set up as in a full draw.
+                PlayerInstant("GCT_Effect_DrawCards", "DrawCards", 2).OnUse();
+                Assert.Equal(0, _duel.Factions[Faction.Player].DuelDeck.Count);
+                Assert.All(_duel.Factions[Faction.Player].Hand.Cards, c => Assert.Equal(1, c.View.Subscribers));
             });
 
             TestGame.Run(() =>

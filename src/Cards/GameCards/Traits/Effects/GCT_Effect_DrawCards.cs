@@ -28,15 +28,6 @@ namespace ALDARO.Cards.GameCards.Traits.Effects
         {
             Card[] drawn;
             CurrentDuel.DrawCardsToHand(Model.IntProperties["DrawCards"].Value, out drawn, Model.Faction);
-
-            if (drawn == null) return;
-
-            // A short deck hands its cards over unsubscribed; a card in hand needs its view.
-            foreach (Card card in drawn)
-            {
-                if (card.View.Subscribers == 0)
-                    card.View.Subscribe();
-            }
         }
 
         protected override void Enable()
