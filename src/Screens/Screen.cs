@@ -43,7 +43,7 @@ namespace ALDARO.Screens
         private bool _loaded;
         private bool _persistant;
 
-        // never changed once loaded
+        // cleared again when a loaded screen unloads the shared assets
         static private bool _staticLoaded = false;
         protected static SpriteFont DebugFont { get; private set; }
         protected static Texture2D TextureFiller { get; private set; }
@@ -442,8 +442,8 @@ namespace ALDARO.Screens
         /// </summary>
         public void LoadContent()
         {
-            // Runs on every call; the static flag keeps the shared assets from being loaded more
-            // than once.
+            // Runs on every call; the static flag keeps the shared assets from being loaded again
+            // while they are set.
             LoadStatic(Manager.Game.Content);
 
             if (!IsLoaded)
@@ -487,11 +487,12 @@ namespace ALDARO.Screens
             // not loaded..fine by me..
             if (IsLoaded)
             {
-                // The shared static assets are cleared by any loaded screen that unloads, but
-                // _staticLoaded stays true, so LoadStatic never loads them again.
+                // The shared static assets are cleared by any loaded screen that unloads, and
+                // _staticLoaded with them, so the next LoadStatic loads them again.
                 Screen.DebugFont = null;
                 Screen.TextureFiller = null;
                 Screen.TextureTouch = null;
+                _staticLoaded = false;
                 IsLoaded = false;
                 ResourceContext.Release();
             }

@@ -82,6 +82,23 @@ namespace ALDARO.Tests
         }
 
         [Fact]
+        public void ScreensLoadedAfterAnotherUnloadsHaveTheSharedAssets()
+        {
+            TestGame.ToMainMenu();
+            // Only two layouts stay loaded, so the third transition unloads the first layout.
+            foreach (string layout in new[] { "SettingsLayout_01", "MainMenuLayout_01", "SettingsLayout_01" })
+            {
+                TestGame.Run(() => ALDARO_Game.Manager_Screen.TriggerTransition(new Screens.Transitions.TransitionInstant(ALDARO_Game.Manager_Screen.Layout, layout)));
+                Assert.True(TestGame.StepUntil(() => ALDARO_Game.Manager_Screen.Layout.Name == layout, 300), TestGame.Describe());
+            }
+            TestGame.Run(() =>
+            {
+                foreach (string shared in new[] { "DebugFont", "TextureFiller", "TextureTouch" })
+                    Assert.NotNull(typeof(Screens.Screen).GetProperty(shared, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null));
+            });
+        }
+
+        [Fact]
         public void DefaultDataFolderIsUnderLocalApplicationDataEvenBeforeThatExists()
         {
             string missing = Path.Combine(TestGame.DataFolder, "no-such-data-home");
