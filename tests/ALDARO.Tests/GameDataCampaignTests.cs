@@ -47,6 +47,23 @@ namespace ALDARO.Tests
         }
 
         [Fact]
+        public void DeckLayoutWithNoDeckBuilderShowsAnEmptyDeck()
+        {
+            // A duel drops the deck builder, and the main menu ends the campaign that would make
+            // another.
+            TestGame.StartDuel();
+            TestGame.ToMainMenu();
+            TestGame.Run(() =>
+            {
+                Assert.Null(ALDARO_Game.Manager_Campaign.GetDeckBuilder());
+                ALDARO_Game.Manager_Screen.TriggerTransition(new Screens.Transitions.TransitionInstant(ALDARO_Game.Manager_Screen.Layout, "CampaignDeckLayout_01"));
+            });
+            Assert.True(TestGame.StepUntil(() => ALDARO_Game.Manager_Screen.Layout.Name == "CampaignDeckLayout_01", 300), TestGame.Describe());
+            TestGame.Step(10);
+            Assert.Equal("CampaignDeckLayout_01", TestGame.Describe());
+        }
+
+        [Fact]
         public void NewCampaignDealsBothDecksAtTheFirstLocation()
         {
             // The main menu ends any campaign as it takes focus, so the splash must be past.

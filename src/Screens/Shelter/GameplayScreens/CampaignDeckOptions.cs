@@ -74,8 +74,8 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
         /// <summary>
         /// Saving also needs changes, so a deck that is valid but unchanged cannot be saved again.
         /// </summary>
-        private bool CanSave(){ return _builder.CanSave && CanReset(); }
-        private bool CanReset() { return _builder.IsDirty; }
+        private bool CanSave(){ return _builder != null && _builder.CanSave && CanReset(); }
+        private bool CanReset() { return _builder != null && _builder.IsDirty; }
         
         private void DoSort()
         {
