@@ -55,7 +55,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
                 child.OnHide();
             }
 
-            base.OnShow();
+            base.OnHide();
         }
 
         public override void UpdateLayout(bool ads)
