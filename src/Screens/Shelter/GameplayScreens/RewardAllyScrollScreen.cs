@@ -42,14 +42,18 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
             int height = ALDARO_Game.Manager_Platform.VirtualScreenHeight;
             if (ads)
                 height -= 80;
-            // On heights of 800 or more OffsetMatrix is left as it is, so a shrink offset set
-            // earlier stays after growing back.
+            // On heights of 800 or more OffsetMatrix goes back to identity, so a shrink offset set
+            // earlier does not stay after growing back.
             if (height < 800)
             {
                 int amount = 800 - height;
                 // Shifts by a quarter of the shortfall on Y and by minus half of it on Z; e.g. a
                 // shortfall of 80 gives (0, 20, -40).
                 OffsetMatrix = Matrix.CreateTranslation(0.0f, (int)(amount * 0.25f), -(int)(amount * 0.50f));
+            }
+            else
+            {
+                OffsetMatrix = Matrix.Identity;
             }
 
             base.UpdateLayout(ads);
