@@ -222,8 +222,9 @@ namespace ALDARO.Screens.Shelter.MenuScreens
             public bool IsPointOnElement(Vector2 point, Vector2 origin)
             {
                 // The hit box is grown by half the separator on the left and top, and 464 = 460 +
-                // 4 with SeparatorSize 8, so taps in the gaps still register.
-                Rectangle rect = new Rectangle((int)origin.X - (int)(_owner.SeparatorSize / 2), (int)origin.Y - (int)(_owner.SeparatorSize / 2), 464, GetSize());
+                // 4 with SeparatorSize 8; its height takes a whole separator, so taps in the gaps
+                // still register.
+                Rectangle rect = new Rectangle((int)origin.X - (int)(_owner.SeparatorSize / 2), (int)origin.Y - (int)(_owner.SeparatorSize / 2), 464, GetSize() + _owner.SeparatorSize);
 
                 return EDC.IsPointInsideRectangle(point, rect);
             }
