@@ -37,7 +37,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
         public override void Update(GameTime gameTime)
         {
             // Uses at least 60, so this fires on the update before the base class, which needs
-            // more than 60, resets the state; the trigger can fire on several updates in a row.
+            // more than 60, resets the state; the counter steps by 3 from 0, so it fires once.
             if (Enabled && CurrentState == CardAnimState.ExitRight && AnimationFrameCounter >= 60)
             {
                 if (CompletionTrigger != null)

@@ -133,8 +133,7 @@ namespace ALDARO.Screens.Shelter.Layouts
 
             if(prev.IsModal)
             {
-                // Once a modal caller replaces Back, the main menu default is not restored on a
-                // later visit.
+                // Initialise sets the main menu target again on every visit, before this runs.
                 Transitions["Back"] = new Transitions.TransitionF2B(
                     (LayoutScreen)this,
                     prev);
