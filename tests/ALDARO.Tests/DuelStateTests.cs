@@ -140,6 +140,9 @@ namespace ALDARO.Tests
             Assert.True(StepTo("PlayerPlay", "DuelPlayerPlayLayout_01"), TestGame.Describe());
             TestGame.Run(() => Assert.True(target.CurrentSlot == null || target.IntProperties["Health"].Value < health));
 
+            // The swarm hero's roll modifier counts for the enemy's rolls on its turn.
+            TestGame.Run(() => ((GameCardModel)D.Factions[Faction.Enemy].Heroes.PeekTop().Model).IntProperties["RollMod"].Value = 2);
+
             // End Turn, then discard the front card.
             Card discarded = null;
             TestGame.Run(() => EndTurn());
@@ -157,6 +160,8 @@ namespace ALDARO.Tests
 
             // The enemy's turn runs through to the next player turn.
             Assert.True(StepTo("EnemyTurn", "DuelEnemyStartLayout_01", 300), TestGame.Describe());
+            Assert.True(TestGame.StepUntil(() => D.CurrentState == "EnemyEffects", 3000), TestGame.Describe());
+            TestGame.Run(() => Assert.Equal(2, D.EnemyRollModifier));
             Assert.True(StepTo("PlayerPlay", "DuelPlayerPlayLayout_01", 6000), TestGame.Describe());
             TestGame.Run(() => Assert.Equal(2, D.TurnCount));
         }

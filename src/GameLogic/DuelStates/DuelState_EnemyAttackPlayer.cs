@@ -99,8 +99,8 @@ namespace ALDARO.GameLogic.DuelStates
         }
 
         /// <summary>
-        /// The roll modifier is cleared first, since the turn-start calls on the enemy's Deploy-row
-        /// cards may raise it again for this turn.
+        /// The roll modifier is cleared first, since the turn-start calls on the enemy's Swarms-row
+        /// heroes and Deploy-row cards may raise it again for this turn.
         /// </summary>
         void CalculateRollMods()
         {
@@ -108,7 +108,7 @@ namespace ALDARO.GameLogic.DuelStates
 
             foreach (GameCardModel gc in CurrentDuel.ActiveCards)
             {
-                if (gc.CurrentSlot.Row == CardRow.EnemyDeploy
+                if ((gc.CurrentSlot.Row == CardRow.EnemyDeploy || gc.CurrentSlot.Row == CardRow.EnemySwarms)
                     && gc.Faction == Faction.Enemy)
                 {
                     gc.OnTurnStart();
