@@ -406,7 +406,7 @@ namespace ALDARO.GameLogic
                 // Special Case: The Deck has fewer cards than amount we want to draw.
                 // We return the amount we actually drew.
 
-                int dr = 0;
+                int numDrawn = 0;
                 while (true)
                 {
                     Card c = Factions[faction].DuelDeck.GetTop();
@@ -419,11 +419,11 @@ namespace ALDARO.GameLogic
                     CardsToDraw.Add(c);
                     c.View.Subscribe();
                     c.UpdateView();
-                    dr++;
+                    numDrawn++;
                 }
 
                 drawn = CardsToDraw.ToArray();
-                return dr;
+                return numDrawn;
             }
            
             // The deck holds at least numCards here, so GetTop always has a card. With 7 cards and
@@ -525,8 +525,8 @@ namespace ALDARO.GameLogic
             #region Enemy Deck
             foreach (string packfilename in Location.EnemyPacks)
             {
-                var promcards = content.Load<ALDARO.FileTypes.Cards.PackGame>(packfilename);
-                GameCardPack enemypack = new GameCardPack(promcards);
+                var enemydeck = content.Load<ALDARO.FileTypes.Cards.PackGame>(packfilename);
+                GameCardPack enemypack = new GameCardPack(enemydeck);
 
                 // Each enemy pack gives one hero plus its cards to the enemy deck.
                 Factions[Faction.Enemy].Heroes.AddTop(enemypack.DrawHeroCard(RC.Duel));
@@ -766,11 +766,11 @@ namespace ALDARO.GameLogic
             }
             ALDARO.Cards.GameCards.GameCardView.BaseCards.Clear();
 
-            ALDARO.Time.Timeline d;
+            ALDARO.Time.Timeline timeline;
             // The DuelActions timeline is cleared only if it exists.
-            if (ALDARO_Game.Manager_Time.Timelines.TryGetValue("DuelActions", out d))
+            if (ALDARO_Game.Manager_Time.Timelines.TryGetValue("DuelActions", out timeline))
             {
-                d.Clear();
+                timeline.Clear();
             }
             ALDARO_Game.Manager_Debug.GameStateInfo["CurrentLocation"] = "None";
             ALDARO_Game.Manager_Debug.GameStateInfo["SelectedCard"] = "None";

@@ -14,13 +14,13 @@ namespace ALDARO.GameLogic
 		{
 			Attacker = attacker;
 			Defender = defender;
-			Intialise();
+			Initialise();
 		}
 		
 		public GameCardModel Attacker { get; private set; }
 		public GameCardModel Defender { get; private set; }
 
-		private void Intialise()
+		private void Initialise()
 		{
 			// We want this extension point so we can implement things like 2h / dual wielding bonus calc,
 			// synergy stuff, etc

@@ -125,13 +125,13 @@ namespace ALDARO.GameLogic
 
 			// This block adds all packs of enemy cards to a list, for quick use when we spawn them on the duel
 			// board
-			List<string> all_cards = new List<string>();
+			List<string> enemy_packs = new List<string>();
 
 			// Enemies must not be null, or population throws here.
 			foreach (string pack in location_file.Enemies)
-				all_cards.Add("Cards/GameCards/Packs/"+pack);
+				enemy_packs.Add("Cards/GameCards/Packs/"+pack);
 
-			EnemyPacks = all_cards.ToArray();
+			EnemyPacks = enemy_packs.ToArray();
 		}
 		
 		#endregion

@@ -19,12 +19,12 @@ namespace ALDARO.GameLogic.DuelActions
         {
             // Only cards that will move get animated, and Models and Slots must match index by
             // index.
-            for (int i = Models.Length, c = 0; c < i; c++ )
+            for (int count = Models.Length, i = 0; i < count; i++)
             {
-                if (Models[c].CurrentSlot != Slots[c])
+                if (Models[i].CurrentSlot != Slots[i])
                 {
-                    Models[c].CurrentSlot.Animation = AnimTrack.Replace;
-                    Models[c].CurrentSlot.TimeSegment = TimeSegment;
+                    Models[i].CurrentSlot.Animation = AnimTrack.Replace;
+                    Models[i].CurrentSlot.TimeSegment = TimeSegment;
                 }
             }
             
@@ -36,9 +36,9 @@ namespace ALDARO.GameLogic.DuelActions
         /// </summary>
         private void Calculate()
         {
-            for (int i = Models.Length, c = 0; c < i; c++)
+            for (int count = Models.Length, i = 0; i < count; i++)
             {
-                Models[c].CurrentSlot = Slots[c];
+                Models[i].CurrentSlot = Slots[i];
             }
         }
 

@@ -118,7 +118,7 @@ namespace ALDARO.GameLogic.DuelStates
 
         public void QueueAttacks()
         {
-            List<GameCardModel> barricades = new List<GameCardModel>();
+            List<GameCardModel> attackers = new List<GameCardModel>();
 
             foreach (GameCardModel gc in CurrentDuel.ActiveCards)
             {
@@ -129,13 +129,13 @@ namespace ALDARO.GameLogic.DuelStates
                     && !((GCM_EnemyCreature)gc).Stunned
                     && gc.IntProperties["Attack"].Value > 0)
                 {
-                    barricades.Add(gc);
+                    attackers.Add(gc);
                 }
             }
 
-            barricades.Sort(_creatureComparer);
+            attackers.Sort(_creatureComparer);
 
-            foreach (GameCardModel gc in barricades)
+            foreach (GameCardModel gc in attackers)
             {
                 _attacking.Enqueue(gc);
             }

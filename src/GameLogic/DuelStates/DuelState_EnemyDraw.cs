@@ -54,14 +54,14 @@ namespace ALDARO.GameLogic.DuelStates
             _numDrawn = 0;
             // The enemy refills to five cards plus any bonus stored for this turn; with 3 in hand
             // and a modifier of 1, it draws 3.
-            int num = 5 - CurrentDuel.Factions[Faction.Enemy].Hand.Count + CurrentDuel.EnemyDrawModifier;
+            int numToDraw = 5 - CurrentDuel.Factions[Faction.Enemy].Hand.Count + CurrentDuel.EnemyDrawModifier;
             // The bonus is used up by this draw whether or not any cards come out.
             CurrentDuel.EnemyDrawModifier = 0;
 
-            if (num > 0)
+            if (numToDraw > 0)
             {
                 _numDrawn = CurrentDuel.DrawCardsToHand(
-                    num,
+                    numToDraw,
                     out _drawn,
                     Faction.Enemy
                 );

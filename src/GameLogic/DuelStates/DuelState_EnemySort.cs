@@ -34,14 +34,14 @@ namespace ALDARO.GameLogic.DuelStates
                     continue;
                 }
 
-                GameCardModel gap = FindEmptyBarricadeSlot(gc.CurrentSlot.Column);
+                GameCardModel nullCard = FindEmptyBarricadeSlot(gc.CurrentSlot.Column);
 
-                if (gap != null)
+                if (nullCard != null)
                 {
                     // The two cards swap slots.
                     models.Add(gc);
-                    slots.Add(gap.CurrentSlot);
-                    models.Add(gap);
+                    slots.Add(nullCard.CurrentSlot);
+                    models.Add(nullCard);
                     slots.Add(gc.CurrentSlot);
                 }
             }

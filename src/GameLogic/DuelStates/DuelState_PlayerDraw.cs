@@ -55,13 +55,13 @@ namespace ALDARO.GameLogic.DuelStates
             _numDrawn = 0;
             // As for the enemy: the hand is refilled to five cards plus any bonus stored for this
             // turn, and the bonus is used up by this draw.
-            int num = 5 - CurrentDuel.Factions[Faction.Player].Hand.Count + CurrentDuel.PlayerDrawModifier;
+            int numToDraw = 5 - CurrentDuel.Factions[Faction.Player].Hand.Count + CurrentDuel.PlayerDrawModifier;
             CurrentDuel.PlayerDrawModifier = 0;
 
-            if (num > 0)
+            if (numToDraw > 0)
             {
                 _numDrawn = CurrentDuel.DrawCardsToHand(
-                    num,
+                    numToDraw,
                     out _drawn,
                     Faction.Player
                 );
