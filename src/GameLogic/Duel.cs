@@ -761,7 +761,7 @@ namespace ALDARO.GameLogic
             // static, so this disposes render targets held at class level, not only this duel's.
             foreach(GameCardView.BaseCard c in GameCardView.BaseCards.Values.ToArray()) 
             {
-                ((Microsoft.Xna.Framework.Graphics.GraphicsResource)(c.Target)).Dispose();
+                c.Target.Dispose();
                 c.Target=null;
             }
             ALDARO.Cards.GameCards.GameCardView.BaseCards.Clear();

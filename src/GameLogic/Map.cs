@@ -68,8 +68,8 @@ namespace ALDARO.GameLogic
 		/// </summary>
 		private Vector2 GetPointInsideRectangle(Rectangle r, float percentX, float percentY) 
 		{ 
-			float x_part = (float)r.Width / 100.0F;
-			float y_part = (float)r.Height / 100.0F;
+			float x_part = r.Width / 100.0F;
+			float y_part = r.Height / 100.0F;
 			
 			return new Vector2(x_part * percentX + r.X, y_part * percentY + r.Y);
 		}
@@ -141,9 +141,7 @@ namespace ALDARO.GameLogic
 				MarkerTextureKey = content.Load<Texture2D>("Textures/Menus/Map/TEX_MAP_MarkerKey");
 				MarkerTextureGrey = content.Load<Texture2D>("Textures/Menus/Map/TEX_MAP_MarkerGrey");
 				
-				var mapTex = MapTexturePath;
-				
-				MapTexture = content.Load<Texture2D>(mapTex);
+				MapTexture = content.Load<Texture2D>(MapTexturePath);
 				
 				// Runs the clamp with no movement so a starting offset from the file is brought
 				// inside the map.

@@ -105,9 +105,7 @@ namespace ALDARO.GameLogic.DuelStates
                 _winRoll = false;
             }
 
-            DuelAction_ShowRoll roll = new DuelAction_ShowRoll(gc, _rollValue, _winRoll);
-
-            CurrentDuel.EnqueueAction(roll);
+            CurrentDuel.EnqueueAction(new DuelAction_ShowRoll(gc, _rollValue, _winRoll));
         }
 
         private void PutBackToHand(GCM_Enemy gc)
