@@ -12,8 +12,7 @@ namespace ALDARO.GrabBag
 
         AbstractProduct Creator<ConcreteProduct>() where ConcreteProduct : AbstractProduct, new()
         {
-            ConcreteProduct Blah = new ConcreteProduct();
-            return Blah;
+            return new ConcreteProduct();
         }
 
         public void Register<ConcreteProduct>(KeyType key) where ConcreteProduct : AbstractProduct, new()

@@ -326,13 +326,13 @@ namespace ALDARO.Graphics
         public bool Draw()
         {
             SpriteBatch sb = ALDARO_Game.Manager_Graphics.Sprite;
-            GraphicsDevice dx = ALDARO_Game.Manager_Graphics.Device;
+            GraphicsDevice device = ALDARO_Game.Manager_Graphics.Device;
 
             // A target disposed by PauseRenderTargets is skipped here.
             if (_renderTarget != null)
             {
-                dx.SetRenderTarget(_renderTarget);
-                dx.Clear(Color.Black);
+                device.SetRenderTarget(_renderTarget);
+                device.Clear(Color.Black);
 
                 ALDARO_Game.Manager_Graphics.BeginSpriteBatch(this.Scaled);
                 sb.Draw(_borderTexture, _rectangleOuter, _borderColour);
@@ -341,7 +341,7 @@ namespace ALDARO.Graphics
                 sb.DrawString(_text.Font, _text.Wrapped, _originText, _textColour);
                 ALDARO_Game.Manager_Graphics.EndSpriteBatch();
 
-                dx.SetRenderTarget(null);
+                device.SetRenderTarget(null);
             }
 
             // The request is retired either way, so a later Dirty queues a new one.

@@ -19,9 +19,9 @@ namespace ALDARO.Graphics.Sequence
 
         public SeqTextureElement(VisualElement intermediate) : base(intermediate)
         {
-            VisualElement_Texture intermediate2 = intermediate as VisualElement_Texture;
-            _texturePath = "Textures/Sequences/Animated/" + intermediate2.FileName;
-            _sourceRect = intermediate2.SourceRectangle;
+            VisualElement_Texture textureElement = intermediate as VisualElement_Texture;
+            _texturePath = "Textures/Sequences/Animated/" + textureElement.FileName;
+            _sourceRect = textureElement.SourceRectangle;
             // Centre of the source rectangle, so rotation and scale pivot about the sprite's
             // middle.
             _center = new Vector2(_sourceRect.Width / 2.0f, _sourceRect.Height / 2.0f);  

@@ -127,13 +127,13 @@ namespace ALDARO.Input.Triggers
                             // Delta and Delta2 are each finger's movement; they are scaled here
                             // and subtracted from the new positions below to get the previous
                             // finger positions.
-                            var oldSpot1 = Screens.Screen.GetCorrectedInputPosition(gesture.Delta);
-                            var oldSpot2 = Screens.Screen.GetCorrectedInputPosition(gesture.Delta2);
-                            var xSpot1 = newSpot1 - oldSpot1;
-                            var xSpot2 = newSpot2 - oldSpot2;
+                            var delta1 = Screens.Screen.GetCorrectedInputPosition(gesture.Delta);
+                            var delta2 = Screens.Screen.GetCorrectedInputPosition(gesture.Delta2);
+                            var previousSpot1 = newSpot1 - delta1;
+                            var previousSpot2 = newSpot2 - delta2;
 
                             var currentDistance = Microsoft.Xna.Framework.Vector2.Distance(newSpot1, newSpot2);
-                            var oldDistance = Microsoft.Xna.Framework.Vector2.Distance(xSpot1, xSpot2);
+                            var oldDistance = Microsoft.Xna.Framework.Vector2.Distance(previousSpot1, previousSpot2);
                             // Value is the ratio of the current finger spacing to the previous
                             // one, e.g. 120 / 100 = 1.2 when the fingers spread. If the previous
                             // spacing is zero this gives infinity or NaN.
