@@ -68,10 +68,9 @@ namespace ALDARO.GrabBag
             if (_pixelWidth <= 0 || _font == null)
                 return;
             
-            string toWrap = _unwrapped;
             // Runs of whitespace and line breaks collapse into one space; existing line breaks are
             // not kept.
-            string[] words = toWrap.Split(new string[] { " ", "\t", "\r\n", "\r", "\n" }, System.StringSplitOptions.RemoveEmptyEntries);
+            string[] words = _unwrapped.Split(new string[] { " ", "\t", "\r\n", "\r", "\n" }, System.StringSplitOptions.RemoveEmptyEntries);
             int spaceWidth = (int)_font.MeasureString(" ").X;
 
             LinkedList<KeyValuePair<string, int>> WordsWithWidth = new LinkedList<KeyValuePair<string, int>>();

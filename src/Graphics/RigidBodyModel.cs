@@ -39,8 +39,7 @@ namespace ALDARO.Graphics
         {
             get
             {
-                Color c = new Color(_diffuse.X, _diffuse.Y, _diffuse.Z, _alpha);
-                return c;
+                return new Color(_diffuse.X, _diffuse.Y, _diffuse.Z, _alpha);
             }
             set
             {

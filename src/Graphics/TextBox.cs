@@ -167,7 +167,7 @@ namespace ALDARO.Graphics
                     break;
             }
 
-            return new Rectangle((int)(position.X - depthX), (int)(position.Y - depthY), (int)Width, (int)Height);
+            return new Rectangle((int)(position.X - depthX), (int)(position.Y - depthY), Width, Height);
         }
 
         /* Loads/unloads all static (non-instanced) assets */

@@ -118,8 +118,7 @@ namespace ALDARO.Input
         {
             get
             {
-                MouseState state = CurrentMouseState;
-                return new Vector2(state.X, CurrentMouseState.Y);
+                return new Vector2(CurrentMouseState.X, CurrentMouseState.Y);
             }
         }
 
@@ -305,11 +304,7 @@ namespace ALDARO.Input
         
         public Vector2 GetMousePosition()
         {
-            Vector2 pos;
-            MouseState state = CurrentMouseState;
-
-            pos = new Vector2(state.X, CurrentMouseState.Y);
-            return pos;
+            return new Vector2(CurrentMouseState.X, CurrentMouseState.Y);
         }
 
         /// <summary>

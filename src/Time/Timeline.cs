@@ -57,9 +57,7 @@ namespace ALDARO.Time
 
                 TimeSegment current = _timeline.First.Value;
 
-                bool tock = current.Tick( FastForward );
-
-                if ( tock )
+                if ( current.Tick( FastForward ) )
                 {
                     // remove
                     _timeline.RemoveFirst( );

@@ -232,8 +232,7 @@ namespace ALDARO.Graphics.Sequence
             {
                 // Keys dequeue in firing order followed by the unfired ones, which is the original
                 // frame order.
-                SeqKeyframe toRest = ReverseQueueKeyFrames.Dequeue();
-                ForwardQueueKeyFrames.Enqueue(toRest);
+                ForwardQueueKeyFrames.Enqueue(ReverseQueueKeyFrames.Dequeue());
             }
             base.Reset();
         }

@@ -150,8 +150,7 @@ namespace ALDARO.Graphics.Sequence
             {
                 // Opacity is read before _frame advances, so fade-in starts at alpha 0 and tops
                 // out at 254; e.g. 4 frames give 0, 63, 127, 191.
-                byte opacity = (byte)(Opacity() * 255.0f);
-                DrawColor.A = opacity;
+                DrawColor.A = (byte)(Opacity() * 255.0f);
                 _frame++;
                 if (State == ViewState.Showing && _frame >= FadeInDuration)
                     State = ViewState.Visible;
@@ -161,7 +160,7 @@ namespace ALDARO.Graphics.Sequence
             else
             {
                 // Hidden also gets 255, but Draw skips hidden elements.
-                DrawColor.A = (byte)255;
+                DrawColor.A = 255;
             }
             
         }
