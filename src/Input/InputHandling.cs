@@ -270,15 +270,15 @@ namespace ALDARO.Input
             switch (button)
             {
                 // Button numbers are 1 left, 2 right, 3 middle; any other number returns false.
-                case 1: // left
+                case MouseButtons.LeftButton:
                     return (Manager.InputEnabled(InputSample.Click) &&
                         CurrentMouseState.LeftButton == ButtonState.Pressed &&
                         LastMouseState.LeftButton == ButtonState.Released);
-                case 2: // right
+                case MouseButtons.RightButton:
                     return (Manager.InputEnabled(InputSample.RightClick) &&
                         CurrentMouseState.RightButton == ButtonState.Pressed &&
                         LastMouseState.RightButton == ButtonState.Released);
-                case 3: // middle
+                case MouseButtons.MiddleButton:
                     return (Manager.InputEnabled(InputSample.MiddleClick) &&
                         CurrentMouseState.MiddleButton == ButtonState.Pressed &&
                         LastMouseState.MiddleButton == ButtonState.Released);
@@ -292,11 +292,11 @@ namespace ALDARO.Input
         {
             switch (button)
             {
-                case 1: // left
+                case MouseButtons.LeftButton:
                     return (CurrentMouseState.LeftButton == ButtonState.Pressed);
-                case 2: // right
+                case MouseButtons.RightButton:
                     return (CurrentMouseState.RightButton == ButtonState.Pressed);
-                case 3: // middle
+                case MouseButtons.MiddleButton:
                     return (CurrentMouseState.MiddleButton == ButtonState.Pressed);
             }
             return false;
