@@ -199,16 +199,16 @@ namespace ALDARO.Cards.GameCards
         /// <param name="gcm">Card to be drawn</param>
         public void Draw(GameCardModel gcm)
         {
-            var shader = ALDARO_Game.Manager_Graphics;
+            var graphics = ALDARO_Game.Manager_Graphics;
             // Each child pushes one spread offset, so the stack fans out one step further per
             // child.
             var childcount = gcm.Children.Count;
 
             // Transform world by rotation
-            shader.TransformWorldMatrix(Matrix.CreateRotationZ(Rotation));
+            graphics.TransformWorldMatrix(Matrix.CreateRotationZ(Rotation));
 
             // Transform world by position
-            shader.TransformWorldMatrix(Matrix.CreateTranslation(Position));
+            graphics.TransformWorldMatrix(Matrix.CreateTranslation(Position));
 
             // If Spread is greater than zero (Card should show child)
             if (Spread > 0)
@@ -219,9 +219,9 @@ namespace ALDARO.Cards.GameCards
                     // Full spread uses the constant directly; any other value lerps between
                     // identity and OffsetChild.
                     if (Spread == 1.0f)
-                        shader.TransformWorldMatrix(OffsetChild);
+                        graphics.TransformWorldMatrix(OffsetChild);
                     else
-                        shader.TransformWorldMatrix(Matrix.Lerp(OffsetZero, OffsetChild, Spread));
+                        graphics.TransformWorldMatrix(Matrix.Lerp(OffsetZero, OffsetChild, Spread));
                 }
 
                 // For each child card
@@ -237,7 +237,7 @@ namespace ALDARO.Cards.GameCards
                         _modelCard.Texture = texture;
 
                         // If show animation is playing
-                        if (TimeSegment != null && Animation != 0)
+                        if (TimeSegment != null && Animation != AnimTrack.Idle)
                             _modelCard.Draw(Animation, TimeSegment.Counter);
 
                         // If show animation is not playing
@@ -254,7 +254,7 @@ namespace ALDARO.Cards.GameCards
                         _modelCard.Texture = null;
 
                     // Transform world by -spread
-                    shader.PopWorldMatrix();
+                    graphics.PopWorldMatrix();
                 }
             }
 
@@ -268,7 +268,7 @@ namespace ALDARO.Cards.GameCards
                 _modelCard.Texture = tex;
 
                 // If show animation is playing
-                if (TimeSegment != null && Animation != 0)
+                if (TimeSegment != null && Animation != AnimTrack.Idle)
                     _modelCard.Draw(Animation, TimeSegment.Counter);
 
                 // If show animation is not playing
@@ -283,10 +283,10 @@ namespace ALDARO.Cards.GameCards
                 _modelCard.Texture = null;
 
             // Pop
-            shader.PopWorldMatrix();
+            graphics.PopWorldMatrix();
             // These two pops match the rotation and position pushes. The child offsets were
             // already popped in the loop.
-            shader.PopWorldMatrix();
+            graphics.PopWorldMatrix();
         }
 
         /// <summary>
@@ -295,19 +295,19 @@ namespace ALDARO.Cards.GameCards
         /// <param name="deck">Deck of cards</param>
         public void Draw(DrawableGameDeck deck)
         {
-            var shader = ALDARO_Game.Manager_Graphics;
+            var graphics = ALDARO_Game.Manager_Graphics;
 
             // Transform world by rotation
-            shader.TransformWorldMatrix(Matrix.CreateRotationZ(Rotation));
+            graphics.TransformWorldMatrix(Matrix.CreateRotationZ(Rotation));
 
             // Transform world by position
-            shader.TransformWorldMatrix(Matrix.CreateTranslation(Position));
+            graphics.TransformWorldMatrix(Matrix.CreateTranslation(Position));
 
             // Set texture to gcm card texture
             _modelCard.Texture = deck.Texture ?? _textureEmptyCard;
 
             // If show animation is playing
-            if (TimeSegment != null && Animation != 0)
+            if (TimeSegment != null && Animation != AnimTrack.Idle)
                 _modelCard.Draw(Animation, TimeSegment.Counter);
 
             // If show animation is not playing
@@ -317,8 +317,8 @@ namespace ALDARO.Cards.GameCards
             _modelCard.Texture = null;
 
             // Pop
-            shader.PopWorldMatrix();
-            shader.PopWorldMatrix();
+            graphics.PopWorldMatrix();
+            graphics.PopWorldMatrix();
         }
 
         /// <summary>
@@ -326,10 +326,10 @@ namespace ALDARO.Cards.GameCards
         /// </summary>
         public void DrawValidMarker()
         {
-            var shader = ALDARO_Game.Manager_Graphics;
+            var graphics = ALDARO_Game.Manager_Graphics;
 
             // Transform world by position
-            shader.TransformWorldMatrix((Matrix.CreateTranslation(Position)));
+            graphics.TransformWorldMatrix((Matrix.CreateTranslation(Position)));
 
             // Give marker texture and draw
             _modelValidMarker.Texture = _textureValidMarker;
@@ -338,7 +338,7 @@ namespace ALDARO.Cards.GameCards
             _modelValidMarker.Draw(AnimTrack.Show, _counterValidMarker);
 
             // Pop
-            shader.PopWorldMatrix();
+            graphics.PopWorldMatrix();
         }
 
         /// <summary>
@@ -346,17 +346,17 @@ namespace ALDARO.Cards.GameCards
         /// </summary>
         public void DrawActiveMarker()
         {
-            var shader = ALDARO_Game.Manager_Graphics;
+            var graphics = ALDARO_Game.Manager_Graphics;
 
             // Transform world by position
-            shader.TransformWorldMatrix((Matrix.CreateTranslation(Position)));
+            graphics.TransformWorldMatrix((Matrix.CreateTranslation(Position)));
 
             // Give marker texture and draw
             _modelActiveMarker.Texture = _textureActiveMarker;
             _modelActiveMarker.Draw(AnimTrack.Show, _counterActiveMarker);
 
             // Pop
-            shader.PopWorldMatrix();
+            graphics.PopWorldMatrix();
         }
 
         #endregion

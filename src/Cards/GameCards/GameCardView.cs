@@ -778,15 +778,14 @@ namespace ALDARO.Cards.GameCards
             {
                 aug = true;
 
-                int iii = 0;
-                int num1 = defTraits.Length;
+                int index = 0;
                 foreach (var tr in defTraits)
                 {
                     // Joins the names with ", ". The later lists add a separator first when
                     // earlier traits exist, and the result ends with "." For example "Fast,
                     // +Armoured, -Slow."
                     traitsDisplay += tr;
-                    if (iii++ != (num1-1))
+                    if (index++ != defTraits.Length - 1)
                         traitsDisplay += ", ";
                 }
             }
@@ -799,12 +798,11 @@ namespace ALDARO.Cards.GameCards
                 if (aug) traitsDisplay += ", ";
                 else aug = true;
 
-                int iii = 0;
-                int num1 = addTraits.Length;
+                int index = 0;
                 foreach (var tr in addTraits)
                 {
                     traitsDisplay += "+" + Subject.Traits.GetDisplayName(tr);
-                    if (iii++ != (num1 - 1))
+                    if (index++ != addTraits.Length - 1)
                         traitsDisplay += ", ";
                 }
             }
@@ -817,12 +815,11 @@ namespace ALDARO.Cards.GameCards
                 if (aug) traitsDisplay += ", ";
                 else aug = true;
 
-                int iii = 0;
-                int num1 = subTraits.Length;
+                int index = 0;
                 foreach (var tr in subTraits)
                 {
                     traitsDisplay += "-" + Subject.Traits.GetDisplayName(tr);
-                    if (iii++ != (num1 - 1))
+                    if (index++ != subTraits.Length - 1)
                         traitsDisplay += ", ";
                 }
             }
