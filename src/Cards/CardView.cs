@@ -228,8 +228,7 @@ namespace ALDARO.Cards
         {
             // Caption assets are shared statics loaded from the default resource context, not from
             // ResContext.
-            ALDARO.GrabBag.ResourceContext context = ALDARO_Game.ResourceContexts[RC.Default];
-            var content = context.Content;
+            var content = ALDARO_Game.ResourceContexts[RC.Default].Content;
 
             if (!TitleCaption.StaticLoaded)
             {

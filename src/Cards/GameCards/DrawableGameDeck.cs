@@ -70,7 +70,7 @@ namespace ALDARO.Cards.GameCards
             ALDARO_Game.Manager_RenderTarget.PushDelegate(RenderTexture, 4);
         }
 
-        private static Rectangle _destBackground = new Rectangle(0, 0, 480, 660);
+        private static Rectangle _destBackground = CardView.FullSizeRect;
         /// <summary>
         /// _icon indexes this array, so the GameDeckIcon value passed in must be 0 or 1.
         /// </summary>
@@ -142,7 +142,7 @@ namespace ALDARO.Cards.GameCards
             {
                 // The size matches _destBackground, so the background fills the whole target.
                 _renderTarget = new RenderTarget2D(graphics.Device,
-                                                        480, 660,
+                                                        CardView.FullSizeRect.Width, CardView.FullSizeRect.Height,
                                                         false,
                                                         ALDARO_Game.Manager_Platform.ValidRTSurfaceFormat_NoAlpha,
                                                         (DepthFormat)(-1));

@@ -144,9 +144,7 @@ namespace ALDARO.Cards.LocationCards
 
         protected override void RenderCardTexture()
         {
-            STK1Manager_Graphics mgrGraphics = ALDARO_Game.Manager_Graphics;
-
-            mgrGraphics.Device.Clear(Color.Black);
+            ALDARO_Game.Manager_Graphics.Device.Clear(Color.Black);
 
             ALDARO_Game.Manager_Graphics.BeginSpriteBatch(false);
 
