@@ -240,10 +240,10 @@ namespace ALDARO.Screens.Templates
 			ViewportTop = _position.Y - _touchOffset.Y * (1f / zoom);
 			ViewportBottom = _position.Y + _touchOffset.Y * (1f / zoom);
 
-			float h_ad_offset = 180f;
-			float v_ad_bottom = _ads ? 140 : 60;
-			float ViewportMinY = ST_DuelTableScreen.MinPositionY - h_ad_offset * (1f / zoom);
-			float ViewportMaxY = ST_DuelTableScreen.MaxPositionY + v_ad_bottom * (1f / zoom);
+			float marginTop = 180f;
+			float marginBottom = _ads ? 140 : 60;
+			float ViewportMinY = ST_DuelTableScreen.MinPositionY - marginTop * (1f / zoom);
+			float ViewportMaxY = ST_DuelTableScreen.MaxPositionY + marginBottom * (1f / zoom);
 
 			// First: See if scrolled too far left or right
 			if ((ViewportLeft < ST_DuelTableScreen.MinPositionX && ViewportRight > ST_DuelTableScreen.MaxPositionX) ||

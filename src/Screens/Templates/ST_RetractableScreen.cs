@@ -183,7 +183,7 @@ namespace ALDARO.Screens.Templates
                 return false;
             }
 
-            bool baseRes = false;
+            bool handled = false;
 
             switch (sample)
             {
@@ -202,7 +202,7 @@ namespace ALDARO.Screens.Templates
                             Close();
                         }
 
-                        baseRes = true;
+                        handled = true;
                     }
                     if (HandlePosition == _positionTop && EDC.IsPointInsideRectangle(input.Position, _buttonTop))
                     {
@@ -216,12 +216,12 @@ namespace ALDARO.Screens.Templates
                             Close();
                         }
 
-                        baseRes = true;
+                        handled = true;
                     }
                     break;
             }
 
-            if (baseRes)
+            if (handled)
             {
                 return true;
             }
@@ -232,7 +232,7 @@ namespace ALDARO.Screens.Templates
                 return Contents.HandleNewInput(input, sample);
             }
 
-            return baseRes;
+            return handled;
 
         }
 
@@ -311,7 +311,7 @@ namespace ALDARO.Screens.Templates
 
         public override void Update(GameTime gameTime)
         {
-            State currentState = CurrentState;
+            State lastState = CurrentState;
 
             if (HandleMomentum != 0)
             {
@@ -319,7 +319,7 @@ namespace ALDARO.Screens.Templates
             }
 
             // Grabs a capture once on entering Moving, so the slide shows current contents.
-            if (currentState != State.Moving && CurrentState == State.Moving)
+            if (lastState != State.Moving && CurrentState == State.Moving)
             {
                 Contents.PostCaptureRequest();
             }

@@ -99,7 +99,7 @@ namespace ALDARO.Screens.Templates
 
         protected override bool HandleNewInputLocal(InputHandler input, InputSample sample)
         {
-            var noTabSelected = false;
+            var handled = false;
 
             switch (sample)
             {
@@ -119,10 +119,10 @@ namespace ALDARO.Screens.Templates
                         }
                     }
 
-                    noTabSelected = true;
+                    handled = true;
                 }
 
-                if (!noTabSelected)
+                if (!handled)
                     return false;
                 else
                     return true;

@@ -50,7 +50,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
         {
             ALDARO.GameLogic.Map map = CampaignManager.CurrentMap;
 
-            bool baseRes = false;
+            bool handled = false;
 
             switch (sample)
             {
@@ -78,10 +78,10 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
                         locationScreen.Enabled = true;
 
 
-                        baseRes = true;
+                        handled = true;
 
                     }
-                    if (!baseRes)
+                    if (!handled)
                     {
                         return false;
                     }

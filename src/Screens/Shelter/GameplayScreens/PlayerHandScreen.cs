@@ -35,25 +35,25 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
             {
                 // The cast fails unless the current layout is a Layout_DuelPlayerPlay; in any
                 // other layout the failure is swallowed and the bring-to-front step is skipped.
-                var duel = (Layout_DuelPlayerPlay)CurrentLayout;
-                duel.MoveToFront(this);
+                var duelLayout = (Layout_DuelPlayerPlay)CurrentLayout;
+                duelLayout.MoveToFront(this);
             }
             catch
             {
             }
-            var duelPlayer = ALDARO_Game.Manager_Campaign.CurrentDuel;
+            var duel = ALDARO_Game.Manager_Campaign.CurrentDuel;
             var handScreen = (ST_CardScollScreen)ALDARO_Game.Manager_Screen.GetScreen("PlayerHandScroll_01");
 
-            foreach (Card i in duelPlayer.Factions[Faction.Player].Hand.Cards)
+            foreach (Card card in duel.Factions[Faction.Player].Hand.Cards)
             {
                 // Hand slots can be null, and those are skipped so the scroll only gets real
                 // cards.
-                if (i != null)
+                if (card != null)
                 {
                     // Each card is checked against the current duel, so the playable flag reflects
                     // the state at the moment the hand opens.
-                    var playable = ALDARO_Game.Manager_Campaign.CurrentDuel.IsPlayerCardValid((ALDARO.Cards.GameCards.GameCardTypes.GCM_Player)i.Model);
-                    handScreen.CardsAdd(i.View, playable);
+                    var playable = ALDARO_Game.Manager_Campaign.CurrentDuel.IsPlayerCardValid((ALDARO.Cards.GameCards.GameCardTypes.GCM_Player)card.Model);
+                    handScreen.CardsAdd(card.View, playable);
                 }
             }
             // Initialise runs after every card is added so the scroll lays out the full hand.

@@ -127,8 +127,8 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
             {
                 // The hit area is 2 pixels wider on each side than the 460-wide element, and
                 // starts 2 pixels above it.
-                Rectangle rectange = new Rectangle((int)origin.X - 2, (int)origin.Y - 2, 460 + 4, GetSize());
-                return GrabBag.EDC.IsPointInsideRectangle(point, rectange);
+                Rectangle rectangle = new Rectangle((int)origin.X - 2, (int)origin.Y - 2, 460 + 4, GetSize());
+                return GrabBag.EDC.IsPointInsideRectangle(point, rectangle);
             }
 
             public void LoadContent(ContentManager content)

@@ -14,7 +14,7 @@ internal class SettingsScreen : ST_ButtonScreen{
     private Texture2D _volumeTexture;
     private Rectangle[] _volumeSource;
     private Rectangle[] _volumeDestMusic;
-    private Rectangle[] _volumeDestSFX;
+    private Rectangle[] _volumeDestScroll;
 
     // Controls
     private Rectangle _rectVolumeUp;
@@ -125,8 +125,7 @@ internal class SettingsScreen : ST_ButtonScreen{
             new Rectangle(314, offsetMusic, 54, 256)
         };
         
-        // Despite the name, this row shows scroll sensitivity at the scroll offset.
-        _volumeDestSFX = new Rectangle[] {
+        _volumeDestScroll = new Rectangle[] {
             new Rectangle(112, offsetScroll, 65, 256),
             new Rectangle(177, offsetScroll, 44, 256),
             new Rectangle(221, offsetScroll, 48, 256),
@@ -190,11 +189,11 @@ internal class SettingsScreen : ST_ButtonScreen{
         }
 
         for (int i = 1; i <= Settings.ScrollSensitivity; i++) {
-            spriteBatch.Draw(_volumeTexture, _volumeDestSFX[i-1], _volumeSource[i-1], Color.White);
+            spriteBatch.Draw(_volumeTexture, _volumeDestScroll[i-1], _volumeSource[i-1], Color.White);
         }
 
         for (int i = 5; i > Settings.ScrollSensitivity; i--) {
-            spriteBatch.Draw(_volumeTexture, _volumeDestSFX[i-1], _volumeSource[i-1], this._colourDisabled);
+            spriteBatch.Draw(_volumeTexture, _volumeDestScroll[i-1], _volumeSource[i-1], this._colourDisabled);
         }
     }
 

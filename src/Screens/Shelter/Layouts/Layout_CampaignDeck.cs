@@ -74,13 +74,13 @@ public class Layout_CampaignDeck : LayoutScreen {
 	/// moves -16 and Z -32.
 	/// </summary>
 	public override void UpdateLayout(bool ads) {
-		int offset  = Manager_Platform.VirtualScreenHeight;
+		int height  = Manager_Platform.VirtualScreenHeight;
 
 		if (ads)
-			offset -= 80;
+			height -= 80;
 
-		if (offset < 800) {
-			int difference = 800 - offset;
+		if (height < 800) {
+			int difference = 800 - height;
 
 			CardScreen.OffsetMatrix = Matrix.CreateTranslation(
 				0,

@@ -98,15 +98,15 @@ public class Layout_CampaignMap : LayoutScreen {
 
 	public override void UpdateLayout(bool ads) {
 
-		int offset  = Manager_Platform.VirtualScreenHeight;
+		int height  = Manager_Platform.VirtualScreenHeight;
 
 		if (ads)
-			offset -= 80;
+			height -= 80;
 
 		// Unlike the popups, Y here grows with the difference; the base offsets -8 and -24 apply
 		// at any height.
-		if (offset < 800) {
-			int difference = 800 - offset;
+		if (height < 800) {
+			int difference = 800 - height;
 
 			_locScreen.OffsetMatrix = Matrix.CreateTranslation(
 				0,

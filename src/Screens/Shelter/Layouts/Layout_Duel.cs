@@ -92,11 +92,11 @@ namespace ALDARO.Screens.Shelter.Layouts
         {
             // The current duel is read on every focus, so this layout always reflects the duel the
             // campaign manager holds at that moment.
-            GameLogic.Duel m_duel = ALDARO_Game.Manager_Campaign.CurrentDuel;
+            GameLogic.Duel duel = ALDARO_Game.Manager_Campaign.CurrentDuel;
 
-            if (m_duel.ShowTutorial)
+            if (duel.ShowTutorial)
             {
-                GameLogic.Location currentLocation = m_duel.Location;
+                GameLogic.Location currentLocation = duel.Location;
 
                 if (currentLocation.HasPopUps)
                 {
@@ -119,16 +119,16 @@ namespace ALDARO.Screens.Shelter.Layouts
                 // waits until the popup is dismissed.
                 if (_tutorialScreen.Enabled)
                 {
-                    m_duel.UpdateState = GameLogic.DuelUpdateState.Inactive;
+                    duel.UpdateState = GameLogic.DuelUpdateState.Inactive;
                 }
                 else
                 {
-                    m_duel.UpdateState = GameLogic.DuelUpdateState.Active;
+                    duel.UpdateState = GameLogic.DuelUpdateState.Active;
                 }
             }
             else
             {
-                m_duel.UpdateState = GameLogic.DuelUpdateState.Active;
+                duel.UpdateState = GameLogic.DuelUpdateState.Active;
             }
 
             base.TakeFocus();

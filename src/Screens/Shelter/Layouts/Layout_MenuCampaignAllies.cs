@@ -105,14 +105,14 @@ public class Layout_CampaignAlliesShow : LayoutScreen {
 	/// giving a shift of -8 in Y and -16 in Z.
 	/// </summary>
 	public override void UpdateLayout(bool ads) {
-		int offset  = Manager_Platform.VirtualScreenHeight;
+		int height  = Manager_Platform.VirtualScreenHeight;
 
 		// An ad banner takes 80 units of height.
 		if (ads)
-			offset -= 80;
+			height -= 80;
 
-		if (offset < 800) {
-			int difference = 800 - offset;
+		if (height < 800) {
+			int difference = 800 - height;
 			
 			InfoPopup.OffsetMatrix = Matrix.CreateTranslation(
 				0,

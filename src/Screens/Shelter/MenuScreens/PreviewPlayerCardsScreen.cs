@@ -32,8 +32,8 @@ namespace ALDARO.Screens.Shelter.MenuScreens
             CardsClear();
             PackGame packToUse = content.Load<PackGame>("Cards/GameCards/Packs/PCK_PREVIEW_Human");
 
-            GameCardPack rtnPack = new GameCardPack(packToUse);
-            ALDARO.Cards.Deck preview = rtnPack.DrawCards(RC.Menu);
+            GameCardPack pack = new GameCardPack(packToUse);
+            ALDARO.Cards.Deck preview = pack.DrawCards(RC.Menu);
 
             foreach (ALDARO.Cards.Card card in preview.Cards)
             {
