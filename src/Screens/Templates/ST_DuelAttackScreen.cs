@@ -678,7 +678,7 @@ namespace ALDARO.Screens.Templates
 					_boundaryCardBottom.X = _illusBorder;
 					// The bottom card sits one picture height plus the 12-pixel gap below the top
 					// card: 96+328+12 = 436.
-					_boundaryCardBottom.Y = _illusRegionTop + 1 * 328 + 12;
+					_boundaryCardBottom.Y = _illusRegionTop + _illusH + _illusRegionMid;
 					_boundaryCardBottom.Width = _illusW;
 					_boundaryCardBottom.Height = _illusH;
 					
@@ -694,7 +694,7 @@ namespace ALDARO.Screens.Templates
 					_boundaryCardTop.Height = _illusH;
 					
 					_boundaryCardBottom.X = _illusBorder;
-					_boundaryCardBottom.Y = _illusRegionTop + 1 * 328 + 12 + (adSpace / 2);
+					_boundaryCardBottom.Y = _illusRegionTop + _illusH + _illusRegionMid + (adSpace / 2);
 					_boundaryCardBottom.Width = _illusW;
 					_boundaryCardBottom.Height = _illusH;
 					

@@ -39,7 +39,7 @@ namespace ALDARO.Screens.Templates
         /// Handle travel runs from y 120 (top) to the bottom position, which UpdateLayout resets to
         /// the screen height minus 60.
         /// </summary>
-        private Vector2 _positionBottom = new Vector2(0, (int)740);
+        private Vector2 _positionBottom = new Vector2(0, 740);
 
         private Vector2 _offsetContentsTop = new Vector2(0, -540);
         private Vector2 _offsetContentsBottom = new Vector2(0, 60);

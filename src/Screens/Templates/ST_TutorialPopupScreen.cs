@@ -142,9 +142,6 @@ namespace ALDARO.Screens.Templates
                 {
                     TutorialCaption caption = new TutorialCaption( s );
 
-                    int sWidth = caption.Width;
-                    int sHeight = caption.Height;
-
                     if ( leftAligned )
                     {
                         caption.Boundary = new Rectangle( ( int )_xSpacing, ( int )nextYPos, caption.Width, caption.Height );
@@ -154,12 +151,12 @@ namespace ALDARO.Screens.Templates
                         // Right-aligned captions sit flush with the right edge of a 480-wide
                         // screen, less the margin. A 200-wide caption starts at x = 480 - (20 +
                         // 200) = 260.
-                        caption.Boundary = new Rectangle( ( int )( 480f - ( _xSpacing + sWidth ) ), (int)nextYPos, caption.Width, caption.Height );
+                        caption.Boundary = new Rectangle( ( int )( 480f - ( _xSpacing + caption.Width ) ), (int)nextYPos, caption.Width, caption.Height );
                     }
 
                     // Captions stack downward from y = 180. A caption 60 high puts the next one at
                     // 180 + 60 + 20 = 260.
-                    nextYPos = nextYPos + sHeight + _ySpacing;
+                    nextYPos = nextYPos + caption.Height + _ySpacing;
 
                     leftAligned = !leftAligned;
 

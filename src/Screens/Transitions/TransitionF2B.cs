@@ -41,7 +41,7 @@ namespace ALDARO.Screens.Transitions
 
                 if ( c.A > 255 )
                 {
-                    c.A = ( byte )( 255 );
+                    c.A = 255;
                 }
             }
             else

@@ -85,7 +85,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
             }
 
             // The backdrop fades at half the button alpha, for example 255 gives 127.
-            _blackOut.A = (byte)((float)(ButtonColour.A) * 0.5d);
+            _blackOut.A = (byte)(ButtonColour.A * 0.5d);
 
         }
 
@@ -138,7 +138,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
         /// </summary>
         public void InstantHide()
         {
-            _blackOut.A = (byte)(0);
+            _blackOut.A = 0;
 
             ButtonState = State.Hidden;
 

@@ -147,12 +147,11 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
         {
             if (_uninitialised)
             {
-                var cm = ALDARO_Game.Manager_Card;
                 var manager = ALDARO_Game.Manager_Campaign;
                 // Dequeue throws if the queue is empty, so this must only run while an ally is
                 // pending.
                 _currentAlly = manager.CurrentMap.RewardCharacters.Dequeue();
-                var packfile = cm.Game.Content.Load<PackGame>(_currentAlly);
+                var packfile = ALDARO_Game.Manager_Card.Game.Content.Load<PackGame>(_currentAlly);
                 _pack = new GameCardPack(packfile);
 
                 PackName = _pack.Name;

@@ -23,7 +23,7 @@ namespace ALDARO.Screens.Shelter.Layouts
 
             // Children are added back to front, so the background goes first and the options draw
             // over it.
-            Children.AddLast((Screen)Manager.GetScreen("MenuBackground_01"));
+            Children.AddLast(Manager.GetScreen("MenuBackground_01"));
             Children.AddLast(_options);
 
             // Placeholder caption; TakeFocus replaces it with the ally's name once the cards are
@@ -49,16 +49,16 @@ namespace ALDARO.Screens.Shelter.Layouts
         public override void Initialise()
         {
             Transitions["Popup"] = new Transitions.TransitionFade(
-                (LayoutScreen)this,
+                this,
                 "RewardAllyPopupLayout_01");
 
             Transitions["Scroll"] = new Transitions.TransitionFade(
-                (LayoutScreen)this,
+                this,
                 "RewardAllyScrollLayout_01");
 
             // An instant transition back to this same layout, so it can re-enter without a fade.
             Transitions["Repeat"] = new Transitions.TransitionInstant(
-                (LayoutScreen)this,
+                this,
                 "RewardAllyOptionsLayout_01");
 
             base.Initialise();
@@ -71,11 +71,11 @@ namespace ALDARO.Screens.Shelter.Layouts
         public void UpdateTransitions()
         {
             Transitions["Continue"] = new Transitions.TransitionF2B(
-                (LayoutScreen)this,
+                this,
                 ALDARO_Game.Manager_Campaign.CurrentMap.SequenceStart);
 
             Transitions["Back"] = new Transitions.TransitionFade(
-                (LayoutScreen)this,
+                this,
                 ALDARO_Game.Manager_Campaign.CurrentMap.SequenceStart);
         }
 
@@ -96,11 +96,11 @@ namespace ALDARO.Screens.Shelter.Layouts
             // Set after base.TakeFocus, so the targets always follow the current map's
             // SequenceStart whenever this layout takes focus.
             Transitions["Continue"] = new Transitions.TransitionF2B(
-                (LayoutScreen)this,
+                this,
                 ALDARO_Game.Manager_Campaign.CurrentMap.SequenceStart);
 
             Transitions["Back"] = new Transitions.TransitionFade(
-                (LayoutScreen)this,
+                this,
                 ALDARO_Game.Manager_Campaign.CurrentMap.SequenceStart);
         }
     }

@@ -20,7 +20,7 @@ namespace ALDARO.Screens.Shelter.Layouts
             // layout.
             popup.CompletionTrigger = new Trigger(Continue);
 
-            Children.AddLast((Screen)Manager.GetScreen("MenuBackground_01"));
+            Children.AddLast(Manager.GetScreen("MenuBackground_01"));
             Children.AddLast(popup);
 
             ToolTips["Character"] = new ToolTip_CaptionPermanent(
@@ -37,11 +37,11 @@ namespace ALDARO.Screens.Shelter.Layouts
         {
             // Continue and Back both lead to the options layout.
             Transitions["Continue"] = new Transitions.TransitionFade(
-                (LayoutScreen)this, 
+                this, 
                 "RewardAllyOptionsLayout_01");
 
             Transitions["Back"] = new Transitions.TransitionFade(
-                (LayoutScreen)this,
+                this,
                 "RewardAllyOptionsLayout_01");
 
             base.Initialise();

@@ -21,7 +21,7 @@ namespace ALDARO.Screens.Shelter.Layouts
             _continue = (RewardAllyContinueScreen)Manager.GetScreen("RewardAllyContinueScreen_01");
             _scroll = (RewardAllyScrollScreen)Manager.GetScreen("RewardAllyScrollScreen_01");
 
-            Children.AddLast((Screen)Manager.GetScreen("MenuBackground_01"));
+            Children.AddLast(Manager.GetScreen("MenuBackground_01"));
             // The scroll screen is added before the continue screen, so the continue screen draws
             // on top of it.
             Children.AddLast(_scroll);
@@ -40,11 +40,11 @@ namespace ALDARO.Screens.Shelter.Layouts
         public override void Initialise()
         {
             Transitions["Continue"] = new Transitions.TransitionFade(
-                (LayoutScreen)this,
+                this,
                 "RewardAllyOptionsLayout_01");
 
             Transitions["Back"] = new Transitions.TransitionFade(
-                (LayoutScreen)this,
+                this,
                 "RewardAllyOptionsLayout_01");
 
             base.Initialise();

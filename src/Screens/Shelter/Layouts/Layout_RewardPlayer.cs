@@ -19,10 +19,10 @@ namespace ALDARO.Screens.Shelter.Layouts
         {
             _rewards = (RewardPlayerListScreen)Manager.GetScreen("RewardPlayerListScreen_01");
 
-            Children.AddLast((Screen)Manager.GetScreen("MenuBackground_01"));
+            Children.AddLast(Manager.GetScreen("MenuBackground_01"));
             Children.AddLast(_rewards);
             // The popup screen is added last, so it draws above the reward list.
-            Children.AddLast((Screen)Manager.GetScreen("RewardPlayerPopupScreen_01"));
+            Children.AddLast(Manager.GetScreen("RewardPlayerPopupScreen_01"));
 
             ToolTips["Top"] = new ToolTip_CaptionPermanent(
                 "Choose a reward...",
@@ -37,7 +37,7 @@ namespace ALDARO.Screens.Shelter.Layouts
         public override void Initialise()
         {
             Transitions["Back"] = new Transitions.TransitionF2B(
-                (LayoutScreen)this,
+                this,
                 "InGameMenuLayout_01");
 
             // Reset is needed to activate the caption, since the constructor only creates it.
@@ -75,13 +75,13 @@ namespace ALDARO.Screens.Shelter.Layouts
                 if (((ALDARO_Game)ALDARO_Game.Manager_Campaign.Game).ShowNagScreen)
                 {
                     Transitions["Continue"] = new Transitions.TransitionF2B(
-                        (LayoutScreen)this,
+                        this,
                         "NagLayout_01");
                 }
                 else
                 {
                     Transitions["Continue"] = new Transitions.TransitionF2B(
-                        (LayoutScreen)this,
+                        this,
                         "CampaignMapLayout_01");
                 }
             }
@@ -90,7 +90,7 @@ namespace ALDARO.Screens.Shelter.Layouts
                 // With points still remaining, Continue re-enters this layout instantly for the
                 // next pick.
                 Transitions["Continue"] = new Transitions.TransitionInstant(
-                    (LayoutScreen)this,
+                    this,
                     "RewardPlayerLayout_01");
             }
 

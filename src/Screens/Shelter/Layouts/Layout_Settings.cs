@@ -23,12 +23,12 @@ namespace ALDARO.Screens.Shelter.Layouts
 
             _settings = (SettingsScreen)Manager.GetScreen("SettingsScreen_01");
 
-            Children.AddLast((Screen)Manager.GetScreen("MenuBackground_01"));
+            Children.AddLast(Manager.GetScreen("MenuBackground_01"));
             Children.AddLast(_settings);
             // An on-screen back button is added only on platforms without a device back button.
             if(!ALDARO_Game.Manager_Platform.UseDeviceBackButton)
             {
-                Children.AddLast((Screen)Manager.GetScreen("BackScreen_01"));
+                Children.AddLast(Manager.GetScreen("BackScreen_01"));
             }
 
             ToolTips["Music"] = new ToolTip_CaptionPermanent(
@@ -90,11 +90,11 @@ namespace ALDARO.Screens.Shelter.Layouts
         public override void Initialise()
         {
             Transitions["ResetCampaign"] = new Transitions.TransitionF2B(
-                (LayoutScreen)this,
+                this,
                 "ResetCampaignLayout_01");
 
             Transitions["Back"] = new Transitions.TransitionF2B(
-                (LayoutScreen)this,
+                this,
                 "MainMenuLayout_01");
 
             base.Initialise();
@@ -135,7 +135,7 @@ namespace ALDARO.Screens.Shelter.Layouts
             {
                 // Initialise sets the main menu target again on every visit, before this runs.
                 Transitions["Back"] = new Transitions.TransitionF2B(
-                    (LayoutScreen)this,
+                    this,
                     prev);
             }
 

@@ -21,17 +21,17 @@ namespace ALDARO.Screens.Shelter.Layouts
 
         public Layout_Spacer30s()
         {
-            Children.AddLast((Screen)Manager.GetScreen("BlackScreen_01"));
+            Children.AddLast(Manager.GetScreen("BlackScreen_01"));
         }
 
         public override void Initialise()
         {
             Transitions["Timeout"] = new Transitions.TransitionFade(
-                (LayoutScreen)this,
+                this,
                 "SequenceTutorialFirstPlay_01");
 
             Transitions["Back"] = new Transitions.TransitionInstant(
-                (LayoutScreen)this,
+                this,
                 "SequenceTutorialFirstPlay_01");
 
             base.Initialise();

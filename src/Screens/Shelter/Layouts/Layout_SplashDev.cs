@@ -18,18 +18,18 @@ namespace ALDARO.Screens.Shelter.Layouts
 
         public Layout_SplashDev() : base()
         {
-            Children.AddLast((Screen)Manager.GetScreen("DevScreen_01"));
+            Children.AddLast(Manager.GetScreen("DevScreen_01"));
             MusicTrack = "MUS_loop1";
         }
 
         public override void Initialise()
         {
             Transitions["Timeout"] = new Transitions.TransitionFade(
-                (LayoutScreen)this,
+                this,
                 "SplashLayout_01");
 
             Transitions["Back"] = new Transitions.TransitionInstant(
-                (LayoutScreen)this,
+                this,
                 "SplashLayout_01");
             
             base.Initialise();

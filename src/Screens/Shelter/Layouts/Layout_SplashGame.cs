@@ -18,18 +18,18 @@ namespace ALDARO.Screens.Shelter.Layouts
 
         public Layout_SplashGame() : base()
         {
-            Children.AddLast((Screen)Manager.GetScreen("SplashScreen_01"));
+            Children.AddLast(Manager.GetScreen("SplashScreen_01"));
             MusicTrack = "MUS_loop1";
         }
 
         public override void Initialise()
         {
             Transitions["Timeout"] = new Transitions.TransitionFade(
-                (LayoutScreen)this,
+                this,
                 "MainMenuLayout_01");
 
             Transitions["Back"] = new Transitions.TransitionInstant(
-                (LayoutScreen)this,
+                this,
                 "MainMenuLayout_01");
             
             base.Initialise();

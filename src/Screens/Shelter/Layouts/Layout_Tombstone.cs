@@ -19,7 +19,7 @@ namespace ALDARO.Screens.Shelter.Layouts
 
         public Layout_Tombstone()
         {
-            Children.AddLast((Screen)Manager.GetScreen("StaticLoadScreen_01"));
+            Children.AddLast(Manager.GetScreen("StaticLoadScreen_01"));
 
             IsModal = false;
             // Persistent, so it stays across visits; this is why Continue is retargeted on each
@@ -46,7 +46,7 @@ namespace ALDARO.Screens.Shelter.Layouts
             if(previousLayout != this)
             {
                 Transitions["Continue"] = new Transitions.TransitionF2B(
-                    (LayoutScreen)this,
+                    this,
                     previousLayout);
             }
 

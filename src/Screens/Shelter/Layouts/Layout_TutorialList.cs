@@ -14,15 +14,15 @@ namespace ALDARO.Screens.Shelter.Layouts
         {
             IsModal = false;
 
-            Children.AddLast((Screen)Manager.GetScreen("MenuBackground_01"));
-            Children.AddLast((Screen)Manager.GetScreen("TutorialListScreen_01"));
+            Children.AddLast(Manager.GetScreen("MenuBackground_01"));
+            Children.AddLast(Manager.GetScreen("TutorialListScreen_01"));
 
             
             // Without a device back button, the on-screen back screen is added and the title moves
             // to the right, anchored bottom-right at (460, 112).
             if (!ALDARO_Game.Manager_Platform.UseDeviceBackButton)
             {
-                Children.AddLast((Screen)Manager.GetScreen("BackScreen_01"));
+                Children.AddLast(Manager.GetScreen("BackScreen_01"));
                 ToolTips["Top"] = new ToolTip_CaptionPermanent(
                 "Tutorials",
                 new Vector2(
@@ -46,15 +46,15 @@ namespace ALDARO.Screens.Shelter.Layouts
         public override void Initialise()
         {
             Transitions["Scavenging"] = new Transitions.TransitionF2B(
-                (LayoutScreen)this,
+                this,
                 "SequenceTutorialScavenging_01");
 
             Transitions["Duelling"] = new Transitions.TransitionF2B(
-                (LayoutScreen)this,
+                this,
                 "SequenceTutorialDuelling_01");
 
             Transitions["Cards"] = new Transitions.TransitionF2B(
-                (LayoutScreen)this,
+                this,
                 "SequenceTutorialCards_01");
 
             // The caption is created in the constructor but only shown after this Reset.
@@ -71,10 +71,10 @@ namespace ALDARO.Screens.Shelter.Layouts
             if(prev.IsModal)
             {
                 Transitions["Back"] = new Transitions.TransitionF2B(
-                    (LayoutScreen)this,
+                    this,
                     prev);
                 Transitions["Continue"] = new Transitions.TransitionF2B(
-                    (LayoutScreen)this,
+                    this,
                     prev);
             }
 

@@ -224,7 +224,7 @@ namespace ALDARO.Screens.Shelter.MenuScreens
                 // The hit box is grown by half the separator on the left and top, and 464 = 460 +
                 // 4 with SeparatorSize 8; its height takes a whole separator, so taps in the gaps
                 // still register.
-                Rectangle rect = new Rectangle((int)origin.X - (int)(_owner.SeparatorSize / 2), (int)origin.Y - (int)(_owner.SeparatorSize / 2), 464, GetSize() + _owner.SeparatorSize);
+                Rectangle rect = new Rectangle((int)origin.X - _owner.SeparatorSize / 2, (int)origin.Y - _owner.SeparatorSize / 2, 464, GetSize() + _owner.SeparatorSize);
 
                 return EDC.IsPointInsideRectangle(point, rect);
             }

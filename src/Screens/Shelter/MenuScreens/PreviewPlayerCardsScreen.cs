@@ -24,7 +24,7 @@ namespace ALDARO.Screens.Shelter.MenuScreens
         {
             // The card set must be loaded before the pack is drawn, so that the drawn cards can be
             // resolved against it.
-            STK1Manager_Card cardManager = ALDARO_Game.Manager_Card as STK1Manager_Card;
+            STK1Manager_Card cardManager = ALDARO_Game.Manager_Card;
             cardManager.LoadCardSet("Cards/GameCards/CSET_GamePack_Human_01");
 
             // Clearing first stops cards from an earlier load from piling up when the screen is

@@ -22,14 +22,14 @@ namespace ALDARO.Screens.Shelter.MenuScreens
         protected override void Load(ContentManager content)
         {
             // The zombie card set must be loaded before the pack is drawn.
-            STK1Manager_Card cardManager = ALDARO_Game.Manager_Card as STK1Manager_Card;
+            STK1Manager_Card cardManager = ALDARO_Game.Manager_Card;
             cardManager.LoadCardSet("Cards/GameCards/CSET_GamePack_Zombie_01");
 
             // Clearing first stops a reload from adding the same preview cards twice.
             CardsClear();
             PackGame packToUse = content.Load<PackGame>("Cards/GameCards/Packs/PCK_PREVIEW_Zombies");
-            GameCardPack rtnPack = new GameCardPack(packToUse);
-            ALDARO.Cards.Deck preview = rtnPack.DrawCards(RC.Menu);
+            GameCardPack pack = new GameCardPack(packToUse);
+            ALDARO.Cards.Deck preview = pack.DrawCards(RC.Menu);
 
             foreach (ALDARO.Cards.Card card in preview.Cards)
             {
