@@ -45,7 +45,7 @@ namespace ALDARO
             this.ScreenFactory.Register<ST_ButtonScreen>("ButtonScreen");
             this.ScreenFactory.Register<ST_CaptureScreen>("CaptureScreen");
             this.ScreenFactory.Register<ST_CardDrawScreen>("CardDrawScreen");
-            this.ScreenFactory.Register<ST_CardScollScreen>("CardScrollScreen");
+            this.ScreenFactory.Register<ST_CardScrollScreen>("CardScrollScreen");
             this.ScreenFactory.Register<ST_CardPopUpScreen>("CardPopUpScreen");
             this.ScreenFactory.Register<ST_DebugScreen>("DebugScreen");
             this.ScreenFactory.Register<ST_DiceRollScreen>("DiceRollScreen");

@@ -152,7 +152,7 @@ namespace ALDARO.Tests
                 Assert.Equal(1, D.TurnCount);
                 int hand = D.Factions[Faction.Player].Hand.Count;
                 var discard = (ST_DiscardCancelScreen)ALDARO_Game.Manager_Screen.GetScreen("DiscardCancelScreen_01");
-                discarded = ((ST_CardScollScreen)ALDARO_Game.Manager_Screen.GetScreen("PlayerDiscardScrollScreen_01")).GetFrontCard();
+                discarded = ((ST_CardScrollScreen)ALDARO_Game.Manager_Screen.GetScreen("PlayerDiscardScrollScreen_01")).GetFrontCard();
                 discard.Discard();
                 Assert.Equal(hand - 1, D.Factions[Faction.Player].Hand.Count);
                 Assert.Same(discarded, D.Factions[Faction.Player].Graveyard.PeekTop());

@@ -123,8 +123,8 @@ namespace ALDARO.Screens.Templates
       // With no duel running, both actions do nothing.
       if ( d != null )
       {
-        // Depends on a screen registered under this exact name that is an ST_CardScollScreen.
-        ST_CardScollScreen s = ( ST_CardScollScreen ) ALDARO_Game.Manager_Screen.GetScreen( "PlayerDiscardScrollScreen_01" );
+        // Depends on a screen registered under this exact name that is an ST_CardScrollScreen.
+        ST_CardScrollScreen s = ( ST_CardScrollScreen ) ALDARO_Game.Manager_Screen.GetScreen( "PlayerDiscardScrollScreen_01" );
         d.States[ d.CurrentState ].PlayerSelection = ( GameCardModel ) ( s.GetFrontCard().Model );
       }
     }

@@ -14,7 +14,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
     /// <summary>
     /// Shows the recruited cards. Any tap continues, and this screen owns and destroys those cards.
     /// </summary>
-    internal class CampaignAllyCardScreen : ST_CardScollScreen
+    internal class CampaignAllyCardScreen : ST_CardScrollScreen
     {
         public CampaignAllyCardScreen()
         {

@@ -49,7 +49,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
             // This assumes a current duel exists.
             ALDARO.GameLogic.Duel duel = ALDARO_Game.Manager_Campaign.CurrentDuel;
 
-            ST_CardScollScreen cardScreen = (ST_CardScollScreen)ALDARO_Game.Manager_Screen.GetScreen("EnemyHandScroll_01");
+            ST_CardScrollScreen cardScreen = (ST_CardScrollScreen)ALDARO_Game.Manager_Screen.GetScreen("EnemyHandScroll_01");
             
             foreach (Card card in duel.Factions[ALDARO.Cards.GameCards.Faction.Enemy].Hand.Cards)
             {
@@ -68,7 +68,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
 
         protected override void OnCloseComplete()
         {
-            ST_CardScollScreen cardScreen = (ST_CardScollScreen)ALDARO_Game.Manager_Screen.GetScreen("EnemyHandScroll_01");
+            ST_CardScrollScreen cardScreen = (ST_CardScrollScreen)ALDARO_Game.Manager_Screen.GetScreen("EnemyHandScroll_01");
             cardScreen.CardsClear();
 
             base.OnCloseComplete();

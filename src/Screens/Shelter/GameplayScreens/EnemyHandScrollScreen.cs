@@ -10,7 +10,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
     /// <summary>
     /// Scroll list of enemy cards that raises selection events.
     /// </summary>
-    public class EnemyHandScrollScreen : ST_CardScollScreen
+    public class EnemyHandScrollScreen : ST_CardScrollScreen
     {
         public EnemyHandScrollScreen()
             : base()

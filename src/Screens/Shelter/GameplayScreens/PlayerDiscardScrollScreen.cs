@@ -13,7 +13,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
     /// Scroll list of the player's hand without selection events. It is rebuilt from the duel on
     /// each Initialise.
     /// </summary>
-    public class PlayerDiscardScrollScreen : ST_CardScollScreen
+    public class PlayerDiscardScrollScreen : ST_CardScrollScreen
     {
         public PlayerDiscardScrollScreen()
             : base()

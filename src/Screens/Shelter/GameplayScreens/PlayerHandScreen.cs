@@ -42,7 +42,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
             {
             }
             var duel = ALDARO_Game.Manager_Campaign.CurrentDuel;
-            var handScreen = (ST_CardScollScreen)ALDARO_Game.Manager_Screen.GetScreen("PlayerHandScroll_01");
+            var handScreen = (ST_CardScrollScreen)ALDARO_Game.Manager_Screen.GetScreen("PlayerHandScroll_01");
 
             foreach (Card card in duel.Factions[Faction.Player].Hand.Cards)
             {
@@ -66,7 +66,7 @@ namespace ALDARO.Screens.Shelter.GameplayScreens
         {
             // Clearing here rather than on open keeps the cards visible while the panel retracts,
             // and stops the next OnOpen from adding the same cards again.
-            var handScreen = (ST_CardScollScreen)ALDARO_Game.Manager_Screen.GetScreen("PlayerHandScroll_01");
+            var handScreen = (ST_CardScrollScreen)ALDARO_Game.Manager_Screen.GetScreen("PlayerHandScroll_01");
             handScreen.CardsClear();
 
             base.OnCloseComplete();

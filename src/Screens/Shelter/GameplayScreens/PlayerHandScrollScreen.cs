@@ -6,7 +6,7 @@ using ALDARO.Screens.Templates;
 
 namespace ALDARO.Screens.Shelter.GameplayScreens
 {
-    public class PlayerHandScrollScreen : ST_CardScollScreen
+    public class PlayerHandScrollScreen : ST_CardScrollScreen
     {
         public PlayerHandScrollScreen()
             : base()

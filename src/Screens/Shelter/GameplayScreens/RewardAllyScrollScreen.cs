@@ -8,7 +8,7 @@ using ALDARO.Screens.Templates;
 
 namespace ALDARO.Screens.Shelter.GameplayScreens
 {
-    public class RewardAllyScrollScreen : ST_CardScollScreen
+    public class RewardAllyScrollScreen : ST_CardScrollScreen
     {
         public RewardAllyScrollScreen()
             : base()

@@ -12,7 +12,7 @@ namespace ALDARO.Screens.Shelter.MenuScreens
     /// <summary>
     /// In-game menu made of cards; the card order sets the scroll order.
     /// </summary>
-    class InGameMenuScreen : ST_CardScollScreen
+    class InGameMenuScreen : ST_CardScrollScreen
     {
         public InGameMenuScreen()
         {

@@ -13,7 +13,7 @@ namespace ALDARO.Screens.Shelter.MenuScreens
     /// Main menu made of cards; which cards appear depends on platform flags read each time it
     /// loads.
     /// </summary>
-    class MainMenuScreen : ST_CardScollScreen
+    class MainMenuScreen : ST_CardScrollScreen
     {
         public MainMenuScreen()
         {

@@ -12,7 +12,7 @@ namespace ALDARO.Screens.Shelter.MenuScreens
     /// Shows the human preview pack as a scrollable row of card views; selecting a card raises no
     /// selection event.
     /// </summary>
-    class PreviewPlayerCardsScreen : ST_CardScollScreen
+    class PreviewPlayerCardsScreen : ST_CardScrollScreen
     {
         public PreviewPlayerCardsScreen()
             : base()

@@ -11,7 +11,7 @@ namespace ALDARO.Screens.Shelter.MenuScreens
     /// Shows the zombie preview pack as a scrollable row of card views; selecting a card raises no
     /// selection event.
     /// </summary>
-    class PreviewZombieCardsScreen : ST_CardScollScreen
+    class PreviewZombieCardsScreen : ST_CardScrollScreen
     {
         public PreviewZombieCardsScreen()
             : base()

@@ -16,7 +16,7 @@ namespace ALDARO.Screens.Templates
     /// Carousel of 3D cards driven by animation frame counters. The card whose counter is nearest
     /// MidPointFrame counts as the front card.
     /// </summary>
-    public class ST_CardScollScreen : Screen
+    public class ST_CardScrollScreen : Screen
     {
         protected class ScrollableCard
         {
@@ -216,7 +216,7 @@ namespace ALDARO.Screens.Templates
 
         #region Controller Code
 
-        public ST_CardScollScreen()
+        public ST_CardScrollScreen()
         {
             LocalInputs =
                 InputSample.Click |
