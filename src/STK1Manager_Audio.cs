@@ -129,9 +129,9 @@ namespace ALDARO
         protected override void LoadContent()
         {
             // First Load the sound effects
-            foreach (var track in _effectsPaths)
+            foreach (var effect in _effectsPaths)
             {
-                _effects.Add(track.Key, base.Game.Content.Load<SoundEffect>(track.Value));
+                _effects.Add(effect.Key, base.Game.Content.Load<SoundEffect>(effect.Value));
             }
 
             // Then load the tracks
