@@ -576,7 +576,7 @@ namespace ALDARO
             // Grab the culture
             string cultureName = CultureInfo.CurrentUICulture.Name;
             // An empty UI culture name is matched against a descriptor named "default".
-            if (String.IsNullOrEmpty(cultureName)) { cultureName = "default"; }
+            if (String.IsNullOrEmpty(cultureName)) { cultureName = AdSettings.DEFAULT_CULTURE; }
 
             AdSettings.AdCultureDescriptor description = null;
             // Check for matching culture

@@ -31,8 +31,7 @@ namespace ALDARO
             base.DisplayName = "Audio Manager";
 
             // Check for RAW PCM audio first
-            bool useWaves = ALDARO_Game.Manager_Platform.UseWaves;
-            if (useWaves)
+            if (ALDARO_Game.Manager_Platform.UseWaves)
             {
                 AddMusicTrack("MUS_loop1", "Audio/Music/149_loop1_an-apocalyptic-end_0007");
                 AddMusicTrack("MUS_loop3", "Audio/Music/149_loop3_an-apocalyptic-end_0014");
@@ -76,7 +75,7 @@ namespace ALDARO
 
         public int VolumeMusic
         {
-            get { return (int)(_volumeMusic * (float)_maxVolumeMusic); }
+            get { return (int)(_volumeMusic * _maxVolumeMusic); }
             // A track that is already playing picks up the new volume immediately.
             set { _volumeMusic = (float)value / (float)_maxVolumeMusic; if (_currentTrack != null) { _currentTrack.Volume = _volumeMusic; } }
         }
